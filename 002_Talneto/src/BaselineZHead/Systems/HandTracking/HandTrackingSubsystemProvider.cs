@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.XR.Hands;
+
+namespace Talneto.BaselineZHead.Systems.HandTracking
+{
+    public static class HandTrackingSubsystemProvider
+    {
+        private static XRHandSubsystem m_handSubsystem;
+        public static XRHandSubsystem HandSubsystem
+        {
+            get
+            {
+                // Caches the first hand subsystem found. While none exists, each access searches
+                // again and returns null.
+                if (m_handSubsystem == null)
+                {
+                    var l_list = new List<XRHandSubsystem>();
+                    SubsystemManager.GetSubsystems(l_list);
+                    if (l_list.Count > 0)
+                    {
+                        m_handSubsystem = l_list[0];
+                    }
+                }
+                return m_handSubsystem;
+            }
+        }
+
+        public static bool IsHandTrackingActive()
+        {
+            if (HandSubsystem == null)
+            {
+                return false;
+            }
+
+            // Reports true while at least one hand is tracked.
+            return HandSubsystem.leftHand.isTracked || HandSubsystem.rightHand.isTracked;
+        }
+
+    }
+}
