@@ -1,0 +1,77 @@
+// Stand-in for UnityEngine.Input, the legacy input manager (Unity engine): reports the keys and
+// pointer that the host feeds it; a pressed key is down for one frame.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
+        private static readonly List<KeyCode> s_queued = new List<KeyCode>();
+        private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static Vector2 mouseScrollDelta { get; set; }
+        public static int touchCount => 0;
+        public static bool anyKey => s_held.Count > 0;
+        public static bool anyKeyDown => s_down.Count > 0;
+        public static string inputString { get; private set; } = string.Empty;
+
+        /// <summary>Host side: the key goes down at the start of the next frame and up the frame after.</summary>
+        public static void Press(KeyCode key) => s_queued.Add(key);
+
+        /// <summary>Host side: holds or releases a key.</summary>
+        public static void SetHeld(KeyCode key, bool held)
+        {
+            if (held) s_held.Add(key);
+            else s_held.Remove(key);
+        }
+
+        /// <summary>Host side: sets the value of a named axis.</summary>
+        public static void SetAxis(string axisName, float value) => s_axes[axisName] = value;
+
+        internal static void BeginFrame()
+        {
+            s_up.Clear();
+            foreach (var key in s_down)
+            {
+                s_held.Remove(key);
+                s_up.Add(key);
+            }
+            s_down.Clear();
+            foreach (var key in s_queued)
+            {
+                s_down.Add(key);
+                s_held.Add(key);
+            }
+            s_queued.Clear();
+        }
+
+        public static bool GetKey(KeyCode key) => s_held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
+        public static bool GetKey(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKey(k);
+        public static bool GetKeyDown(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKeyDown(k);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+        public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out var v) ? v : 0f;
+        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
+        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
+        public static bool GetButtonDown(string buttonName) => false;
+    }
+}
