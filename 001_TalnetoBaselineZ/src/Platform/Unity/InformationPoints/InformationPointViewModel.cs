@@ -1,0 +1,44 @@
+using Talneto.BaselineZ.Platform.Core.Objects;
+using Talneto.BaselineZ.Platform.Unity.Controllers;
+using UnityEngine;
+
+namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
+{
+    /// <summary>
+    /// The view model of an information point: the item it belongs to and where it sits on it.
+    /// </summary>
+    public class InformationPointViewModel : IItemViewModel, IGameObjectViewModel
+    {
+        public InformationPointViewModel(InformationPoint informationPoint)
+        {
+            Item = informationPoint;
+            Md = informationPoint.MD;
+        }
+
+        public Item Item { get; }
+
+        public string Name => Item.Name;
+
+        /// <summary>
+        /// Location of the point in project coordinates.
+        /// </summary>
+        public Vector3 Location => Item.Location;
+
+        /// <summary>
+        /// Id of the item the point is pinned to.
+        /// </summary>
+        public string OwnerItemId { get; set; }
+
+        /// <summary>
+        /// Position in the owner's local space.
+        /// </summary>
+        public Vector3 LocalPosition { get; set; }
+
+        public float Md { get; set; }
+
+        /// <summary>
+        /// True for points placed by a user, false for points read from the repository.
+        /// </summary>
+        public bool IsUserGenerated { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
+using Talneto.BaselineZ.Platform.Core.Objects;
+using Talneto.BaselineZ.Platform.Unity.Controllers;
+using Talneto.BaselineZ.Platform.Unity.Project;
+
+namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
+{
+    /// <summary>
+    /// The open project: its items, their view models and game objects, and the place in the scene
+    /// that holds them.
+    /// </summary>
+    public interface IProjectService
+    {
+        event EventHandler<ViewModelEventArgs> ViewModelAdded;
+
+        event EventHandler<GameObjectSyncEventArgs> GameObjectAdded;
+
+        ProjectModel SelectedProject { get; }
+
+        Talneto.BaselineZ.Platform.Core.Objects.Project Project { get; }
+
+        IProjectViewModel ProjectViewModel { get; }
+
+        IGameObjectLookUp GameObjectLookUp { get; }
+
+        ProjectCollection ProjectCollection { get; }
+    }
+}
