@@ -1,0 +1,96 @@
+// Stand-in for TextMeshPro's TMP_Dropdown (Unity Technologies): a list of options with the chosen index; no list is drawn.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField] private string m_Text;
+
+            public OptionData() { }
+
+            public OptionData(string text) { m_Text = text; }
+
+            public string text { get => m_Text; set => m_Text = value; }
+        }
+
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
+
+        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] private int m_Value;
+        [SerializeField] private TMP_Text m_CaptionText;
+
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+
+        public List<OptionData> options
+        {
+            get => m_Options;
+            set
+            {
+                m_Options = value ?? new List<OptionData>();
+                RefreshShownValue();
+            }
+        }
+
+        /// <summary>The text that shows the chosen option.</summary>
+        public TMP_Text captionText
+        {
+            get => m_CaptionText;
+            set
+            {
+                m_CaptionText = value;
+                RefreshShownValue();
+            }
+        }
+
+        /// <summary>The chosen index, kept within the options; a change raises onValueChanged.</summary>
+        public int value
+        {
+            get => m_Value;
+            set => SetValue(value, true);
+        }
+
+        public void SetValueWithoutNotify(int input) => SetValue(input, false);
+
+        private void SetValue(int input, bool notify)
+        {
+            if (input == m_Value || m_Options.Count == 0) return;
+            m_Value = Mathf.Clamp(input, 0, m_Options.Count - 1);
+            RefreshShownValue();
+            if (notify) onValueChanged.Invoke(m_Value);
+        }
+
+        public void AddOptions(List<string> options) => AddOptions(options.Select(o => new OptionData(o)).ToList());
+
+        public void AddOptions(List<OptionData> options)
+        {
+            m_Options.AddRange(options);
+            RefreshShownValue();
+        }
+
+        /// <summary>Removes every option; the value goes back to 0 without an event.</summary>
+        public void ClearOptions()
+        {
+            m_Options.Clear();
+            m_Value = 0;
+            RefreshShownValue();
+        }
+
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText == null) return;
+            m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? string.Empty : string.Empty;
+        }
+
+        /// <summary>Closes the option list; the stand-in never opens one, so there is nothing to close.</summary>
+        public void Hide() { }
+    }
+}
