@@ -49,10 +49,7 @@ namespace DG.Tweening
             if (s_runner != null) return;
             s_runner = new GameObject("[DOTween]");
             s_runner.AddComponent<DOTweenComponent>();
-            // Kept across scene loads: moved to the DontDestroyOnLoad scene's roots.
-            Player.Unroot(s_runner);
             UnityEngine.Object.DontDestroyOnLoad(s_runner);
-            Player.Root(s_runner);
         }
 
         internal static void Remove(Tween t) => s_tweens.Remove(t);

@@ -10,7 +10,7 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
 
     public enum FindObjectsSortMode { None, InstanceID }
 
@@ -75,7 +75,10 @@ namespace UnityEngine
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            go.transform.root.gameObject.MoveToScene(SceneManagement.SceneManager.DontDestroyOnLoadScene);
+            var root = go.transform.root.gameObject;
+            Player.Unroot(root);
+            root.MoveToScene(SceneManagement.SceneManager.DontDestroyOnLoadScene);
+            Player.Root(root);
         }
 
         #endregion

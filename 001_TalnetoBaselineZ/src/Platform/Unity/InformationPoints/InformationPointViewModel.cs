@@ -15,7 +15,9 @@ namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
             Md = informationPoint.MD;
         }
 
-        public Item Item { get; }
+        public InformationPoint Item { get; }
+
+        Item IItemViewModel.Item => Item;
 
         public string Name => Item.Name;
 
