@@ -9,6 +9,11 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
     {
         AccountModel Current { get; }
 
+        /// <summary>
+        /// The licence of the signed-in account, or null when nobody is signed in.
+        /// </summary>
+        LicenseModel License { get; }
+
         bool IsAdmin();
     }
 }

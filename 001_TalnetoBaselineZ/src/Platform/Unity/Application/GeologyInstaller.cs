@@ -21,7 +21,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
     using Geology.Unity.Configurations;
     using Geology.Unity.Factories;
     using Geology.Unity.Viewer.ViewModels;
-    using Platform.Unity.InformationPoints;
+    using Talneto.BaselineZ.Platform.Unity.InformationPoints;
     using Serialization;
     using Zenject;
 

@@ -8,5 +8,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     public interface IGameObjectViewModel
     {
         Vector3 Location { get; }
+
+        /// <summary>
+        /// Whether the view model's game object is shown.
+        /// </summary>
+        bool ActiveSelf { get; }
     }
 }

@@ -38,6 +38,8 @@ namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
 
         public float Md { get; set; }
 
+        public bool ActiveSelf => true;
+
         /// <summary>
         /// True for points placed by a user, false for points read from the repository.
         /// </summary>

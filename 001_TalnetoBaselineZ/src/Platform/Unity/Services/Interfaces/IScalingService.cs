@@ -8,5 +8,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     public interface IScalingService
     {
         Vector3 GetLocation(Vector3 projectLocation);
+
+        /// <summary>
+        /// Scales and centres the shown model on the bounds of the project's items.
+        /// </summary>
+        void FitToBounds(Bounds projectBounds);
     }
 }

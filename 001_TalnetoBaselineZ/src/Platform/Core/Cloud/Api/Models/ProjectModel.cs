@@ -12,6 +12,12 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Api.Models
 
         public string Name { get; set; }
 
+        public string Description { get; set; }
+
+        public DateTime LastViewedTime { get; set; }
+
+        public ProjectType ProjectType { get; set; }
+
         public bool IsDemo { get; set; }
 
         public ProjectMemberModel[] Participants { get; set; }

@@ -12,5 +12,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service
         event Action<RoomPresentation> PresentationImporterStarted;
 
         event Action ManualUpdateFinished;
+
+        event Action<PresentationRole> PresentationRoleChanged;
+
+        PresentationRole SelectedPresentationRole { get; }
     }
 }

@@ -1,0 +1,12 @@
+using Talneto.BaselineZ.Platform.Core.Objects;
+
+namespace Talneto.BaselineZ.Geology.Core.Objects
+{
+    /// <summary>
+    /// A target volume for well planning.
+    /// </summary>
+    public class GeoTarget : Item
+    {
+        public GeoTarget(ItemId id) : base(id) { }
+    }
+}

@@ -1,0 +1,12 @@
+using Talneto.BaselineZ.Platform.Core.Objects;
+
+namespace Talneto.BaselineZ.Geology.Core.Objects
+{
+    /// <summary>
+    /// A drilled well path.
+    /// </summary>
+    public class WellBore : Item
+    {
+        public WellBore(ItemId id) : base(id) { }
+    }
+}

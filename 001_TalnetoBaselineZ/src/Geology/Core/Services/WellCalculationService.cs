@@ -1,0 +1,9 @@
+namespace Talneto.BaselineZ.Geology.Core.Services
+{
+    /// <summary>
+    /// Calculates well paths from their stations.
+    /// </summary>
+    public class WellCalculationService
+    {
+    }
+}

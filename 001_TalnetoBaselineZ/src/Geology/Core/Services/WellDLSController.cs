@@ -1,0 +1,9 @@
+namespace Talneto.BaselineZ.Geology.Core.Services
+{
+    /// <summary>
+    /// Calculates the dogleg severity along wells.
+    /// </summary>
+    public class WellDLSController
+    {
+    }
+}

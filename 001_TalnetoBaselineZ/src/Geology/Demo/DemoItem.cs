@@ -1,0 +1,20 @@
+using System;
+
+namespace Talneto.BaselineZ.Geology.Demo
+{
+    /// <summary>
+    /// An item of a demo project as the data file gives it: its kind (the item class name), id,
+    /// name and location in project coordinates.
+    /// </summary>
+    [Serializable]
+    public class DemoItem
+    {
+        public string Kind { get; set; }
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public float[] Location { get; set; } = new float[3];
+    }
+}

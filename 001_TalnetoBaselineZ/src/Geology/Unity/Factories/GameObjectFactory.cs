@@ -1,0 +1,40 @@
+using System;
+using Talneto.BaselineZ.Platform.Unity.Controllers;
+using Talneto.BaselineZ.Platform.Unity.Factories;
+using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
+using UnityEngine;
+
+namespace Talneto.BaselineZ.Geology.Unity.Factories
+{
+    /// <summary>
+    /// Makes the game object of one kind of view model: named after the item, placed at its
+    /// location under the parent, with placeholder geometry, connected to the view model and
+    /// active when the view model is visible.
+    /// </summary>
+    public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
+    {
+        public Type ViewModelType => typeof(TViewModel);
+
+        public GameObject Create(IItemViewModel viewModel, Transform parent)
+        {
+            var gameObject = new GameObject(viewModel.Item.Name ?? viewModel.Item.ItemId);
+            gameObject.SetActive(false);
+            gameObject.transform.SetParent(parent, false);
+            if (viewModel is IGameObjectViewModel placed)
+            {
+                gameObject.transform.localPosition = placed.Location;
+            }
+
+            gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = viewModel.Item.GetType().Name };
+            gameObject.AddComponent<MeshRenderer>();
+            Connect(gameObject, (TViewModel)viewModel);
+            gameObject.SetActive(!(viewModel is IGameObjectViewModel shown) || shown.ActiveSelf);
+            return gameObject;
+        }
+
+        protected virtual void Connect(GameObject gameObject, TViewModel viewModel)
+        {
+            gameObject.AddComponent<ViewModelConnection>().ViewModel = viewModel;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Talneto.BaselineZ.Geology.Unity.Services.Interfaces
+{
+    /// <summary>
+    /// The colour sets that items are coloured with.
+    /// </summary>
+    public interface IColorSetService
+    {
+    }
+}

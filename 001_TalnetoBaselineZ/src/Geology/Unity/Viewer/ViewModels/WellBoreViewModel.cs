@@ -1,0 +1,22 @@
+using System;
+using Talneto.BaselineZ.Geology.Core.Objects;
+using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
+using Talneto.BaselineZ.Platform.Core.CommandSystem;
+using Talneto.BaselineZ.Platform.Unity.Controllers;
+using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using Talneto.BaselineZ.Platform.Unity.Settings;
+
+namespace Talneto.BaselineZ.Geology.Unity.Viewer.ViewModels
+{
+    /// <summary>
+    /// View model for a well bore.
+    /// </summary>
+    [Serializable]
+    public class WellBoreViewModel : ItemViewModel<WellBore>
+    {
+        public WellBoreViewModel(WellBore wellBore, IScalingService scalingService, IDisplayService displayService, IProjectService projectService, IUnitSystemService unitSystemService, DefaultVisibilitySettings visibility, IColorSetService colorSetService, IUnityThreadHelperService threadHelper, ICommandBusWithSync commandBusWithSync) : base(wellBore, scalingService, displayService, projectService, unitSystemService, visibility, colorSetService, threadHelper, commandBusWithSync)
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Namespaces that first-commit files import although none of their types is used by any file
+// here; the declarations let those imports resolve.
+
+namespace Talneto.BaselineZ.Platform.Core.ExecutableCommands.Data
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Data.DynamicProperties
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.ViewModelAdmin.Data
+{
+}
+
+namespace Talneto.BaselineZPlatform.Systems.Trajectories
+{
+}

@@ -1,0 +1,89 @@
+using System.Threading.Tasks;
+using Talneto.BaselineZ.Platform.Core.Cloud;
+using Talneto.BaselineZ.Platform.Core.CommandSystem;
+using Talneto.BaselineZ.Platform.Core.Services;
+using Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos;
+using Talneto.BaselineZ.Platform.Unity.FirstTimeUser;
+using Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service;
+using Talneto.BaselineZ.Platform.Unity.Serialization;
+using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using Talneto.BaselineZ.Platform.Unity.Services.MovementService;
+using Zenject;
+
+namespace Talneto.BaselineZ.Platform.Unity.Application
+{
+    /// <summary>
+    /// The platform module: registers its services for the StartupInstaller and its commands for
+    /// the command bus.
+    /// </summary>
+    public static class ApplicationServices
+    {
+        public static void SetupServices()
+        {
+            InstallerExtensions.Register<StartupInstaller>(InstallPlatformServices);
+            AppCommandRegistration.Register(RegisterHandlers, RegisterSerializers);
+        }
+
+        /// <summary>
+        /// Signs the application out: every service goes back to its starting state.
+        /// </summary>
+        public static void OnSignOut()
+        {
+            ServiceContainer.Instance.ResetServices();
+        }
+
+        public static Task OnSignOutAsync()
+        {
+            OnSignOut();
+            return Task.CompletedTask;
+        }
+
+        private static void InstallPlatformServices(DiContainer container)
+        {
+            container.Bind<IUnityThreadHelperService>().FromMethod(_ => UnityThreadHelperService.Instance).AsSingle();
+
+            container.BindInterfacesAndSelfTo<CommandSerializationService>().AsSingle();
+            container.BindInterfacesAndSelfTo<CommandBus>().AsSingle();
+            container.BindInterfacesAndSelfTo<GenericCommandDataService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ProjectLoadAndCloseEventsService>().AsSingle();
+
+            container.BindInterfacesAndSelfTo<BaselineZCloudService>().AsSingle();
+            container.BindInterfacesAndSelfTo<LicenseRightsService>().AsSingle();
+            container.BindInterfacesAndSelfTo<SignInService>().AsSingle();
+            container.BindInterfacesAndSelfTo<FirstTimeUserService>().AsSingle();
+            container.BindInterfacesAndSelfTo<CollaborationService>().AsSingle();
+            container.BindInterfacesAndSelfTo<PresentationSetupService>().AsSingle();
+            container.BindInterfacesAndSelfTo<SerializationCloudService>().AsSingle();
+            container.BindInterfacesAndSelfTo<LoadingPermissionService>().AsSingle();
+
+            container.BindInterfacesAndSelfTo<ProjectService>().AsSingle();
+            container.BindInterfacesAndSelfTo<PlacementService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ProgressMonitorService>().AsSingle().NonLazy();
+            container.BindInterfacesAndSelfTo<UnitSystemService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ToolService>().AsSingle();
+            container.BindInterfacesAndSelfTo<PointerService>().AsSingle();
+            container.BindInterfacesAndSelfTo<MovementService>().AsSingle();
+            container.BindInterfacesAndSelfTo<DebugService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ViewModelResetService>().AsSingle().NonLazy();
+            container.BindInterfacesAndSelfTo<UserProjectPermissionsService>().AsSingle();
+        }
+
+        /// <summary>
+        /// Generic data commands reach the generic command data service.
+        /// </summary>
+        private static void RegisterHandlers(ICommandBus commandBus)
+        {
+            commandBus.RegisterHandler<DataValueCommandDto>(command =>
+            {
+                ServiceContainer.Instance.GetService<GenericCommandDataService>().OnGetData(command);
+                return Task.CompletedTask;
+            });
+        }
+
+        private static void RegisterSerializers(ICommandSerializationService serializationService)
+        {
+            serializationService.RegisterSerializer<DataValueCommandDto>(nameof(DataValueCommandDto));
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Talneto.BaselineZ.Platform.Unity.Serialization
+{
+    /// <summary>
+    /// Saves the project's state to the cloud.
+    /// </summary>
+    public class SerializationCloudService : ISerializationCloudService
+    {
+        public event Action OnStartSaving;
+        public event Action OnDoneSaving;
+    }
+}

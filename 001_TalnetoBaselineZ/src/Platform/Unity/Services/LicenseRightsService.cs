@@ -1,0 +1,33 @@
+using System.Linq;
+using Talneto.BaselineZ.Platform.Core.Cloud;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+
+namespace Talneto.BaselineZ.Platform.Unity.Services
+{
+    /// <summary>
+    /// Reads the rights from the licence that the cloud granted the signed-in account; without a
+    /// licence there are none.
+    /// </summary>
+    public class LicenseRightsService : ILicenseRightsService
+    {
+        public const string PresentationCreationFeature = "PresentationCreation";
+
+        private readonly IBaselineZCloudService m_cloudService;
+
+        public LicenseRightsService(IBaselineZCloudService cloudService)
+        {
+            m_cloudService = cloudService;
+        }
+
+        public bool HasUserPresentationCreationRights()
+        {
+            return HasFeature(PresentationCreationFeature);
+        }
+
+        private bool HasFeature(string feature)
+        {
+            var license = m_cloudService.Account.License;
+            return license != null && license.Features.Contains(feature);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Talneto.BaselineZPlatform.Systems.Probe
+{
+    /// <summary>
+    /// A view model whose values the probe can read.
+    /// </summary>
+    public interface IProbeTarget
+    {
+    }
+}
