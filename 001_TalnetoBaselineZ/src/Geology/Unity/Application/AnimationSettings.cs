@@ -11,5 +11,8 @@ namespace Talneto.BaselineZ.Geology.Unity.Application
         public float GeneralLoadingVisualsDelay = 0.5f;
 
         public float GeneralLoadingShowDuration = 0.25f;
+
+        [Header("Panels")]
+        public float ShowPanelDelay = 0.5f;
     }
 }
