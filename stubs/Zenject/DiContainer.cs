@@ -45,6 +45,10 @@ namespace Zenject
 
         public DiContainer CreateSubContainer() => new DiContainer(this);
 
+        /// <summary>The instances this container's bindings hold so far, in binding order (the host lists them).</summary>
+        public IEnumerable<object> Instances
+            => m_bindings.Where(b => b.HasValue).Select(b => b.Value).Distinct(ReferenceEqualityComparer.Instance).ToList();
+
         #region Binding
 
         public ConcreteBinder<TContract> Bind<TContract>()

@@ -1,0 +1,133 @@
+// The user's commands, one a line: frames, wait, click, type, key, show, call and quit. Each runs
+// what the user's action would run, then lets a frame pass.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+
+namespace Host
+{
+    public class Commands
+    {
+        private readonly TextWriter m_out;
+
+        public Commands(TextWriter output)
+        {
+            m_out = output;
+        }
+
+        /// <summary>Reads commands until quit or the end of the input; returns the exit code.</summary>
+        public int Run(TextReader input)
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                m_out.WriteLine($"> {line}");
+                if (line == "quit" || Application.QuitRequested) break;
+                try
+                {
+                    Execute(line);
+                }
+                catch (Exception e)
+                {
+                    m_out.WriteLine($"Error: {(e is TargetInvocationException t ? t.InnerException : e).Message}");
+                }
+                if (Application.QuitRequested) break;
+            }
+            return 0;
+        }
+
+        public void Execute(string line)
+        {
+            var parts = line.Split(' ', 2);
+            var rest = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            switch (parts[0])
+            {
+                case "frames":
+                    for (int i = int.Parse(rest); i > 0; i--) Player.Frame();
+                    break;
+                case "wait":
+                    var end = Time.time + float.Parse(rest, CultureInfo.InvariantCulture);
+                    while (Time.time < end) Player.Frame();
+                    break;
+                case "click":
+                    Click(Find(rest));
+                    Player.Frame();
+                    break;
+                case "type":
+                    var typed = rest.Split(' ', 2);
+                    Type(Find(typed[0]), typed.Length > 1 ? typed[1] : string.Empty);
+                    Player.Frame();
+                    break;
+                case "key":
+                    Input.Press(Enum.Parse<KeyCode>(rest, true));
+                    Player.Frame();
+                    Player.Frame();
+                    break;
+                case "show":
+                    Screen.Show(m_out, rest.Length == 0 ? null : Find(rest));
+                    break;
+                case "call":
+                    Call(rest);
+                    Player.Frame();
+                    break;
+                default:
+                    throw new ArgumentException($"Unknown command '{parts[0]}'");
+            }
+        }
+
+        public static GameObject Find(string path)
+        {
+            return GameObject.Find(path) ?? throw new ArgumentException($"No active object at '{path}'");
+        }
+
+        private static void Click(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current) { pointerPress = target };
+            if (ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler) == null)
+            {
+                throw new ArgumentException($"Nothing at '{target.name}' takes a click");
+            }
+        }
+
+        private static void Type(GameObject target, string text)
+        {
+            var field = target.GetComponent<TMP_InputField>() ?? throw new ArgumentException($"No input field at '{target.name}'");
+            field.text = text;
+            ExecuteEvents.Execute(target, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+        }
+
+        /// <summary>
+        /// Invokes Component.Method with the arguments converted to its parameter types, as an
+        /// inspector button would; a returned task runs to its end.
+        /// </summary>
+        private void Call(string rest)
+        {
+            var parts = rest.Split(' ');
+            var target = Find(parts[0]);
+            var names = parts[1].Split('.');
+            var component = target.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == names[0])
+                ?? throw new ArgumentException($"No {names[0]} at '{parts[0]}'");
+            var args = parts.Skip(2).ToArray();
+            var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == args.Length)
+                ?? throw new ArgumentException($"No {parts[1]} taking {args.Length} arguments");
+            var values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            var result = method.Invoke(component, values);
+            if (result is Task task)
+            {
+                Player.RunUntil(() => task.IsCompleted, 30f);
+                task.GetAwaiter().GetResult();
+            }
+            if (method.ReturnType != typeof(void) && !(result is Task)) m_out.WriteLine(result);
+        }
+    }
+}

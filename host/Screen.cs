@@ -1,0 +1,52 @@
+// What the screen shows: the active objects with their texts, toggle and slider values and images.
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Screen
+    {
+        /// <summary>Prints the active objects below root, or of every loaded scene.</summary>
+        public static void Show(TextWriter output, GameObject root)
+        {
+            if (root != null)
+            {
+                Print(output, root.transform, 0);
+                return;
+            }
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                var scene = SceneManager.GetSceneAt(i);
+                output.WriteLine($"[{scene.name}]");
+                foreach (var go in scene.GetRootGameObjects()) Print(output, go.transform, 1);
+            }
+        }
+
+        private static void Print(TextWriter output, Transform transform, int depth)
+        {
+            if (!transform.gameObject.activeSelf) return;
+            output.WriteLine(new string(' ', depth * 2) + transform.name + Describe(transform.gameObject));
+            foreach (Transform child in transform) Print(output, child, depth + 1);
+        }
+
+        private static string Describe(GameObject go)
+        {
+            var parts = go.GetComponents<Component>().Select(c => c switch
+            {
+                TMP_InputField input => $"input \"{input.text}\"",
+                TMP_Text text when text.enabled => $"\"{text.text}\"",
+                Text text when text.enabled => $"\"{text.text}\"",
+                Toggle toggle => $"toggle {(toggle.isOn ? "on" : "off")}",
+                Slider slider => $"slider {slider.value:0.##}",
+                Button button => button.interactable ? "button" : "button (disabled)",
+                Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}",
+                _ => null
+            }).Where(p => p != null).ToList();
+            return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";
+        }
+    }
+}
