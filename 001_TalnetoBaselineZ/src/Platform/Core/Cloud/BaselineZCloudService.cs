@@ -9,6 +9,8 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
     /// </summary>
     public class BaselineZCloudService : IBaselineZCloudService
     {
+        public BaselineZServer ConnectedServer { get; private set; }
+
         public ICloudAccount Account { get; } = new CloudAccount();
 
         public ICloudProjects Projects { get; } = new CloudProjects();

@@ -5,6 +5,11 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
     /// </summary>
     public interface IBaselineZCloudService
     {
+        /// <summary>
+        /// The server signed in to, or null.
+        /// </summary>
+        BaselineZServer ConnectedServer { get; }
+
         ICloudAccount Account { get; }
 
         ICloudProjects Projects { get; }

@@ -57,6 +57,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             container.BindInterfacesAndSelfTo<SerializationCloudService>().AsSingle();
             container.BindInterfacesAndSelfTo<LoadingPermissionService>().AsSingle();
 
+            container.BindInterfacesAndSelfTo<DeviceSettingsService>().AsSingle();
+            container.BindInterfacesAndSelfTo<PhotonConnectionService>().AsSingle();
+
             container.BindInterfacesAndSelfTo<ProjectService>().AsSingle();
             container.BindInterfacesAndSelfTo<PlacementService>().AsSingle();
             container.BindInterfacesAndSelfTo<ProgressMonitorService>().AsSingle().NonLazy();

@@ -1,3 +1,6 @@
+using System.Threading.Tasks;
+using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
+
 namespace Talneto.BaselineZ.Platform.Core.Cloud.Projects
 {
     /// <summary>
@@ -6,5 +9,10 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Projects
     public interface ICloudProject
     {
         bool IsOwner { get; }
+
+        /// <summary>
+        /// Posts a file with a message on the project's timeline.
+        /// </summary>
+        Task<PostModel> PostFileWithMessage(string fileName, string message, string contentType, byte[] bytes);
     }
 }

@@ -1,3 +1,6 @@
+using System.Threading.Tasks;
+using Talneto.BaselineZ.Platform.Core.Cloud;
+
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 {
     /// <summary>
@@ -5,5 +8,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     /// </summary>
     public interface ISignInService
     {
+        /// <summary>
+        /// Signs in to the server again with the session kept on this device.
+        /// </summary>
+        Task<SignInResult> Reconnect(BaselineZServer server);
     }
 }

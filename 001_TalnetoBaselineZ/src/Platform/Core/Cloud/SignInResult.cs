@@ -1,0 +1,14 @@
+namespace Talneto.BaselineZ.Platform.Core.Cloud
+{
+    /// <summary>
+    /// How a sign-in ended.
+    /// </summary>
+    public enum SignInResult
+    {
+        Success,
+        SignInSuccessError,
+        AlreadyLoggedIn,
+        SignInFailedWithLockout,
+        SignInFailedNotAllowed
+    }
+}

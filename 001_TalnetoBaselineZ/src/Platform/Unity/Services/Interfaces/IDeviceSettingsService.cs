@@ -1,0 +1,10 @@
+namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
+{
+    /// <summary>
+    /// The settings kept on this device.
+    /// </summary>
+    public interface IDeviceSettingsService
+    {
+        DeviceSettings Settings { get; }
+    }
+}
