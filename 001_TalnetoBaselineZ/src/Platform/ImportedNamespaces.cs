@@ -16,3 +16,15 @@ namespace Talneto.BaselineZ.Platform.Unity.ViewModelAdmin.Data
 namespace Talneto.BaselineZPlatform.Systems.Trajectories
 {
 }
+
+namespace Talneto.BaselineZ.Platform.Runtime.Session
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Networking.Synchronizing
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Event
+{
+}

@@ -1,3 +1,4 @@
+using Talneto.BaselineZ.Client.Data.Repository;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Cloud.Projects;
 
@@ -30,6 +31,8 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
         private class CloudProjects : ICloudProjects
         {
             public ICloudProject ActiveProject { get; set; }
+
+            public IRepositoryService Repository { get; set; }
         }
     }
 }

@@ -1,3 +1,4 @@
+using Talneto.BaselineZ.Client.Data.Repository;
 using Talneto.BaselineZ.Platform.Core.Cloud.Projects;
 
 namespace Talneto.BaselineZ.Platform.Core.Cloud
@@ -8,5 +9,10 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
     public interface ICloudProjects
     {
         ICloudProject ActiveProject { get; }
+
+        /// <summary>
+        /// The repository of the signed-in user's projects, or null while nobody is signed in.
+        /// </summary>
+        IRepositoryService Repository { get; }
     }
 }

@@ -12,6 +12,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
     {
         public const string PresentationCreationFeature = "PresentationCreation";
 
+        /// <summary>
+        /// The features the app needs to show a project in the room.
+        /// </summary>
+        public static readonly string[] RequiredFeatures = { "GeologyViewer", "ARViewer" };
+
         private readonly IBaselineZCloudService m_cloudService;
 
         public LicenseRightsService(IBaselineZCloudService cloudService)
@@ -22,6 +27,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         public bool HasUserPresentationCreationRights()
         {
             return HasFeature(PresentationCreationFeature);
+        }
+
+        public bool IsMissingFeatures(out string[] missingFeatures)
+        {
+            missingFeatures = RequiredFeatures.Where(feature => !HasFeature(feature)).ToArray();
+            return missingFeatures.Length > 0;
         }
 
         private bool HasFeature(string feature)

@@ -6,5 +6,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     public interface ILicenseRightsService
     {
         bool HasUserPresentationCreationRights();
+
+        /// <summary>
+        /// True when the licence lacks any feature the app needs; the missing ones are given.
+        /// </summary>
+        bool IsMissingFeatures(out string[] missingFeatures);
     }
 }

@@ -25,5 +25,14 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         IGameObjectLookUp GameObjectLookUp { get; }
 
         ProjectCollection ProjectCollection { get; }
+
+        /// <summary>
+        /// Makes the project the selected one, which the project screens show.
+        /// </summary>
+        void SelectProject(ProjectModel project);
+
+        bool IsCollaboration();
+
+        string GetCollabRoomIdentifier(ProjectModel project);
     }
 }

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Talneto.BaselineZ.Platform.Unity.Settings
+{
+    /// <summary>
+    /// Values the screens use at run time.
+    /// </summary>
+    public class RuntimeVariableSettings : ScriptableObject
+    {
+        /// <summary>
+        /// Shown for a project without an image of its own.
+        /// </summary>
+        public Sprite DefaultCloudImage;
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
+using Talneto.BaselineZ.Platform.Core.Objects;
+using Talneto.BaselineZ.Platform.Unity.Controllers;
+using Talneto.BaselineZ.Platform.Unity.Factories;
+using Talneto.BaselineZ.Platform.Unity.Project;
+using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces;
+using UnityEngine;
+
+namespace Talneto.BaselineZPlatform.Platform.Unity.Services
+{
+    /// <summary>
+    /// Opens a project: it becomes the selected and open project, the model is scaled to the items'
+    /// bounds, each item gets its view model and game object under a new project collection in the
+    /// 3D space, and the load handlers run. Closing runs the close handlers and removes it all.
+    /// </summary>
+    public class ProjectOpenAndCloseService : IProjectOpenAndCloseService
+    {
+        private const string Space3DName = "Space3D";
+
+        private readonly ProjectService m_projectService;
+        private readonly IItemViewModelFactoryService m_viewModelFactory;
+        private readonly IScalingService m_scalingService;
+        private readonly ProjectLoadAndCloseEventsService m_projectEvents;
+        private readonly IProgressMonitorService m_progressMonitor;
+
+        public ProjectOpenAndCloseService(ProjectService projectService, IItemViewModelFactoryService viewModelFactory, IScalingService scalingService,
+            ProjectLoadAndCloseEventsService projectEvents, IProgressMonitorService progressMonitor)
+        {
+            m_projectService = projectService;
+            m_viewModelFactory = viewModelFactory;
+            m_scalingService = scalingService;
+            m_projectEvents = projectEvents;
+            m_progressMonitor = progressMonitor;
+        }
+
+        public void OpenProject(ProjectModel project, IEnumerable<Item> items)
+        {
+            CloseProject(null);
+            m_progressMonitor.StartLoading();
+
+            var itemList = items.ToList();
+            var bounds = new Bounds(itemList.Count > 0 ? itemList[0].Location : Vector3.zero, Vector3.zero);
+            itemList.ForEach(item => bounds.Encapsulate(item.Location));
+            m_scalingService.FitToBounds(bounds);
+
+            var root = new GameObject(project.Name);
+            var space3D = GameObject.Find(Space3DName);
+            if (space3D != null)
+            {
+                root.transform.SetParent(space3D.transform, false);
+            }
+
+            m_projectService.SelectProject(project);
+            var projectItem = new Talneto.BaselineZ.Platform.Core.Objects.Project(project.Id) { Name = project.Name };
+            m_projectService.SetOpenProject(new ProjectViewModel(projectItem, m_viewModelFactory), root.AddComponent<ProjectCollection>(), false);
+            itemList.ForEach(projectItem.Add);
+
+            m_projectEvents.ProjectLoaded();
+            m_progressMonitor.StopLoading();
+        }
+
+        public void CloseProject(Action onClosed, bool setToCloud = false, bool setRoomToOnline = false)
+        {
+            if (m_projectService.Project != null)
+            {
+                m_projectEvents.ProjectClosed();
+                UnityEngine.Object.Destroy(m_projectService.ProjectCollection.gameObject);
+                m_projectService.ClearOpenProject();
+            }
+
+            onClosed?.Invoke();
+        }
+    }
+}
