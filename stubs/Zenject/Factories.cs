@@ -90,6 +90,15 @@ namespace Zenject
             });
     }
 
+    /// <summary>Instantiates the given prefab through the container and returns its TValue component.</summary>
+    public class PrefabFactory<TValue> : IFactory<UnityEngine.Object, TValue>
+    {
+        [Inject] private DiContainer m_container;
+
+        public virtual TValue Create(UnityEngine.Object prefab)
+            => (TValue)(object)m_container.InstantiatePrefabCore(prefab, null, typeof(TValue), new List<TypedArg>());
+    }
+
     /// <summary>
     /// Instantiates the given prefab through the container, passing the three arguments to the
     /// TValue component it returns.

@@ -28,3 +28,35 @@ namespace Talneto.BaselineZ.Platform.Unity.Networking.Synchronizing
 namespace Talneto.BaselineZ.Platform.Unity.Event
 {
 }
+
+namespace Talneto.BaselineZ.Platform.Systems.ObjectManipulation
+{
+}
+
+namespace Talneto.BaselineZ.Geology.Unity.Menus
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Robi.Progress
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Systems.Notification.Services.Interfaces
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Systems.MenuPanels.Teleportation
+{
+}
+
+namespace Talneto.BaselineZPlatform.Signals
+{
+}
+
+namespace Talneto.BaselineZPlatform.Systems.Signals
+{
+}
+
+namespace Talneto.BaselineZPlatform.Systems.Colocation
+{
+}

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 
 namespace Talneto.BaselineZ.Geology.Unity.Application
@@ -14,5 +15,39 @@ namespace Talneto.BaselineZ.Geology.Unity.Application
 
         [Header("Panels")]
         public float ShowPanelDelay = 0.5f;
+
+        public float PanelAnimDuration = 0.2f;
+
+        public Ease PanelAnimEase = Ease.OutQuad;
+
+        /// <summary>
+        /// The scale a panel opens from and closes to.
+        /// </summary>
+        public float PanelHiddenScale = 0.8f;
+
+        /// <summary>
+        /// Grows and fades the panel in; it takes input once open when interactable is set.
+        /// </summary>
+        public Tween OpenPanelAnimation(Transform panel, CanvasGroup canvasGroup, bool interactable)
+        {
+            return AnimatePanel(panel, canvasGroup, 1f, 1f, interactable);
+        }
+
+        /// <summary>
+        /// Shrinks and fades the panel out.
+        /// </summary>
+        public Tween ClosePanelAnimation(Transform panel, CanvasGroup canvasGroup, bool interactable)
+        {
+            return AnimatePanel(panel, canvasGroup, PanelHiddenScale, 0f, interactable);
+        }
+
+        private Tween AnimatePanel(Transform panel, CanvasGroup canvasGroup, float scale, float alpha, bool interactable)
+        {
+            canvasGroup.interactable = interactable;
+            var sequence = DOTween.Sequence();
+            sequence.Append(panel.DOScale(scale, PanelAnimDuration).SetEase(PanelAnimEase));
+            sequence.Join(canvasGroup.DOFade(alpha, PanelAnimDuration).SetEase(PanelAnimEase));
+            return sequence;
+        }
     }
 }

@@ -2,13 +2,16 @@ using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Core.Cloud;
 using Talneto.BaselineZ.Platform.Core.CommandSystem;
 using Talneto.BaselineZ.Platform.Core.Services;
+using Talneto.BaselineZ.Platform.Systems.ContextMenus;
 using Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos;
 using Talneto.BaselineZ.Platform.Unity.FirstTimeUser;
 using Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Platform.Unity.Serialization;
 using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Services.MovementService;
+using Talneto.BaselineZPlatform.Platform.Unity.Services;
 using Zenject;
 
 namespace Talneto.BaselineZ.Platform.Unity.Application
@@ -61,6 +64,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             container.BindInterfacesAndSelfTo<PhotonConnectionService>().AsSingle();
 
             container.BindInterfacesAndSelfTo<ProjectService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ProjectOpenAndCloseService>().AsSingle();
+            container.BindInterfacesAndSelfTo<SelectHoverService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ContextMenuRequestService>().AsSingle();
+            container.BindFactory<UnityEngine.Object, ContextMenuBase, ContextMenuBase.Factory>().FromFactory<PrefabFactory<ContextMenuBase>>();
             container.BindInterfacesAndSelfTo<PlacementService>().AsSingle();
             container.BindInterfacesAndSelfTo<ProgressMonitorService>().AsSingle().NonLazy();
             container.BindInterfacesAndSelfTo<UnitSystemService>().AsSingle();

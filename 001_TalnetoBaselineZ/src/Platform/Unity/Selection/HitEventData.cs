@@ -1,9 +1,14 @@
+using UnityEngine;
+
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
-    /// What a pointer hit.
+    /// What a pointer hit: the object and the world point.
     /// </summary>
     public class HitEventData
     {
+        public GameObject TargetObject { get; set; }
+
+        public Vector3 Position { get; set; }
     }
 }

@@ -1,10 +1,29 @@
+using System;
+
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 {
     /// <summary>
-    /// One setting kept on this device.
+    /// One setting kept on this device; a new value raises ValueChanged.
     /// </summary>
     public class DeviceSetting<T>
     {
-        public T Value { get; set; }
+        private T m_value;
+
+        public DeviceSetting(T defaultValue = default)
+        {
+            m_value = defaultValue;
+        }
+
+        public event Action<T> ValueChanged;
+
+        public T Value
+        {
+            get => m_value;
+            set
+            {
+                m_value = value;
+                ValueChanged?.Invoke(value);
+            }
+        }
     }
 }

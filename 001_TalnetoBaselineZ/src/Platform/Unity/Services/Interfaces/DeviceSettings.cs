@@ -1,3 +1,5 @@
+using Talneto.BaselineZPlatform.Platform.Platform.Unity.Systems.UI_System.Misc_Components;
+
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 {
     /// <summary>
@@ -9,5 +11,19 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         /// Keeps the shared rooms on this device only.
         /// </summary>
         public DeviceSetting<bool> ForcePhotonOfflineMode { get; } = new DeviceSetting<bool>();
+
+        /// <summary>
+        /// The shape of the aura the menus sit on, as a UIAuraShapeOption.
+        /// </summary>
+        public DeviceSetting<int> UIAuraShape { get; } = new DeviceSetting<int>((int)UIAuraShapeOption.Cylinder);
+
+        /// <summary>
+        /// Metres from the aura's centre to its menus.
+        /// </summary>
+        public DeviceSetting<float> UIAuraCylinderRadius { get; } = new DeviceSetting<float>(1.25f);
+
+        public DeviceSetting<float> UIAuraCubeLength { get; } = new DeviceSetting<float>(2f);
+
+        public DeviceSetting<float> UIAuraCubeWidth { get; } = new DeviceSetting<float>(2f);
     }
 }

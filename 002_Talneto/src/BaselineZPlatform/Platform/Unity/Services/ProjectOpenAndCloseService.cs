@@ -38,6 +38,8 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
             m_progressMonitor = progressMonitor;
         }
 
+        public event Action OnProjectOpened;
+
         public void OpenProject(ProjectModel project, IEnumerable<Item> items)
         {
             CloseProject(null);
@@ -62,6 +64,7 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 
             m_projectEvents.ProjectLoaded();
             m_progressMonitor.StopLoading();
+            OnProjectOpened?.Invoke();
         }
 
         public void CloseProject(Action onClosed, bool setToCloud = false, bool setRoomToOnline = false)

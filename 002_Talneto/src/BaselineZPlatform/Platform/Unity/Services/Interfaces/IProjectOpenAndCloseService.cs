@@ -10,6 +10,8 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces
     /// </summary>
     public interface IProjectOpenAndCloseService
     {
+        event Action OnProjectOpened;
+
         void OpenProject(ProjectModel project, IEnumerable<Item> items);
 
         /// <summary>

@@ -1,0 +1,22 @@
+using System;
+
+namespace Talneto.BaselineZHead.Systems.UIAura.Scripts.Services
+{
+    /// <summary>
+    /// Connects menus to the aura around the user.
+    /// </summary>
+    public interface IUIAuraService
+    {
+        event Action<UIAuraMenuConnection> UIConnectionRequest;
+
+        event Action<UIAuraMenuConnection> AuraConnectionRequest;
+
+        event Action<bool> UIAuraToggleRequest;
+
+        float Offset { get; set; }
+
+        void SetAuraConnection(UIAuraMenuConnection connection);
+
+        void ConnectUI(UIAuraMenuConnection connection);
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+using Zenject;
+
+namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
+{
+    /// <summary>
+    /// Makes its object manipulable through the manipulation service and passes on when any of the
+    /// manipulators starts or ends a manipulation.
+    /// </summary>
+    public class ManipulationMediator : MonoBehaviour
+    {
+        private IManipulationService m_manipulationService;
+        private IObjectManipulator[] m_manipulators = new IObjectManipulator[0];
+
+        public event Action ObjectManipulationStarted;
+        public event Action ObjectManipulationEnded;
+
+        public IObjectManipulator[] Manipulators => m_manipulators;
+
+        [Inject]
+        public void Construct(IManipulationService manipulationService)
+        {
+            m_manipulationService = manipulationService;
+        }
+
+        private void Awake()
+        {
+            m_manipulators = m_manipulationService.PrepareInteractable(gameObject);
+            foreach (var manipulator in m_manipulators)
+            {
+                manipulator.ObjectManipulationStarted += OnStarted;
+                manipulator.ObjectManipulationEnded += OnEnded;
+            }
+        }
+
+        private void OnStarted()
+        {
+            ObjectManipulationStarted?.Invoke();
+        }
+
+        private void OnEnded()
+        {
+            ObjectManipulationEnded?.Invoke();
+        }
+    }
+}
