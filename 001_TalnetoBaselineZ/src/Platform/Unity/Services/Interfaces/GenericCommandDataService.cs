@@ -38,22 +38,22 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         /// </summary>
         public void RegisterHandler<T, T1, T2, T3>(string id, Action<T, T1, T2, T3> handler)
         {
-            RegisterHandler(id, handler);
+            RegisterHandler(id, (Delegate)handler);
         }
 
         public void RegisterHandler<T, T1, T2>(string id, Action<T, T1, T2> handler)
         {
-            RegisterHandler(id, handler);
+            RegisterHandler(id, (Delegate)handler);
         }
 
         public void RegisterHandler<T, T1>(string id, Action<T, T1> handler)
         {
-            RegisterHandler(id, handler);
+            RegisterHandler(id, (Delegate)handler);
         }
 
         public void RegisterHandler<T>(string id, Action<T> handler)
         {
-            RegisterHandler(id, handler);
+            RegisterHandler(id, (Delegate)handler);
         }
 
         public void RegisterHandler(string id, Delegate del)
@@ -71,7 +71,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 
         public void RemoveHandler<T>(string id, Action<T> handler)
         {
-            RemoveHandler(id, handler);
+            RemoveHandler(id, (Delegate)handler);
         }
 
         public void RemoveHandler(string id, Delegate handler)
