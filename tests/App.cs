@@ -1,0 +1,44 @@
+using System.Threading.Tasks;
+using Talneto.BaselineZ.Platform.Core.Services;
+using UnityEngine.StandIn;
+using Xunit;
+using Zenject;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Program.Tests
+{
+    /// <summary>Starts the app as the host does and runs frames.</summary>
+    public static class App
+    {
+        public static DiContainer Start(bool ar = false) => Host.Program.Start(ar).Container;
+
+        public static T Get<T>() => ServiceContainer.Instance.GetService<T>();
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Player.Frame();
+        }
+
+        /// <summary>Opens the North Field demo in the AR app, as a user does, and returns its root.</summary>
+        public static UnityEngine.GameObject OpenNorthField()
+        {
+            Start(true);
+            Run("click ARCanvas/ProjectList/Rows/North Field/Open", "call ARCanvas/ProjectDetail UIProjectDetailedView.OnClickViewInAR");
+            return UnityEngine.GameObject.Find("Space3D/North Field");
+        }
+
+        /// <summary>Runs host commands, as a user types them.</summary>
+        public static void Run(params string[] commands)
+        {
+            var host = new Host.Commands(System.IO.TextWriter.Null);
+            foreach (var command in commands) host.Execute(command);
+        }
+
+        public static T Wait<T>(Task<T> task)
+        {
+            Player.RunUntil(() => task.IsCompleted, 10f);
+            return task.Result;
+        }
+    }
+}
