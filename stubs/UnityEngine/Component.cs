@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Component : Object
     {
         private GameObject m_gameObject;
-        internal bool m_awoken, m_started, m_onEnableCalled;
+        internal bool m_playerAwoken, m_playerStarted, m_playerEnabled;
 
         internal virtual void AttachTo(GameObject go) => m_gameObject = go;
 

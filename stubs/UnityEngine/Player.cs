@@ -113,24 +113,24 @@ namespace UnityEngine.StandIn
 
         private static void Wake(Component c)
         {
-            if (!c.m_awoken)
+            if (!c.m_playerAwoken)
             {
-                c.m_awoken = true;
+                c.m_playerAwoken = true;
                 Messages.Invoke(c, "Awake");
                 if (c.m_isDestroyed) return;
             }
-            if (c is Behaviour b && b.enabled && !c.m_onEnableCalled && c.gameObject.activeInHierarchy)
+            if (c is Behaviour b && b.enabled && !c.m_playerEnabled && c.gameObject.activeInHierarchy)
             {
-                c.m_onEnableCalled = true;
+                c.m_playerEnabled = true;
                 Messages.Invoke(c, "OnEnable");
-                if (!c.m_started && !s_pendingStart.Contains(c)) s_pendingStart.Add(c);
+                if (!c.m_playerStarted && !s_pendingStart.Contains(c)) s_pendingStart.Add(c);
             }
         }
 
         private static void Sleep(Component c)
         {
-            if (!c.m_onEnableCalled) return;
-            c.m_onEnableCalled = false;
+            if (!c.m_playerEnabled) return;
+            c.m_playerEnabled = false;
             Messages.Invoke(c, "OnDisable");
         }
 
@@ -156,7 +156,7 @@ namespace UnityEngine.StandIn
 
         internal static void OnEnabledChanged(Behaviour b, bool enabled)
         {
-            if (b.gameObject == null || !b.gameObject.activeInHierarchy || !b.m_awoken) return;
+            if (b.gameObject == null || !b.gameObject.activeInHierarchy || !b.m_playerAwoken) return;
             if (enabled) Wake(b);
             else Sleep(b);
         }
@@ -210,7 +210,7 @@ namespace UnityEngine.StandIn
         {
             if (c.m_isDestroyed) return;
             if (c.gameObject.activeInHierarchy) Sleep(c);
-            if (c.m_awoken) Messages.Invoke(c, "OnDestroy");
+            if (c.m_playerAwoken) Messages.Invoke(c, "OnDestroy");
             c.m_isDestroyed = true;
             if (c is MonoBehaviour mb) Coroutines.StopAll(mb);
             s_pendingStart.Remove(c);
@@ -235,8 +235,8 @@ namespace UnityEngine.StandIn
             foreach (var c in s_pendingStart.OrderBy(ExecutionOrder).ToList())
             {
                 s_pendingStart.Remove(c);
-                if (c.m_isDestroyed || c.m_started || !(c is Behaviour b) || !b.isActiveAndEnabled) continue;
-                c.m_started = true;
+                if (c.m_isDestroyed || c.m_playerStarted || !(c is Behaviour b) || !b.isActiveAndEnabled) continue;
+                c.m_playerStarted = true;
                 Messages.Invoke(c, "Start");
             }
 
@@ -265,7 +265,7 @@ namespace UnityEngine.StandIn
         {
             foreach (var b in behaviours)
             {
-                if (b.m_isDestroyed || !b.m_started || !b.isActiveAndEnabled) continue;
+                if (b.m_isDestroyed || !b.m_playerStarted || !b.isActiveAndEnabled) continue;
                 Messages.Invoke(b, message);
             }
         }
