@@ -27,6 +27,7 @@ namespace Program.Tests
         [Fact]
         public void UnitSystem_ShowsAndConvertsInTheChosenSystem()
         {
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             var units = new UnitSystemService(UnityThreadHelperService.Instance);
             Assert.Equal("2.0 m", units.ToDisplayString(2f, "Depth"));
 
@@ -42,6 +43,7 @@ namespace Program.Tests
         [Fact]
         public void UnitSystem_KeepsValuesOfUnknownTemplates_AndIgnoresUnknownSystems()
         {
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             var units = new UnitSystemService(UnityThreadHelperService.Instance) { UnitSystemName = "SI" };
             Assert.Equal("1.571 rad", units.ToDisplayString(90f, "Angle"));
             Assert.Equal("2.5", units.ToDisplayString(2.46f, "No such template"));
