@@ -27,8 +27,6 @@ namespace DG.Tweening
         public static int Kill(object target, bool complete = false)
             => KillWhere(t => target != null && ReferenceEquals(t.m_target, target), complete);
 
-        public static int KillAll(bool complete = false) => KillWhere(t => true, complete);
-
         private static int KillWhere(Func<Tween, bool> match, bool complete)
         {
             var hits = TweenManager.Running().Where(match).ToList();

@@ -61,26 +61,8 @@ namespace DG.Tweening
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
             => DOTween.To(() => target.position, v => target.position = v, endValue, duration).On(target);
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.position.x, v => target.position = With(target.position, 0, v), endValue, duration).On(target);
-
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.position.y, v => target.position = With(target.position, 1, v), endValue, duration).On(target);
-
-        public static Tweener DOMoveZ(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.position.z, v => target.position = With(target.position, 2, v), endValue, duration).On(target);
-
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
             => DOTween.To(() => target.localPosition, v => target.localPosition = v, endValue, duration).On(target);
-
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.localPosition.x, v => target.localPosition = With(target.localPosition, 0, v), endValue, duration).On(target);
-
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.localPosition.y, v => target.localPosition = With(target.localPosition, 1, v), endValue, duration).On(target);
-
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.localPosition.z, v => target.localPosition = With(target.localPosition, 2, v), endValue, duration).On(target);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
             => DOTween.To(() => target.localScale, v => target.localScale = v, endValue, duration).On(target);
@@ -89,18 +71,8 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration)
             => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
-        public static Tweener DOScaleX(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.localScale.x, v => target.localScale = With(target.localScale, 0, v), endValue, duration).On(target);
-
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
             => DOTween.To(() => target.localScale.y, v => target.localScale = With(target.localScale, 1, v), endValue, duration).On(target);
-
-        public static Tweener DOScaleZ(this Transform target, float endValue, float duration)
-            => DOTween.To(() => target.localScale.z, v => target.localScale = With(target.localScale, 2, v), endValue, duration).On(target);
-
-        /// <summary>Turns to the world Euler angles, each axis the short way round.</summary>
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
-            => EulerTween(() => target.eulerAngles, v => target.rotation = Quaternion.Euler(v), endValue, duration).On(target);
 
         /// <summary>Turns to the local Euler angles, each axis the short way round.</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
@@ -108,17 +80,6 @@ namespace DG.Tweening
 
         public static Tweener DORotateQuaternion(this Transform target, Quaternion endValue, float duration)
             => QuaternionTween(() => target.rotation, v => target.rotation = v, endValue, duration).On(target);
-
-        public static Tweener DOLocalRotateQuaternion(this Transform target, Quaternion endValue, float duration)
-            => QuaternionTween(() => target.localRotation, v => target.localRotation = v, endValue, duration).On(target);
-
-        /// <summary>Turns to face the world point, as seen from where the transform is when the tween starts.</summary>
-        public static Tweener DOLookAt(this Transform target, Vector3 towards, float duration)
-        {
-            var t = QuaternionTween(() => target.rotation, v => target.rotation = v, Quaternion.identity, duration);
-            t.ResolveEnd = (start, end) => towards == target.position ? start : Quaternion.LookRotation(towards - target.position);
-            return t.On(target);
-        }
 
         private static Vector3 With(Vector3 v, int axis, float value)
         {
@@ -154,24 +115,6 @@ namespace DG.Tweening
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
             => DOTween.To(() => target.color, v => target.color = v, endValue, duration).On(target);
 
-        public static Tweener DOFillAmount(this Image target, float endValue, float duration)
-            => DOTween.To(() => target.fillAmount, v => target.fillAmount = v, Mathf.Clamp01(endValue), duration).On(target);
-
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
-            => DOTween.To(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration).On(target);
-
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
-            => DOTween.To(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration).On(target);
-
-        public static Tweener DONormalizedPos(this ScrollRect target, Vector2 endValue, float duration)
-            => DOTween.To(() => target.normalizedPosition, v => target.normalizedPosition = v, endValue, duration).On(target);
-
-        public static Tweener DOHorizontalNormalizedPos(this ScrollRect target, float endValue, float duration)
-            => DOTween.To(() => target.horizontalNormalizedPosition, v => target.horizontalNormalizedPosition = v, endValue, duration).On(target);
-
-        public static Tweener DOVerticalNormalizedPos(this ScrollRect target, float endValue, float duration)
-            => DOTween.To(() => target.verticalNormalizedPosition, v => target.verticalNormalizedPosition = v, endValue, duration).On(target);
-
         #endregion
 
         #region Material
@@ -182,9 +125,6 @@ namespace DG.Tweening
 
         public static Tweener DOColor(this Material target, Color endValue, float duration)
             => DOTween.To(() => target.color, v => target.color = v, endValue, duration).On(target);
-
-        public static Tweener DOFloat(this Material target, float endValue, string property, float duration)
-            => DOTween.To(() => target.GetFloat(property), v => target.SetFloat(property, v), endValue, duration).On(target);
 
         #endregion
 

@@ -43,8 +43,6 @@ namespace DG.Tweening
         /// <summary>False once the tween is killed, which it is on completion.</summary>
         public bool IsActive() => m_active;
 
-        public bool IsPlaying() => m_active && !m_completed;
-
         /// <summary>Stops the tween, optionally jumping to its end first; nested tweens obey only their sequence.</summary>
         public void Kill(bool complete = false)
         {

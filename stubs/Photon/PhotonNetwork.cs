@@ -71,8 +71,6 @@ namespace Photon.Pun
 
         public static Player[] PlayerList => s_room == null ? new Player[0] : s_room.Players.Values.OrderBy(p => p.ActorNumber).ToArray();
 
-        public static Player[] PlayerListOthers => PlayerList.Where(p => !p.IsLocal).ToArray();
-
         /// <summary>
         /// Offline mode needs no server: turning it on (only while disconnected) makes the client ready
         /// at once and raises OnConnectedToMaster; turning it off leaves the offline room.

@@ -44,10 +44,6 @@ namespace Photon.Pun
             }
         }
 
-        public int OwnerActorNr => m_ownerActorNr;
-
-        public int CreatorActorNr => m_creatorActorNr;
-
         /// <summary>The owning player while it is in the current room; null for room and scene views.</summary>
         public Player Owner => m_ownerActorNr == 0 ? null : PhotonNetwork.CurrentRoom?.GetPlayer(m_ownerActorNr);
 
@@ -55,10 +51,6 @@ namespace Photon.Pun
         public Player Controller => Owner ?? PhotonNetwork.MasterClient;
 
         public bool IsMine => Owner != null ? Owner.IsLocal : PhotonNetwork.IsMasterClient;
-
-        public bool IsRoomView => m_creatorActorNr == 0;
-
-        public object[] InstantiationData => m_instantiationData;
 
         /// <summary>The object PhotonNetwork.Instantiate made this view part of; null for scene views.</summary>
         internal GameObject InstantiatedRoot => m_instantiatedRoot;
@@ -215,8 +207,6 @@ namespace Photon.Pun
         /// <summary>Server time of sending, in seconds.</summary>
         public double SentServerTime => (uint)m_timestamp / 1000.0;
 
-        public int SentServerTimestamp => m_timestamp;
-
         public override string ToString() => $"[PhotonMessageInfo: Sender='{Sender}' Senttime={SentServerTime}]";
     }
 
@@ -233,26 +223,6 @@ namespace Photon.Pun
         }
 
         public bool IsWriting { get; }
-
-        public void SendNext(object obj)
-        {
-            if (!IsWriting)
-            {
-                Debug.LogError("Error: you cannot write/send to a stream that's being read.");
-                return;
-            }
-            m_values.Add(obj);
-        }
-
-        public object ReceiveNext()
-        {
-            if (IsWriting)
-            {
-                Debug.LogError("Error: you cannot read this stream that you are writing!");
-                return null;
-            }
-            return m_read < m_values.Count ? m_values[m_read++] : null;
-        }
     }
 
     /// <summary>

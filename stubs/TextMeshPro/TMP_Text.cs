@@ -34,10 +34,6 @@ namespace TMPro
 
         public float fontSize { get => m_fontSize; set => m_fontSize = value; }
 
-        public bool enableAutoSizing { get => m_enableAutoSizing; set => m_enableAutoSizing = value; }
-
-        public bool richText { get => m_isRichText; set => m_isRichText = value; }
-
         public TextAlignmentOptions alignment { get => m_textAlignment; set => m_textAlignment = value; }
 
         /// <summary>The horizontal part of the alignment; setting it keeps the vertical part.</summary>

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, LinuxPlayer = 13, LinuxEditor = 16, Android = 11, IPhonePlayer = 8, WebGLPlayer = 17, OSXPlayer = 1 }
 
-    public enum SystemLanguage { English = 10, Unknown = 43 }
-
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
@@ -31,22 +29,11 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath => Path.GetTempPath();
-        public static string dataPath => Directory.GetCurrentDirectory();
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static bool isFocused { get; internal set; } = true;
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
         public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Program";
-        public static string companyName { get; set; } = string.Empty;
         public static string identifier { get; set; } = string.Empty;
-        public static string unityVersion => "stand-in";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>True once Quit was called; the host ends its loop then.</summary>

@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
-        public int priority { get; set; }
-
         public event Action<AsyncOperation> completed
         {
             add

@@ -79,8 +79,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
 
         public Coroutine StartCoroutine(string methodName)
@@ -97,10 +95,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time, -1f));
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(InvokeLater(methodName, time, repeatRate));
-
-        public void CancelInvoke() => StopAllCoroutines();
-
         private IEnumerator InvokeLater(string methodName, float time, float repeatRate)
         {
             yield return new WaitForSeconds(time);
@@ -110,8 +104,6 @@ namespace UnityEngine
                 if (repeatRate >= 0) yield return new WaitForSeconds(repeatRate);
             } while (repeatRate >= 0);
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -40,8 +40,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public Scene scene => transform.parent == null ? m_scene : transform.root.gameObject.m_scene;
 
         internal void MoveToScene(Scene target) => m_scene = target;
@@ -158,14 +156,6 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var c in GetComponentsInChildren<MonoBehaviour>(true))
-            {
-                Messages.Invoke(c, methodName, value);
-            }
-        }
-
         #endregion
 
         #region Find
@@ -196,30 +186,8 @@ namespace UnityEngine
             return !anchored || t == null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-            => Player.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-
         #endregion
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
-            go.AddComponent<MeshRenderer>();
-            switch (type)
-            {
-                case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
-                default: go.AddComponent<BoxCollider>(); break;
-            }
-            return go;
-        }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -25,24 +25,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta { get; set; }
-        public static int touchCount => 0;
-        public static bool anyKey => s_held.Count > 0;
-        public static bool anyKeyDown => s_down.Count > 0;
-        public static string inputString { get; private set; } = string.Empty;
 
         /// <summary>Host side: the key goes down at the start of the next frame and up the frame after.</summary>
         public static void Press(KeyCode key) => s_queued.Add(key);
-
-        /// <summary>Host side: holds or releases a key.</summary>
-        public static void SetHeld(KeyCode key, bool held)
-        {
-            if (held) s_held.Add(key);
-            else s_held.Remove(key);
-        }
-
-        /// <summary>Host side: sets the value of a named axis.</summary>
-        public static void SetAxis(string axisName, float value) => s_axes[axisName] = value;
 
         internal static void BeginFrame()
         {
@@ -63,15 +48,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => s_held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
         public static bool GetKey(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKey(k);
         public static bool GetKeyDown(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKeyDown(k);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
-        public static bool GetButtonDown(string buttonName) => false;
     }
 }

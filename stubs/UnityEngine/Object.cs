@@ -32,8 +32,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_instanceId;
-
         public override string ToString() => $"{name} ({GetType().FullName})";
 
         public override int GetHashCode() => m_instanceId;

@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public bool enabled { get => m_enabled; set => m_enabled = value; }
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
@@ -61,45 +60,9 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-
-        private float WorldRadius { get { var s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
-
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * WorldRadius * 2f);
-
-        internal override bool RaycastLocal(Ray ray, out float distance)
-        {
-            var c = transform.TransformPoint(center);
-            var oc = ray.origin - c;
-            float b = Vector3.Dot(oc, ray.direction), cc = oc.sqrMagnitude - WorldRadius * WorldRadius;
-            float disc = b * b - cc;
-            distance = 0f;
-            if (disc < 0f) return false;
-            float t = -b - Mathf.Sqrt(disc);
-            if (t < 0f) t = -b + Mathf.Sqrt(disc);
-            if (t < 0f) return false;
-            distance = t;
-            return true;
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, new Vector3(radius * 2f, height, radius * 2f)));
-    }
-
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         public override Bounds bounds
         {
@@ -114,24 +77,6 @@ namespace UnityEngine
         }
     }
 
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public RigidbodyConstraints constraints { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
-    }
-
-    [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
-
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public struct RaycastHit
@@ -143,7 +88,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider => m_collider;
         public Transform transform => m_collider != null ? m_collider.transform : null;
-        public Rigidbody rigidbody => m_collider != null ? m_collider.attachedRigidbody : null;
     }
 
     public struct LayerMask
@@ -167,10 +111,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
-
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
 
@@ -200,18 +140,5 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            var hits = RaycastAll(ray, maxDistance, layerMask);
-            int n = Math.Min(hits.Length, results.Length);
-            Array.Copy(hits, results, n);
-            return n;
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-            => Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
-
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
     }
 }

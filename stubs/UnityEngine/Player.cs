@@ -309,8 +309,6 @@ namespace UnityEngine.StandIn
             }
         }
 
-        public override SynchronizationContext CreateCopy() => this;
-
         internal void RunPending()
         {
             while (true)

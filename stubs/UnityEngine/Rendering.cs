@@ -8,29 +8,19 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public enum MonoOrStereoscopicEye { Left, Right, Mono }
-
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
         public static Camera current => main;
-
-        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>();
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float aspect { get; set; } = 16f / 9f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public float depth { get; set; }
-        public RenderTexture targetTexture { get; set; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public bool stereoEnabled => false;
 
         /// <summary>Perspective ray through a screen point (pixels, origin bottom left).</summary>
         public Ray ScreenPointToRay(Vector3 pos)
@@ -46,52 +36,17 @@ namespace UnityEngine
             return new Ray(transform.position, transform.rotation * local);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            var local = transform.InverseTransformPoint(position);
-            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            if (Mathf.Abs(local.z) < 1e-6f) return new Vector3(0.5f, 0.5f, local.z);
-            return new Vector3(local.x / (local.z * tan * aspect) * 0.5f + 0.5f, local.y / (local.z * tan) * 0.5f + 0.5f, local.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            var v = WorldToViewportPoint(position);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            var local = new Vector3((position.x * 2f - 1f) * tan * aspect * position.z, (position.y * 2f - 1f) * tan * position.z, position.z);
-            return transform.TransformPoint(local);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-            => ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
-
         public void Render() { }
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public static class Screen
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi => 96f;
-        public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
 
     public class Renderer : Component
     {
@@ -101,7 +56,6 @@ namespace UnityEngine
         public bool enabled { get => m_enabled; set => m_enabled = value; }
         public bool isVisible => m_enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
         public bool receiveShadows { get; set; } = true;
 
@@ -141,10 +95,6 @@ namespace UnityEngine
                 return b;
             }
         }
-
-        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
-
-        public void GetPropertyBlock(MaterialPropertyBlock properties) { }
     }
 
     public class MeshRenderer : Renderer { }
@@ -152,10 +102,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-
-        public float GetBlendShapeWeight(int index) => 0f;
-
-        public void SetBlendShapeWeight(int index, float value) { }
     }
 
     public class LineRenderer : Renderer
@@ -171,7 +117,6 @@ namespace UnityEngine
         public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
 
@@ -180,12 +125,6 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => m_positions[index];
 
         public void SetPositions(Vector3[] positions) => m_positions = (Vector3[])positions.Clone();
-
-        public int GetPositions(Vector3[] positions)
-        {
-            Array.Copy(m_positions, positions, Math.Min(positions.Length, m_positions.Length));
-            return m_positions.Length;
-        }
     }
 
     public class MeshFilter : Component
@@ -202,12 +141,9 @@ namespace UnityEngine
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
-        public int vertexCount => vertices.Length;
-        public Rendering.IndexFormat indexFormat { get; set; }
 
         public Bounds bounds
         {
@@ -220,21 +156,14 @@ namespace UnityEngine
             }
         }
 
-        public void SetVertices(List<Vector3> inVertices) => vertices = inVertices.ToArray();
         public void SetTriangles(int[] inTriangles, int submesh) => triangles = inTriangles;
         public void SetTriangles(List<int> inTriangles, int submesh) => triangles = inTriangles.ToArray();
-        public void SetColors(List<Color> inColors) => colors = inColors.ToArray();
-        public void SetUVs(int channel, List<Vector2> uvs) => uv = uvs.ToArray();
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; uv = new Vector2[0]; }
     }
 
     public sealed class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
-
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     public class Material : Object
@@ -251,7 +180,6 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
 
         public Color color
         {
@@ -275,21 +203,9 @@ namespace UnityEngine
         public float GetFloat(int property) => GetFloat(property.ToString());
         public void SetInt(string property, int value) => m_properties[property] = value;
         public int GetInt(string property) => m_properties.TryGetValue(property, out var v) && v is int i ? i : 0;
-        public void SetVector(string property, Vector4 value) => m_properties[property] = value;
-        public Vector4 GetVector(string property) => m_properties.TryGetValue(property, out var v) && v is Vector4 x ? x : Vector4.zero;
         public void SetTexture(string property, Texture value) => m_properties[property] = value;
         public void SetTexture(int property, Texture value) => m_properties[property.ToString()] = value;
         public Texture GetTexture(string property) => m_properties.TryGetValue(property, out var v) ? v as Texture : null;
-        public bool HasProperty(string property) => m_properties.ContainsKey(property);
-        public void EnableKeyword(string keyword) => m_properties["keyword:" + keyword] = true;
-        public void DisableKeyword(string keyword) => m_properties.Remove("keyword:" + keyword);
-        public bool IsKeywordEnabled(string keyword) => m_properties.ContainsKey("keyword:" + keyword);
-    }
-
-    public sealed class MaterialPropertyBlock
-    {
-        public void SetColor(string name, Color value) { }
-        public void SetFloat(string name, float value) { }
     }
 
     public class Texture : Object
@@ -297,13 +213,10 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
         public int anisoLevel { get; set; } = 1;
     }
 
     public enum FilterMode { Point, Bilinear, Trilinear }
-
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
 
@@ -325,19 +238,10 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
         public TextureFormat format { get; private set; }
-        public bool isReadable => true;
 
-        public Color GetPixel(int x, int y) => m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color color) => m_pixels[y * width + x] = color;
-        public Color[] GetPixels() => m_pixels.Select(p => (Color)p).ToArray();
-        public void SetPixels(Color[] colors) => m_pixels = colors.Select(c => (Color32)c).ToArray();
-        public Color32[] GetPixels32() => (Color32[])m_pixels.Clone();
         public void SetPixels32(Color32[] colors) => m_pixels = (Color32[])colors.Clone();
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public byte[] EncodeToPNG() => new byte[0];
-        public byte[] EncodeToJPG() => new byte[0];
-        public byte[] GetRawTextureData() => m_pixels.SelectMany(p => new[] { p.r, p.g, p.b, p.a }).ToArray();
 
         public bool Reinitialize(int w, int h)
         {
@@ -345,11 +249,6 @@ namespace UnityEngine
             height = h;
             m_pixels = new Color32[w * h];
             return true;
-        }
-
-        public void LoadRawTextureData(byte[] data)
-        {
-            for (int i = 0; i + 3 < data.Length && i / 4 < m_pixels.Length; i += 4) m_pixels[i / 4] = new Color32(data[i], data[i + 1], data[i + 2], data[i + 3]);
         }
 
         /// <summary>Reads the image size from its header; the pixels are not decoded.</summary>
@@ -382,9 +281,6 @@ namespace UnityEngine
             Reinitialize(w, h);
             return true;
         }
-
-        public static Texture2D whiteTexture => new Texture2D(4, 4);
-        public static Texture2D blackTexture => new Texture2D(4, 4);
     }
 
     public class RenderTexture : Texture
@@ -416,31 +312,11 @@ namespace UnityEngine
     {
         public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
         public LightShadows shadows { get; set; }
     }
 
     public enum LightShadows { None, Hard, Soft }
-
-    public static class RenderSettings
-    {
-        public static Material skybox { get; set; }
-        public static Color ambientLight { get; set; } = Color.gray;
-        public static bool fog { get; set; }
-        public static Rendering.AmbientMode ambientMode { get; set; }
-    }
-
-    public static class QualitySettings
-    {
-        public static int antiAliasing { get; set; }
-        public static int vSyncCount { get; set; }
-    }
-
-    public sealed class Gradient
-    {
-        public Color Evaluate(float time) => Color.white;
-    }
 
     [Serializable]
     public class AnimationCurve
@@ -483,6 +359,4 @@ namespace UnityEngine
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-    public enum IndexFormat { UInt16, UInt32 }
-    public enum AmbientMode { Skybox, Trilight, Flat, Custom }
 }

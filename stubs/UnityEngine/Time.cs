@@ -7,10 +7,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup => (float)StandIn.Player.RealTime;
         public static double realtimeSinceStartupAsDouble => StandIn.Player.RealTime;

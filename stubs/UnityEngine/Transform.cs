@@ -80,24 +80,6 @@ namespace UnityEngine
             m_parent.Children.Insert(Math.Max(0, Math.Min(index, m_parent.Children.Count)), this);
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (var c in Children.ToList()) c.SetParent(null);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.m_parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
-        }
-
         /// <summary>Finds a child by name, or by a slash-separated path below this transform.</summary>
         public Transform Find(string n)
         {
@@ -174,12 +156,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 
-        public void GetPositionAndRotation(out Vector3 pos, out Quaternion rot)
-        {
-            pos = position;
-            rot = rotation;
-        }
-
         public void SetPositionAndRotation(Vector3 pos, Quaternion rot)
         {
             position = pos;
@@ -204,10 +180,6 @@ namespace UnityEngine
             set => rotation = Quaternion.FromToRotation(Vector3.up, value);
         }
 
-        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
-
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-
         #endregion
 
         #region Conversions
@@ -231,18 +203,11 @@ namespace UnityEngine
 
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
-
         public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
 
         #endregion
 
         #region Movement
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -283,10 +248,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public enum Edge { Left, Right, Top, Bottom }
-
-        public enum Axis { Horizontal, Vertical }
-
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
@@ -335,35 +296,6 @@ namespace UnityEngine
                 var size = sizeDelta + Vector2.Scale(anchorMax - anchorMin, parentSize);
                 return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var parentSize = parent is RectTransform p ? p.rect.size : Vector2.zero;
-            var s = sizeDelta;
-            if (axis == Axis.Horizontal) s.x = size - (anchorMax.x - anchorMin.x) * parentSize.x;
-            else s.y = size - (anchorMax.y - anchorMin.y) * parentSize.y;
-            sizeDelta = s;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            var r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
     }
 }

@@ -72,12 +72,6 @@ namespace Zenject
             return this;
         }
 
-        public ConcreteBinder<TContract> FromNew()
-        {
-            Info.Source = BindSource.New;
-            return this;
-        }
-
         public ConcreteBinder<TContract> FromInstance(TContract instance)
         {
             if (instance == null) throw new ZenjectException($"Null instance given to FromInstance for '{TypeName.Of(Info.ConcreteType)}'.");
@@ -90,13 +84,6 @@ namespace Zenject
         {
             Info.Source = BindSource.Method;
             Info.Method = context => method(context);
-            return this;
-        }
-
-        /// <summary>Gets the instance by resolving the concrete type (the To type) from the container.</summary>
-        public ConcreteBinder<TContract> FromResolve()
-        {
-            Info.Source = BindSource.Resolve;
             return this;
         }
 
@@ -126,13 +113,6 @@ namespace Zenject
         public ConcreteBinder<TContract> IfNotBound()
         {
             Info.IfNotBound = true;
-            return this;
-        }
-
-        /// <summary>Extra constructor or [Inject] arguments for the instances this binding builds, matched by type.</summary>
-        public ConcreteBinder<TContract> WithArguments(params object[] arguments)
-        {
-            Info.Arguments = arguments;
             return this;
         }
 

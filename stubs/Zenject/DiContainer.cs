@@ -41,10 +41,6 @@ namespace Zenject
             m_parents = parents.Where(p => p != null).Distinct().ToArray();
         }
 
-        public DiContainer[] ParentContainers => m_parents.ToArray();
-
-        public DiContainer CreateSubContainer() => new DiContainer(this);
-
         /// <summary>The instances this container's bindings hold so far, in binding order (the host lists them).</summary>
         public IEnumerable<object> Instances
             => m_bindings.Where(b => b.HasValue).Select(b => b.Value).Distinct(ReferenceEqualityComparer.Instance).ToList();

@@ -12,11 +12,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerMoveHandler : IEventSystemHandler { void OnPointerMove(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
@@ -37,8 +32,6 @@ namespace UnityEngine.EventSystems
         public void Use() => used = true;
     }
 
-    public enum PointerInputButton { Left, Right, Middle }
-
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
@@ -48,16 +41,10 @@ namespace UnityEngine.EventSystems
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public InputButton button { get; set; }
-        public int clickCount { get; set; } = 1;
-        public float clickTime { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public bool dragging { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject pointerClick { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered { get; } = new List<GameObject>();
@@ -70,7 +57,6 @@ namespace UnityEngine.EventSystems
         public float distance { get; set; }
         public Vector3 worldPosition { get; set; }
         public Vector3 worldNormal { get; set; }
-        public Vector2 screenPosition { get; set; }
         public bool isValid => gameObject != null;
     }
 
@@ -94,7 +80,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject { get; private set; }
         public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
-        public bool sendNavigationEvents { get; set; } = true;
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 

@@ -17,8 +17,6 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => m_listeners.Clear();
 
-        public int GetPersistentEventCount() => 0;
-
         protected void InvokeAll(params object[] args)
         {
             foreach (var listener in m_listeners.ToArray())

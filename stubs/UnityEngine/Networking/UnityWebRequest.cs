@@ -139,7 +139,6 @@ namespace UnityEngine.Rendering
     public struct AsyncGPUReadbackRequest
     {
         public bool done => true;
-        public bool hasError => false;
     }
 
     /// <summary>The stand-in has no GPU, so a readback is answered on the next frame.</summary>

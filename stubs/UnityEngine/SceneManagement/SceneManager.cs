@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
-
     public struct Scene : IEquatable<Scene>
     {
         internal Scene(int handle) { this.handle = handle; }
@@ -22,13 +20,7 @@ namespace UnityEngine.SceneManagement
 
         public string path => name;
 
-        public int buildIndex => SceneManager.BuildIndexOf(name);
-
         public bool isLoaded => SceneManager.IsLoaded(handle);
-
-        public bool IsValid() => handle != 0;
-
-        public int rootCount => GetRootGameObjects().Length;
 
         public GameObject[] GetRootGameObjects() => Player.Roots(this);
 
@@ -79,8 +71,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount => s_loaded.Count;
 
-        public static int sceneCountInBuildSettings => s_buildOrder.Count;
-
         public static Scene GetActiveScene() => s_active;
 
         public static bool SetActiveScene(Scene scene)
@@ -95,8 +85,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneAt(int index) => new Scene(s_loaded[index]);
 
         public static Scene GetSceneByName(string name) => new Scene(s_loaded.FirstOrDefault(h => NameOf(h) == name));
-
-        public static Scene GetSceneByBuildIndex(int buildIndex) => GetSceneByName(s_buildOrder.ElementAtOrDefault(buildIndex));
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Load(sceneName, mode);
 

@@ -29,10 +29,6 @@ namespace Unity.XR.CoreUtils
             set => m_OriginBaseGameObject = value;
         }
 
-        public GameObject CameraFloorOffsetObject { get => m_CameraFloorOffsetObject; set => m_CameraFloorOffsetObject = value; }
-
-        public float CameraYOffset { get => m_CameraYOffset; set => m_CameraYOffset = value; }
-
         /// <summary>The camera's position in the origin's space.</summary>
         public Vector3 CameraInOriginSpacePos => Origin.transform.InverseTransformPoint(Camera.transform.position);
 

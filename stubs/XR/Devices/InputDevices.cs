@@ -47,21 +47,15 @@ namespace UnityEngine.XR
         public static readonly InputFeatureUsage<bool> isTracked = new InputFeatureUsage<bool>("IsTracked");
         public static readonly InputFeatureUsage<InputTrackingState> trackingState = new InputFeatureUsage<InputTrackingState>("TrackingState");
         public static readonly InputFeatureUsage<bool> primaryButton = new InputFeatureUsage<bool>("PrimaryButton");
-        public static readonly InputFeatureUsage<bool> primaryTouch = new InputFeatureUsage<bool>("PrimaryTouch");
         public static readonly InputFeatureUsage<bool> secondaryButton = new InputFeatureUsage<bool>("SecondaryButton");
-        public static readonly InputFeatureUsage<bool> secondaryTouch = new InputFeatureUsage<bool>("SecondaryTouch");
         public static readonly InputFeatureUsage<bool> gripButton = new InputFeatureUsage<bool>("GripButton");
         public static readonly InputFeatureUsage<bool> triggerButton = new InputFeatureUsage<bool>("TriggerButton");
         public static readonly InputFeatureUsage<bool> menuButton = new InputFeatureUsage<bool>("MenuButton");
-        public static readonly InputFeatureUsage<bool> primary2DAxisClick = new InputFeatureUsage<bool>("Primary2DAxisClick");
-        public static readonly InputFeatureUsage<bool> primary2DAxisTouch = new InputFeatureUsage<bool>("Primary2DAxisTouch");
         public static readonly InputFeatureUsage<float> trigger = new InputFeatureUsage<float>("Trigger");
         public static readonly InputFeatureUsage<float> grip = new InputFeatureUsage<float>("Grip");
         public static readonly InputFeatureUsage<Vector2> primary2DAxis = new InputFeatureUsage<Vector2>("Primary2DAxis");
-        public static readonly InputFeatureUsage<Vector2> secondary2DAxis = new InputFeatureUsage<Vector2>("Secondary2DAxis");
         public static readonly InputFeatureUsage<Vector3> devicePosition = new InputFeatureUsage<Vector3>("DevicePosition");
         public static readonly InputFeatureUsage<Quaternion> deviceRotation = new InputFeatureUsage<Quaternion>("DeviceRotation");
-        public static readonly InputFeatureUsage<Vector3> deviceVelocity = new InputFeatureUsage<Vector3>("DeviceVelocity");
     }
 
     /// <summary>
@@ -208,13 +202,7 @@ namespace UnityEngine.XR
             lock (s_devices) return new InputDevice(s_devices.FirstOrDefault(d => d.IsAt(node)));
         }
 
-        public static void GetDevicesAtXRNode(XRNode node, List<InputDevice> inputDevices) => Fill(inputDevices, d => d.IsAt(node));
-
         public static void GetDevices(List<InputDevice> inputDevices) => Fill(inputDevices, d => true);
-
-        /// <summary>Devices that have every one of the desired characteristics.</summary>
-        public static void GetDevicesWithCharacteristics(InputDeviceCharacteristics desiredCharacteristics, List<InputDevice> inputDevices)
-            => Fill(inputDevices, d => (d.characteristics & desiredCharacteristics) == desiredCharacteristics);
 
         private static void Fill(List<InputDevice> list, Func<SimulatedDevice, bool> match)
         {

@@ -178,7 +178,6 @@ namespace UnityEngine.XR.Hands
         private readonly List<XRHandSubsystem> m_subsystems = new List<XRHandSubsystem>();
 
         public Handedness handedness { get => m_Handedness; set => m_Handedness = value; }
-        public List<JointToTransformReference> jointTransformReferences { get => m_JointTransformReferences; set => m_JointTransformReferences = value; }
 
         protected virtual void Update()
         {

@@ -195,7 +195,6 @@ namespace UnityEngine.InputSystem
 
             public TValue ReadValue<TValue>() where TValue : struct => action == null ? default : action.ReadValue<TValue>();
             public object ReadValueAsObject() => action?.ReadValueAsObject();
-            public bool ReadValueAsButton() => action != null && action.IsPressed();
 
             public override string ToString() => $"{{ action={action} phase={phase} }}";
         }
@@ -219,8 +218,6 @@ namespace UnityEngine.InputSystem
         }
 
         public static implicit operator InputAction(InputActionReference reference) => reference?.action;
-
-        public InputAction ToInputAction() => action;
     }
 
     /// <summary>An action given either directly or through a reference.</summary>

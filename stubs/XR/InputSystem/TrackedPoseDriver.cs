@@ -13,9 +13,6 @@ namespace UnityEngine.InputSystem.XR
         [SerializeField] private InputActionProperty m_PositionInput;
         [SerializeField] private InputActionProperty m_RotationInput;
 
-        public TrackingType trackingType { get => m_TrackingType; set => m_TrackingType = value; }
-        public UpdateType updateType { get => m_UpdateType; set => m_UpdateType = value; }
-        public InputActionProperty positionInput { get => m_PositionInput; set { m_PositionInput = value; EnableDirect(); } }
         public InputActionProperty rotationInput { get => m_RotationInput; set { m_RotationInput = value; EnableDirect(); } }
 
         /// <summary>Actions given directly (not through a reference) belong to the driver, which enables them.</summary>

@@ -96,7 +96,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         public Vector3 destinationPosition;
         public Quaternion destinationRotation;
-        public float requestTime;
         public MatchOrientation matchOrientation;
     }
 
@@ -112,13 +111,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
 
         protected TeleportRequest currentRequest { get => m_CurrentRequest; set => m_CurrentRequest = value; }
         protected bool validRequest { get => m_ValidRequest; set => m_ValidRequest = value; }
-
-        public virtual bool QueueTeleportRequest(TeleportRequest teleportRequest)
-        {
-            m_CurrentRequest = teleportRequest;
-            m_ValidRequest = true;
-            return true;
-        }
 
         protected virtual void Update()
         {

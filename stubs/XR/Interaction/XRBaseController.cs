@@ -45,14 +45,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
 
         [NonSerialized] private XRControllerState m_ControllerState = new XRControllerState();
 
-        /// <summary>Whether the device's pose moves this object.</summary>
-        public bool enableInputTracking { get => m_EnableInputTracking; set => m_EnableInputTracking = value; }
-
-        /// <summary>Whether the device's buttons drive the interaction states.</summary>
-        public bool enableInputActions { get => m_EnableInputActions; set => m_EnableInputActions = value; }
-
-        public XRControllerState currentControllerState { get => m_ControllerState; set => m_ControllerState = value ?? new XRControllerState(); }
-
         public InteractionState selectInteractionState => m_ControllerState.selectInteractionState;
         public InteractionState activateInteractionState => m_ControllerState.activateInteractionState;
         public InteractionState uiPressInteractionState => m_ControllerState.uiPressInteractionState;
@@ -86,9 +78,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         [SerializeField] private XRNode m_ControllerNode = XRNode.RightHand;
         [SerializeField] private float m_AxisToPressThreshold = 0.1f;
-
-        public XRNode controllerNode { get => m_ControllerNode; set => m_ControllerNode = value; }
-        public float axisToPressThreshold { get => m_AxisToPressThreshold; set => m_AxisToPressThreshold = value; }
 
         public InputDevice inputDevice => InputDevices.GetDeviceAtXRNode(m_ControllerNode);
 

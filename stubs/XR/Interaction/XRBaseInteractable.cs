@@ -59,12 +59,8 @@ namespace UnityEngine.XR.Interaction.Toolkit
         public List<IXRHoverInteractor> interactorsHovering => m_InteractorsHovering;
         public bool isHovered => m_InteractorsHovering.Count > 0;
 
-        public SelectEnterEvent firstSelectEntered { get => m_FirstSelectEntered; set => m_FirstSelectEntered = value; }
-        public SelectExitEvent lastSelectExited { get => m_LastSelectExited; set => m_LastSelectExited = value; }
         public SelectEnterEvent selectEntered { get => m_SelectEntered; set => m_SelectEntered = value; }
         public SelectExitEvent selectExited { get => m_SelectExited; set => m_SelectExited = value; }
-        public HoverEnterEvent firstHoverEntered { get => m_FirstHoverEntered; set => m_FirstHoverEntered = value; }
-        public HoverExitEvent lastHoverExited { get => m_LastHoverExited; set => m_LastHoverExited = value; }
         public HoverEnterEvent hoverEntered { get => m_HoverEntered; set => m_HoverEntered = value; }
         public HoverExitEvent hoverExited { get => m_HoverExited; set => m_HoverExited = value; }
 

@@ -43,15 +43,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
 
         public InteractionLayerMask interactionLayers { get => m_InteractionLayers; set => m_InteractionLayers = value; }
 
-        /// <summary>Where selected interactables are held; a child made on Awake when none is set.</summary>
-        public Transform attachTransform { get => m_AttachTransform; set => m_AttachTransform = value; }
-
-        /// <summary>While false the interactor does not select (and the manager ends its selections).</summary>
-        public bool allowSelect { get => m_AllowSelect; set => m_AllowSelect = value; }
-
-        /// <summary>While false the interactor does not hover (and the manager ends its hovers).</summary>
-        public bool allowHover { get => m_AllowHover; set => m_AllowHover = value; }
-
         public virtual bool isSelectActive => m_AllowSelect;
         public virtual bool isHoverActive => m_AllowHover;
 

@@ -174,12 +174,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
 
         public bool IsRegistered(IXRInteractable interactable) => interactable != null && m_Interactables.Contains(interactable);
 
-        public void GetRegisteredInteractors(List<IXRInteractor> results)
-        {
-            results.Clear();
-            results.AddRange(m_Interactors);
-        }
-
         public void GetRegisteredInteractables(List<IXRInteractable> results)
         {
             results.Clear();
@@ -189,12 +183,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         /// <summary>The registered interactable that owns the collider, or null.</summary>
         public IXRInteractable GetInteractableForCollider(Collider interactableCollider)
             => interactableCollider != null && m_ColliderToInteractable.TryGetValue(interactableCollider, out var interactable) ? interactable : null;
-
-        public bool TryGetInteractableForCollider(Collider interactableCollider, out IXRInteractable interactable)
-        {
-            interactable = GetInteractableForCollider(interactableCollider);
-            return interactable != null;
-        }
 
         #endregion
 

@@ -11,13 +11,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
         [SerializeField] private bool m_StopLineAtFirstRaycastHit = true;
         [SerializeField] private Transform m_LineOriginTransform;
 
-        public float lineWidth { get => m_LineWidth; set => m_LineWidth = value; }
-        public float lineLength { get => m_LineLength; set => m_LineLength = value; }
-        public bool stopLineAtFirstRaycastHit { get => m_StopLineAtFirstRaycastHit; set => m_StopLineAtFirstRaycastHit = value; }
-
-        /// <summary>Where the ray starts and which way it points; this object unless set.</summary>
-        public Transform lineOriginTransform { get => m_LineOriginTransform; set => m_LineOriginTransform = value; }
-
         private LineRenderer Line => GetComponent<LineRenderer>();
 
         protected virtual void OnEnable()

@@ -28,23 +28,6 @@ namespace UnityEngine.XR.Management
         /// <summary>True from a successful initialization until DeinitializeLoader.</summary>
         public bool isInitializationComplete { get; private set; }
 
-        /// <summary>The loaders in the order they are tried.</summary>
-        public IReadOnlyList<XRLoader> activeLoaders => m_Loaders;
-
-        public bool TryAddLoader(XRLoader loader, int index = -1)
-        {
-            if (loader == null || m_Loaders.Contains(loader)) return false;
-            if (index < 0 || index >= m_Loaders.Count) m_Loaders.Add(loader);
-            else m_Loaders.Insert(index, loader);
-            return true;
-        }
-
-        public bool TryRemoveLoader(XRLoader loader)
-        {
-            if (loader == activeLoader) return false;
-            return m_Loaders.Remove(loader);
-        }
-
         /// <summary>Tries the loaders in order; the first whose Initialize succeeds becomes the active loader.</summary>
         public void InitializeLoaderSync()
         {

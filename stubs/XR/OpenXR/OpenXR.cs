@@ -23,13 +23,6 @@ namespace UnityEngine.XR.OpenXR
             s_installedVersion = runtimeVersion;
         }
 
-        /// <summary>Host-facing: no OpenXR runtime is installed.</summary>
-        public static void ClearRuntime()
-        {
-            s_installedName = null;
-            s_installedVersion = null;
-        }
-
         internal static bool Connect(OpenXRLoader loader)
         {
             if (string.IsNullOrEmpty(s_installedName)) return false;

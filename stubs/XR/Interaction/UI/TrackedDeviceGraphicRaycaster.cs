@@ -45,7 +45,6 @@ namespace UnityEngine.XR.Interaction.Toolkit.UI
         public bool ignoreReversedGraphics { get => m_IgnoreReversedGraphics; set => m_IgnoreReversedGraphics = value; }
         public bool checkFor2DOcclusion { get => m_CheckFor2DOcclusion; set => m_CheckFor2DOcclusion = value; }
         public bool checkFor3DOcclusion { get => m_CheckFor3DOcclusion; set => m_CheckFor3DOcclusion = value; }
-        public LayerMask blockingMask { get => m_BlockingMask; set => m_BlockingMask = value; }
         public QueryTriggerInteraction raycastTriggerInteraction { get => m_RaycastTriggerInteraction; set => m_RaycastTriggerInteraction = value; }
 
         private Canvas canvas => GetComponent<Canvas>();

@@ -97,18 +97,6 @@ namespace UnityEngine.XR.Interaction.Toolkit.UI
             m_Devices.Remove(interactor);
         }
 
-        /// <summary>The interactor's model as of this frame's processing, including what its ray hit.</summary>
-        public bool GetTrackedDeviceModel(IUIInteractor interactor, out TrackedDeviceModel model)
-        {
-            if (interactor != null && m_Devices.TryGetValue(interactor, out var state))
-            {
-                model = state.model;
-                return true;
-            }
-            model = new TrackedDeviceModel(-1);
-            return false;
-        }
-
         protected virtual void Update()
         {
             if (!m_EnableXRInput) return;
