@@ -16,8 +16,6 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
         public event Action ObjectManipulationStarted;
         public event Action ObjectManipulationEnded;
 
-        public IObjectManipulator[] Manipulators => m_manipulators;
-
         [Inject]
         public void Construct(IManipulationService manipulationService)
         {

@@ -8,10 +8,6 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Repository
     [Serializable]
     public class RepositoryCommit
     {
-        public string Id { get; set; }
-
-        public string ParentId { get; set; }
-
         public DateTime DateTime { get; set; }
 
         public string Message { get; set; }
