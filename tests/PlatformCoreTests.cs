@@ -110,6 +110,50 @@ namespace Program.Tests
             Assert.Equal(new Vector3(4, 0, 0), JsonConvert.DeserializeObject<Vector3>("{\"X\":4}", settings));
         }
 
+        private class Handler : Talneto.BaselineZ.Platform.Unity.Services.IProjectLoadHandler, Talneto.BaselineZ.Platform.Unity.Services.IProjectCloseHandler
+        {
+            private readonly List<string> m_calls;
+            private readonly string m_name;
+
+            public Handler(List<string> calls, string name, int index)
+            {
+                m_calls = calls;
+                m_name = name;
+                ProjectLoadCallbackIndex = ProjectCloseCallbackIndex = index;
+            }
+
+            public int ProjectLoadCallbackIndex { get; }
+            public int ProjectCloseCallbackIndex { get; }
+            public void OnProjectLoad() => m_calls.Add("load " + m_name);
+            public void OnProjectClose() => throw new InvalidOperationException("close failed");
+        }
+
+        [Fact]
+        public void ProjectEvents_CallHandlersByIndex_AndGoOnPastAFailingOne()
+        {
+            var calls = new List<string>();
+            var events = new Talneto.BaselineZ.Platform.Unity.Services.ProjectLoadAndCloseEventsService();
+            var late = new Handler(calls, "late", 200);
+            events.InitializeServices(new Talneto.BaselineZ.Platform.Unity.Services.IProjectHandler[] { late, new Handler(calls, "early", 1), late });
+            events.ProjectLoaded();
+            events.ProjectClosed();
+            events.UnRegister(late);
+            events.ProjectLoaded();
+            Assert.Equal(new[] { "load early", "load late", "load early" }, calls);
+        }
+
+        [Fact]
+        public void CommandSerialization_RoundTripsRegisteredCommands_AndRefusesOthers()
+        {
+            App.Start();
+            var serialization = App.Get<Talneto.BaselineZ.Platform.Core.CommandSystem.ICommandSerializationService>();
+            var text = serialization.Serialize(new Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos.DataValueCommandDto { Id = "cmd", Value = new object[] { "a", 2L } });
+            var command = (Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos.DataValueCommandDto)serialization.Deserialize(text);
+            Assert.Equal("cmd", command.Id);
+            Assert.Equal(new object[] { "a", 2L }, command.Value);
+            Assert.Throws<InvalidOperationException>(() => serialization.Serialize(new object()));
+        }
+
         [Fact]
         public void TaskManager_SharesTheRunningTaskPerKey()
         {
