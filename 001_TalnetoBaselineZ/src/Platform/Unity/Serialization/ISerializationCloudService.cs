@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 
 namespace Talneto.BaselineZ.Platform.Unity.Serialization
 {
@@ -10,5 +11,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Serialization
         event Action OnStartSaving;
 
         event Action OnDoneSaving;
+
+        /// <summary>
+        /// Saves the open project to the cloud.
+        /// </summary>
+        Task SaveProject();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 
 namespace Talneto.BaselineZ.Platform.Unity.Serialization
 {
@@ -9,5 +10,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Serialization
     {
         public event Action OnStartSaving;
         public event Action OnDoneSaving;
+
+        public Task SaveProject()
+        {
+            OnStartSaving?.Invoke();
+            OnDoneSaving?.Invoke();
+            return Task.CompletedTask;
+        }
     }
 }

@@ -27,6 +27,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         public event EventHandler<ViewModelEventArgs> ViewModelAdded;
         public event EventHandler<GameObjectSyncEventArgs> GameObjectAdded;
+        public event EventHandler<ProjectViewModelChanged> ProjectViewModelChanged;
 
         public ProjectModel SelectedProject { get; private set; }
 
@@ -77,6 +78,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             IsCollaborationSession = collaboration;
             projectViewModel.ViewModelAdded += OnViewModelAdded;
             projectViewModel.ViewModelRemoved += OnViewModelRemoved;
+            ProjectViewModelChanged?.Invoke(this, new ProjectViewModelChanged(projectViewModel));
         }
 
         public void ClearOpenProject()
@@ -91,6 +93,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             ProjectCollection = null;
             IsCollaborationSession = false;
             m_gameObjects.Clear();
+            ProjectViewModelChanged?.Invoke(this, new ProjectViewModelChanged(null));
         }
 
         private void OnViewModelAdded(IItemViewModel viewModel)

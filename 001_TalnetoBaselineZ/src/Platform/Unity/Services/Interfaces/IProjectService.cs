@@ -16,6 +16,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 
         event EventHandler<GameObjectSyncEventArgs> GameObjectAdded;
 
+        /// <summary>
+        /// Raised when a project opens or closes.
+        /// </summary>
+        event EventHandler<ProjectViewModelChanged> ProjectViewModelChanged;
+
         ProjectModel SelectedProject { get; }
 
         Talneto.BaselineZ.Platform.Core.Objects.Project Project { get; }
