@@ -1,4 +1,4 @@
-// The user's commands, one a line: frames, wait, click, type, key, show, call and quit. Each runs
+// The user's commands, one a line: frames, wait, click, type, key, focus, show, call and quit. Each runs
 // what the user's action would run, then lets a frame pass.
 using System;
 using System.Globalization;
@@ -72,6 +72,10 @@ namespace Host
                     Player.Frame();
                     Player.Frame();
                     break;
+                case "focus":
+                    Player.SetFocus(rest == "on");
+                    Player.Frame();
+                    break;
                 case "show":
                     Screen.Show(m_out, rest.Length == 0 ? null : Find(rest));
                     break;
@@ -91,11 +95,11 @@ namespace Host
 
         private static void Click(GameObject target)
         {
-            var data = new PointerEventData(EventSystem.current) { pointerPress = target };
-            if (ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler) == null)
+            if (ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) == null)
             {
                 throw new ArgumentException($"Nothing at '{target.name}' takes a click");
             }
+            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current) { pointerPress = target }, ExecuteEvents.pointerClickHandler);
         }
 
         private static void Type(GameObject target, string text)

@@ -35,6 +35,13 @@ namespace Program.Tests
             foreach (var command in commands) host.Execute(command);
         }
 
+        /// <summary>Lets frames pass until an active object is at the path, as a user waits for it to show.</summary>
+        public static UnityEngine.GameObject Until(string path)
+        {
+            Player.RunUntil(() => UnityEngine.GameObject.Find(path) != null, 10f);
+            return UnityEngine.GameObject.Find(path);
+        }
+
         public static T Wait<T>(Task<T> task)
         {
             Player.RunUntil(() => task.IsCompleted, 10f);

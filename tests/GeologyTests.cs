@@ -71,7 +71,7 @@ namespace Program.Tests
         public void ProjectList_ShowsTheMostRecentlyViewedFirst()
         {
             App.Start(true);
-            Assert.Equal(new[] { "North Field", "Delta Basin", "Coastal Survey" }, new ProjectListService().GetProjects().Select(p => p.Name));
+            Assert.Equal(new[] { "North Field", "Delta Basin", "Coastal Survey" }, App.Get<ProjectListService>().GetProjects().Select(p => p.Name));
         }
 
         [Fact]

@@ -270,6 +270,16 @@ namespace UnityEngine.StandIn
             }
         }
 
+        /// <summary>The app gains or loses focus: OnApplicationFocus goes to every active script.</summary>
+        public static void SetFocus(bool focus)
+        {
+            Application.RaiseFocus(focus);
+            foreach (var b in AllGameObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.Components.OfType<MonoBehaviour>()).ToList())
+            {
+                if (b.isActiveAndEnabled) Messages.Invoke(b, "OnApplicationFocus", focus);
+            }
+        }
+
         /// <summary>Runs frames until the condition holds or the engine-time limit passes.</summary>
         public static bool RunUntil(Func<bool> condition, float seconds = 10f)
         {

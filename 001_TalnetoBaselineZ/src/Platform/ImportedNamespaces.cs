@@ -60,3 +60,23 @@ namespace Talneto.BaselineZPlatform.Systems.Signals
 namespace Talneto.BaselineZPlatform.Systems.Colocation
 {
 }
+
+namespace Assets.Talneto.BaselineZ.Platform.Unity.Services.Infrastructure
+{
+}
+
+namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Page
+{
+}
+
+namespace Assets.Talneto.BaselineZPlatform.Platform.Unity.ThirdParty.Tasks.Extensions
+{
+}
+
+namespace Talneto.BaselineZPlatform.Platform.Unity.ThirdParty.Tasks.Extensions
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
+{
+}

@@ -1,4 +1,5 @@
 using System;
+using Talneto.BaselineZ.Platform.Core.Objects;
 
 namespace Talneto.BaselineZ.Geology.Demo
 {
@@ -16,5 +17,16 @@ namespace Talneto.BaselineZ.Geology.Demo
         public string Name { get; set; }
 
         public float[] Location { get; set; } = new float[3];
+
+        public static DemoItem FromItem(Item item)
+        {
+            return new DemoItem
+            {
+                Kind = item.GetType().Name,
+                Id = item.ItemId,
+                Name = item.Name,
+                Location = new[] { item.Location.x, item.Location.y, item.Location.z }
+            };
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Talneto.BaselineZ.Geology.Demo;
 using Talneto.BaselineZ.Platform.Core.Cloud.Repository;
 
 namespace Talneto.BaselineZ.Client.Data.Repository
@@ -18,5 +19,15 @@ namespace Talneto.BaselineZ.Client.Data.Repository
         /// The commit before the given one, or null at the first commit.
         /// </summary>
         Task<RepositoryCommit> GetParentCommit(string projectId, RepositoryCommit commit, CancellationToken token);
+
+        /// <summary>
+        /// The items of the project's head commit, in the form of the demo data.
+        /// </summary>
+        Task<List<DemoItem>> GetItems(string projectId, CancellationToken token);
+
+        /// <summary>
+        /// Makes the items the project's new head commit.
+        /// </summary>
+        Task Commit(string projectId, string message, IEnumerable<DemoItem> items);
     }
 }

@@ -6,8 +6,8 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
     public enum SignInResult
     {
         Success,
-        SignInSuccessError,
         AlreadyLoggedIn,
+        SignInFailedWrongPincode,
         SignInFailedWithLockout,
         SignInFailedNotAllowed
     }

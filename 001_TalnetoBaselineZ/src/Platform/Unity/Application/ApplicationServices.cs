@@ -54,6 +54,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             container.BindInterfacesAndSelfTo<BaselineZCloudService>().AsSingle();
             container.BindInterfacesAndSelfTo<LicenseRightsService>().AsSingle();
             container.BindInterfacesAndSelfTo<SignInService>().AsSingle();
+            container.BindInterfacesAndSelfTo<StartUpService>().AsSingle();
             container.BindInterfacesAndSelfTo<FirstTimeUserService>().AsSingle();
             container.BindInterfacesAndSelfTo<CollaborationService>().AsSingle();
             container.BindInterfacesAndSelfTo<PresentationSetupService>().AsSingle();

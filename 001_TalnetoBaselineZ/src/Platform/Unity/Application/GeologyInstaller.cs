@@ -15,7 +15,7 @@ using UnityEngine;
 namespace Talneto.BaselineZ.Platform.Unity.Application
 {
     using Controllers;
-    using Core.Objects;
+    using Talneto.BaselineZ.Platform.Core.Objects;
     using Factories;
     using Geology.Core.Objects;
     using Geology.Unity.Configurations;

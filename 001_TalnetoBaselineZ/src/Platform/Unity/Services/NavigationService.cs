@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Threading;
 using Talneto.BaselineZ.Geology.Demo;
+using Talneto.BaselineZ.Platform.Core.Cloud;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Unity.Utils;
@@ -9,22 +11,32 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 {
     /// <summary>
     /// Opens a project with its items: a local demo's come from its dataset; a cloud project's
-    /// items need the cloud repository of a signed-in user.
+    /// from the head commit in the cloud repository of the signed-in user, and it becomes the cloud's
+    /// active project.
     /// </summary>
     public class NavigationService : INavigationService
     {
         private readonly IProjectOpenAndCloseService m_projectOpenAndCloseService;
         private readonly IDemoMetaDataProviderService m_demoService;
+        private readonly IBaselineZCloudService m_cloudService;
 
-        public NavigationService(IProjectOpenAndCloseService projectOpenAndCloseService, IDemoMetaDataProviderService demoService)
+        public NavigationService(IProjectOpenAndCloseService projectOpenAndCloseService, IDemoMetaDataProviderService demoService, IBaselineZCloudService cloudService)
         {
             m_projectOpenAndCloseService = projectOpenAndCloseService;
             m_demoService = demoService;
+            m_cloudService = cloudService;
         }
 
-        public void InitializeProject(ProjectModel project)
+        public async void InitializeProject(ProjectModel project)
         {
-            var dataset = project.ProjectType == ProjectType.LocalDemo ? m_demoService.GetProjectData(project.Name) : null;
+            var isLocal = project.ProjectType == ProjectType.LocalDemo;
+            m_cloudService.Projects.SetActiveProject(isLocal ? null : project);
+            var dataset = isLocal ? m_demoService.GetProjectData(project.Name) : null;
+            if (dataset == null && m_cloudService.Projects.Repository != null)
+            {
+                dataset = new DemoDataset { Name = project.Name, Items = await m_cloudService.Projects.Repository.GetItems(project.Id, CancellationToken.None) };
+            }
+
             if (dataset == null)
             {
                 DebugTools.LogError($"The items of project {project.Name} can only be read from the cloud repository, which needs a signed-in user.");

@@ -5,6 +5,7 @@ using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Settings;
 using Talneto.BaselineZPlatform.Platform.Unity.Services;
+using Talneto.BaselineZPlatform.Systems.WebView;
 using UnityEngine;
 using Zenject;
 
@@ -12,13 +13,14 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.Scripts
 {
     /// <summary>
     /// Binds the AR app: its settings assets, the AR application type and the services of its
-    /// project screens.
+    /// project screens and its web view.
     /// </summary>
     public class ARInstaller : MonoInstaller
     {
         public ApplicationScriptables Scriptables;
 
         [SerializeField] private GeologyMenuNavigation m_menuNavigation;
+        [SerializeField] private WebViewService m_webViewService;
 
         public override void InstallBindings()
         {
@@ -37,6 +39,7 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.Scripts
             Container.BindInterfacesAndSelfTo<ProjectImageLoadingService>().AsSingle();
             Container.BindInterfacesAndSelfTo<NavigationService>().AsSingle();
             Container.BindInterfacesAndSelfTo<GeologyMenuNavigation>().FromInstance(m_menuNavigation).AsSingle();
+            Container.BindInterfacesAndSelfTo<WebViewService>().FromInstance(m_webViewService).AsSingle();
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.SignIn
 
             m_webViewChild.SetActive(true);
 
-            if ((await m_baselineZCloudService.ConnectToBaselineZ(server)) == ConnectionResult.Successful)
+            if ((await m_baselineZCloudService.ConnectToBaselineZ(server)) == ConnectResult.Success)
             {
                 // Only the ARFOUNDATION type uses the desktop browser flow.
                 bool isDesktopBrowserFlow = m_applicationType == ApplicationType.ARFOUNDATION;

@@ -47,7 +47,7 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.SignIn
             // redirect or when the view closes.
             m_webViewService.OnURLChanged += OnWebViewOnUrlChanged;
 
-            if ((await m_cloud.ConnectToBaselineZ(server)) == ConnectionResult.Successful)
+            if ((await m_cloud.ConnectToBaselineZ(server)) == ConnectResult.Success)
             {
                 bool isDesktopBrowserFlow = m_settingsService.GetApplicationType() == ApplicationType.ARFOUNDATION;
 

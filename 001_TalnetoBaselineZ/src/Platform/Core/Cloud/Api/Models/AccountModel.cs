@@ -9,5 +9,9 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Api.Models
     public class AccountModel
     {
         public string Id { get; set; }
+
+        public string Email { get; set; }
+
+        public string Name { get; set; }
     }
 }

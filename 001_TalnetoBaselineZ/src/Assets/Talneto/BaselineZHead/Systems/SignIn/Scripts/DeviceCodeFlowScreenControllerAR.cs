@@ -72,7 +72,7 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
 
         private async void WaitForLogin(BaselineZServer server, Action onLogin, CancellationToken token)
         {
-            if (await m_baselineZCloudService.ConnectToBaselineZ(server) != SignInResult.Success || token.IsCancellationRequested)
+            if (await m_baselineZCloudService.ConnectToBaselineZ(server) != ConnectResult.Success || token.IsCancellationRequested)
             {
                 return;
             }

@@ -235,7 +235,7 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
 
             m_pincodeController.ShowText(m_loginSettings.GetSignInConnectionMessage(result));
             // Only this result value leads into the room; any other result keeps the PIN page.
-            if (result == SignInResult.SignInSuccessError)
+            if (result == SignInResult.Success)
             {
                 SignInRecord? signInRecord = m_baselineZCloudService.GetLastLogins()
                     .FirstOrDefault(x => x.AccountIdentifier == m_baselineZCloudService.Account.Current.Email
