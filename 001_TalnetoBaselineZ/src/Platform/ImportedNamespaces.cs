@@ -56,7 +56,3 @@ namespace Talneto.BaselineZPlatform.Signals
 namespace Talneto.BaselineZPlatform.Systems.Signals
 {
 }
-
-namespace Talneto.BaselineZPlatform.Systems.Colocation
-{
-}

@@ -1,3 +1,4 @@
+using Talneto.BaselineZ.Geology.Demo;
 using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.HEAD.WorldTransition;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels;
@@ -48,6 +49,8 @@ namespace Talneto.BaselineZHead.Installers
             Container.BindInterfacesAndSelfTo<UIAuraService>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<ControllerService>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<ProjectListService>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<DemoMetaDataProviderService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<NavigationService>().AsSingle();
             Container.BindInterfacesAndSelfTo<MenuPanelsService>().AsSingle().NonLazy();
 
             Container.BindInterfacesAndSelfTo<BlackFadeService>().AsSingle().NonLazy();

@@ -41,6 +41,33 @@ namespace Talneto.BaselineZ.Geology.Unity.Application
             return AnimatePanel(panel, canvasGroup, PanelHiddenScale, 0f, interactable);
         }
 
+        /// <summary>
+        /// Shows the panel and fades it in, keeping its scale.
+        /// </summary>
+        public Sequence OpenPanelAnimationWithoutScaling(CanvasGroup canvasGroup, bool interactable)
+        {
+            canvasGroup.gameObject.SetActive(true);
+            return FadePanel(canvasGroup, 1f, interactable);
+        }
+
+        /// <summary>
+        /// Fades the panel out, keeping its scale, then hides it.
+        /// </summary>
+        public Sequence ClosePanelAnimationWithoutScaling(CanvasGroup canvasGroup, bool interactable)
+        {
+            var sequence = FadePanel(canvasGroup, 0f, interactable);
+            sequence.OnComplete(() => canvasGroup.gameObject.SetActive(false));
+            return sequence;
+        }
+
+        private Sequence FadePanel(CanvasGroup canvasGroup, float alpha, bool interactable)
+        {
+            canvasGroup.interactable = interactable;
+            var sequence = DOTween.Sequence();
+            sequence.Append(canvasGroup.DOFade(alpha, PanelAnimDuration).SetEase(PanelAnimEase));
+            return sequence;
+        }
+
         private Tween AnimatePanel(Transform panel, CanvasGroup canvasGroup, float scale, float alpha, bool interactable)
         {
             canvasGroup.interactable = interactable;

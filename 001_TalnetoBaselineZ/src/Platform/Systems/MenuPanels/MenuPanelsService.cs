@@ -1,9 +1,34 @@
+using System;
+using System.Collections.Generic;
+
 namespace Talneto.BaselineZ.Platform.Systems.MenuPanels
 {
     /// <summary>
-    /// Opens and closes the menu panels.
+    /// Opens and closes the menu panels. A request to open or close tells the start of the change,
+    /// then the panel's new state.
     /// </summary>
-    public class MenuPanelsService
+    public class MenuPanelsService : IMenuPanelsService
     {
+        private readonly Dictionary<MenuPanelType, MenuPanelState> m_states = new Dictionary<MenuPanelType, MenuPanelState>();
+
+        public event EventHandler<PanelEventArgs> PanelStateChanged;
+
+        public MenuPanelState GetPanelState(MenuPanelType type)
+        {
+            return m_states.TryGetValue(type, out var state) ? state : MenuPanelState.closed;
+        }
+
+        public void RequestPanelStateChange(MenuPanelType type, MenuPanelState state)
+        {
+            bool open = state == MenuPanelState.open || state == MenuPanelState.OpenStarted;
+            SetState(type, open ? MenuPanelState.OpenStarted : MenuPanelState.CloseStarted);
+            SetState(type, open ? MenuPanelState.open : MenuPanelState.closed);
+        }
+
+        private void SetState(MenuPanelType type, MenuPanelState state)
+        {
+            m_states[type] = state;
+            PanelStateChanged?.Invoke(this, new PanelEventArgs(type, state));
+        }
     }
 }

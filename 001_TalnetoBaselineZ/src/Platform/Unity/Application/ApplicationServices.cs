@@ -4,6 +4,7 @@ using Talneto.BaselineZ.Platform.Core.CommandSystem;
 using Talneto.BaselineZ.Platform.Core.Services;
 using Talneto.BaselineZ.Platform.Systems.ContextMenus;
 using Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos;
+using Talneto.BaselineZ.Platform.Unity.Compass.Services;
 using Talneto.BaselineZ.Platform.Unity.FirstTimeUser;
 using Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service;
 using Talneto.BaselineZ.Platform.Unity.Selection;
@@ -11,7 +12,10 @@ using Talneto.BaselineZ.Platform.Unity.Serialization;
 using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Services.MovementService;
+using Talneto.BaselineZ.Systems.Probe;
 using Talneto.BaselineZPlatform.Platform.Unity.Services;
+using Talneto.BaselineZPlatform.Systems.Colocation;
+using Talneto.BaselineZPlatform.Systems.MenuPanels.Teleportation;
 using Zenject;
 
 namespace Talneto.BaselineZ.Platform.Unity.Application
@@ -77,6 +81,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             container.BindInterfacesAndSelfTo<DebugService>().AsSingle();
             container.BindInterfacesAndSelfTo<ViewModelResetService>().AsSingle().NonLazy();
             container.BindInterfacesAndSelfTo<UserProjectPermissionsService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ProjectLoadingService>().AsSingle();
+            container.BindInterfacesAndSelfTo<RepositoryItemExistCheckerService>().AsSingle();
+            container.BindInterfacesAndSelfTo<CompassService>().AsSingle();
+            container.BindInterfacesAndSelfTo<TeleportationService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ColocationService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ProbeService>().AsSingle();
         }
 
         /// <summary>

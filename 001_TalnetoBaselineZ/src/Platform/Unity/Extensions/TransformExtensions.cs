@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 
 namespace Talneto.BaselineZ.Platform.Unity.Extensions
@@ -14,6 +15,24 @@ namespace Talneto.BaselineZ.Platform.Unity.Extensions
         {
             var position = transform.position;
             return new Vector2(position.x, position.z);
+        }
+
+        /// <summary>
+        /// Animates the local position, rotation and scale together, after moving the transform
+        /// under newParent when one is given.
+        /// </summary>
+        public static void MoveLocalTransform(this Transform transform, Vector3 localPosition, Quaternion localRotation, Vector3 localScale,
+            Transform newParent, bool worldPositionStays, float duration, Ease ease)
+        {
+            if (newParent != null)
+            {
+                transform.SetParent(newParent, worldPositionStays);
+            }
+
+            var sequence = DOTween.Sequence();
+            sequence.Append(transform.DOLocalMove(localPosition, duration).SetEase(ease));
+            sequence.Join(transform.DOLocalRotate(localRotation.eulerAngles, duration).SetEase(ease));
+            sequence.Join(transform.DOScale(localScale, duration).SetEase(ease));
         }
     }
 }

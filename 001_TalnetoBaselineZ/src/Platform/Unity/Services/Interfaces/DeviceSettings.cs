@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Talneto.BaselineZPlatform.Platform.Platform.Unity.Systems.UI_System.Misc_Components;
 
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
@@ -25,5 +26,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         public DeviceSetting<float> UIAuraCubeLength { get; } = new DeviceSetting<float>(2f);
 
         public DeviceSetting<float> UIAuraCubeWidth { get; } = new DeviceSetting<float>(2f);
+
+        /// <summary>
+        /// Where the user has moved the menus, by menu id.
+        /// </summary>
+        public DeviceSetting<List<MenuPosition>> MenuPositions { get; } = new DeviceSetting<List<MenuPosition>>(new List<MenuPosition>());
     }
 }

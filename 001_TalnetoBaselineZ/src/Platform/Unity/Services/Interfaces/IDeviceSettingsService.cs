@@ -6,5 +6,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     public interface IDeviceSettingsService
     {
         DeviceSettings Settings { get; }
+
+        /// <summary>
+        /// Keeps the settings on the device for the next start.
+        /// </summary>
+        void SerializeSettings();
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Photon.Realtime;
 
@@ -8,6 +9,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     /// </summary>
     public interface IPhotonConnectionService
     {
+        event Action OnJoinedRoom;
+
+        event Action OnLeaveRoom;
+
+        bool InPhotonRoom { get; }
+
         Task<bool> EnsureConnectedToLobby();
 
         Task<RoomInfo> GetRoomInfo(string projectId);

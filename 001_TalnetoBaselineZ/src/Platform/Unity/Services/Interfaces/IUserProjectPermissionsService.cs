@@ -6,5 +6,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     public interface IUserProjectPermissionsService
     {
         bool HasPresentationCreationPermission();
+
+        bool CanSave();
     }
 }

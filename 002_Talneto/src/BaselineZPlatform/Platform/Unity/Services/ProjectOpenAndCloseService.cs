@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.Project;
+using Talneto.BaselineZ.Platform.Unity.Serialization;
 using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces;
@@ -27,10 +29,17 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
         private readonly IScalingService m_scalingService;
         private readonly ProjectLoadAndCloseEventsService m_projectEvents;
         private readonly IProgressMonitorService m_progressMonitor;
+        private readonly IProjectLoadingService m_projectLoading;
+        private readonly IUserProjectPermissionsService m_permissions;
+        private readonly ISerializationCloudService m_serializationCloudService;
 
         public ProjectOpenAndCloseService(ProjectService projectService, IItemViewModelFactoryService viewModelFactory, IScalingService scalingService,
-            ProjectLoadAndCloseEventsService projectEvents, IProgressMonitorService progressMonitor)
+            ProjectLoadAndCloseEventsService projectEvents, IProgressMonitorService progressMonitor, IProjectLoadingService projectLoading,
+            IUserProjectPermissionsService permissions, ISerializationCloudService serializationCloudService)
         {
+            m_projectLoading = projectLoading;
+            m_permissions = permissions;
+            m_serializationCloudService = serializationCloudService;
             m_projectService = projectService;
             m_viewModelFactory = viewModelFactory;
             m_scalingService = scalingService;
@@ -39,6 +48,13 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
         }
 
         public event Action OnProjectOpened;
+
+        public bool CanSaveProject => !m_projectLoading.IsLoading && m_permissions.CanSave();
+
+        public Task SaveProject()
+        {
+            return m_serializationCloudService.SaveProject();
+        }
 
         public void OpenProject(ProjectModel project, IEnumerable<Item> items)
         {

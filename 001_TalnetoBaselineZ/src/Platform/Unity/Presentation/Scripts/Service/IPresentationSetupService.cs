@@ -1,4 +1,5 @@
 using System;
+using Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation;
 
 namespace Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service
 {
@@ -16,5 +17,16 @@ namespace Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service
         event Action<PresentationRole> PresentationRoleChanged;
 
         PresentationRole SelectedPresentationRole { get; }
+
+        event Action<PresentationFeatures> OnFeaturesUpdated;
+
+        bool IsPresentationRoom { get; }
+
+        bool IsPresentationPublished { get; }
+
+        /// <summary>
+        /// Whether the audience may use the controls while a published presentation runs.
+        /// </summary>
+        bool DoEnableControls { get; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation;
 
 namespace Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service
 {
@@ -14,6 +15,13 @@ namespace Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service
         public event Action<RoomPresentation> PresentationImporterStarted;
         public event Action ManualUpdateFinished;
         public event Action<PresentationRole> PresentationRoleChanged;
+        public event Action<PresentationFeatures> OnFeaturesUpdated;
+
+        public bool IsPresentationRoom { get; set; }
+
+        public bool IsPresentationPublished { get; set; }
+
+        public bool DoEnableControls { get; set; }
 
         public PresentationRole SelectedPresentationRole
         {

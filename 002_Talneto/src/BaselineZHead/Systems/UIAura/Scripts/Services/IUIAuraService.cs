@@ -13,6 +13,8 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts.Services
 
         event Action<bool> UIAuraToggleRequest;
 
+        event Action<float> UIAuraHeightOffsetChanged;
+
         float Offset { get; set; }
 
         void SetAuraConnection(UIAuraMenuConnection connection);

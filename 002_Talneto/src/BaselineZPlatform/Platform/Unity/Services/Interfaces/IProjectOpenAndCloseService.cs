@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Objects;
 
@@ -11,6 +12,16 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces
     public interface IProjectOpenAndCloseService
     {
         event Action OnProjectOpened;
+
+        /// <summary>
+        /// Whether the user may save the selected project now: not while it loads.
+        /// </summary>
+        bool CanSaveProject { get; }
+
+        /// <summary>
+        /// Saves the open project to the cloud.
+        /// </summary>
+        Task SaveProject();
 
         void OpenProject(ProjectModel project, IEnumerable<Item> items);
 

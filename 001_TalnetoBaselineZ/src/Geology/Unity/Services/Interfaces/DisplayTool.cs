@@ -1,0 +1,8 @@
+namespace Talneto.BaselineZ.Geology.Unity.Services.Interfaces
+{
+    public enum DisplayTool
+    {
+        None,
+        Measurement
+    }
+}

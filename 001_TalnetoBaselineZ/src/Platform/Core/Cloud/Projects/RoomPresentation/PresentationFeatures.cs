@@ -1,0 +1,13 @@
+using System;
+
+namespace Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation
+{
+    /// <summary>
+    /// What a room's presentation lets its audience do.
+    /// </summary>
+    [Flags]
+    public enum PresentationFeatures
+    {
+        None = 0
+    }
+}

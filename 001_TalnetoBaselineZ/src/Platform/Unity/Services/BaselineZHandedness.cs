@@ -1,0 +1,8 @@
+namespace Talneto.BaselineZ.Platform.Unity.Services
+{
+    public enum BaselineZHandedness
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Talneto.BaselineZ.Systems.Probe
+{
+    public class ProbeService : IProbeService
+    {
+        private bool m_probeEnabled;
+
+        public event Action<bool> OnProbeEnabled;
+
+        public bool ProbeEnabled
+        {
+            get => m_probeEnabled;
+            set
+            {
+                m_probeEnabled = value;
+                OnProbeEnabled?.Invoke(value);
+            }
+        }
+    }
+}
