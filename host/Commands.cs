@@ -1,20 +1,33 @@
-// The user's commands, one a line: frames, wait, click, type, key, show, call and quit. Each runs
-// what the user's action would run, then lets a frame pass.
+// The user's commands, one a line: frames, wait, click, type, key, show, call, open, the device
+// commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
+// then lets a frame pass.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
+using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
+using Talneto.BaselineZ.Platform.Unity.Application;
+using Talneto.BaselineZ.Platform.Unity.Services;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.XR;
+using UnityEngine.XR.Hands;
+using Zenject;
 using UnityEngine.StandIn;
 
 namespace Host
 {
     public class Commands
     {
+        private static readonly Dictionary<Handedness, SimulatedDevice> s_controllers = new Dictionary<Handedness, SimulatedDevice>();
+        private static GameObject s_hovered;
+
         private readonly TextWriter m_out;
 
         public Commands(TextWriter output)
@@ -79,6 +92,34 @@ namespace Host
                     Call(rest);
                     Player.Frame();
                     break;
+                case "open":
+                    Open(rest);
+                    Player.Frame();
+                    break;
+                case "move":
+                    var values = rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    Camera.main.transform.localPosition = new Vector3(values[0], values[1], values[2]);
+                    if (values.Length > 3) Camera.main.transform.localEulerAngles = new Vector3(0f, values[3], 0f);
+                    Player.Frame();
+                    break;
+                case "hover":
+                    var pointer = new PointerEventData(EventSystem.current);
+                    if (s_hovered != null) ExecuteEvents.ExecuteHierarchy(s_hovered, pointer, ExecuteEvents.pointerExitHandler);
+                    s_hovered = rest.Length == 0 ? null : Find(rest);
+                    if (s_hovered != null) ExecuteEvents.ExecuteHierarchy(s_hovered, pointer, ExecuteEvents.pointerEnterHandler);
+                    Player.Frame();
+                    break;
+                case "gesture":
+                    Gesture(rest.Split(' '));
+                    Player.Frame();
+                    break;
+                case "hold":
+                case "release":
+                    var held = rest.Split(' ');
+                    var usage = (InputFeatureUsage<bool>)typeof(CommonUsages).GetField(held[1] + "Button").GetValue(null);
+                    Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
@@ -87,6 +128,52 @@ namespace Host
         public static GameObject Find(string path)
         {
             return GameObject.Find(path) ?? throw new ArgumentException($"No active object at '{path}'");
+        }
+
+        private static T Service<T>() => UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
+
+        /// <summary>
+        /// Opens the project of that name from the project list, as the room's project explorer does;
+        /// the room is loaded first when no sign-in has loaded it.
+        /// </summary>
+        private static void Open(string name)
+        {
+            if (!SceneManager.GetSceneByName(ApplicationConstants.RoomScene).isLoaded) SceneManager.LoadScene(ApplicationConstants.RoomScene, LoadSceneMode.Additive);
+            var project = Service<ProjectListService>().GetProjects().FirstOrDefault(p => p.Name == name) ?? throw new ArgumentException($"No project '{name}'");
+            Service<INavigationService>().InitializeProject(project);
+        }
+
+        /// <summary>
+        /// gesture HAND NAME on|off: the hand, tracked with its wrist and palm in front of the head,
+        /// starts or ends the gesture that the gesture detection then reports.
+        /// </summary>
+        private static void Gesture(string[] args)
+        {
+            var handedness = Enum.Parse<Handedness>(args[0], true);
+            var subsystems = new List<XRHandSubsystem>();
+            SubsystemManager.GetSubsystems(subsystems);
+            var hands = subsystems.Count > 0 ? subsystems[0] : new XRHandSubsystem();
+            hands.Start();
+            var pose = new Pose(Camera.main.transform.localPosition + new Vector3(handedness == Handedness.Left ? -0.2f : 0.2f, -0.4f, 0.3f), Quaternion.identity);
+            hands.SetJointPose(handedness, XRHandJointID.Wrist, pose);
+            hands.SetJointPose(handedness, XRHandJointID.Palm, pose);
+            hands.SetHandTracked(handedness, true);
+            Service<ControllerInputService>().SetHandGesture(new HandGesture(args[1], handedness, args[2] == "on"));
+        }
+
+        /// <summary>The hand's controller, connected on first use and held in front of the head.</summary>
+        private static SimulatedDevice Controller(Handedness handedness)
+        {
+            if (!s_controllers.TryGetValue(handedness, out var controller))
+            {
+                var side = handedness == Handedness.Left ? InputDeviceCharacteristics.Left : InputDeviceCharacteristics.Right;
+                controller = new SimulatedDevice(handedness + " controller", InputDeviceCharacteristics.Controller | InputDeviceCharacteristics.HeldInHand | side)
+                    .Set(CommonUsages.devicePosition, new Vector3(handedness == Handedness.Left ? -0.2f : 0.2f, 1.1f, 0.3f))
+                    .Set(CommonUsages.deviceRotation, Quaternion.identity);
+                InputDevices.Register(controller);
+                s_controllers[handedness] = controller;
+            }
+            return controller;
         }
 
         private static void Click(GameObject target)
