@@ -136,7 +136,7 @@ namespace UnityEngine.StandIn
 
         internal static void OnHierarchyActiveChanged(GameObject go, bool active)
         {
-            foreach (var c in Affected(go).ToList())
+            foreach (var c in Affected(go, true).ToList())
             {
                 if (active) Wake(c);
                 else Sleep(c);
@@ -144,9 +144,10 @@ namespace UnityEngine.StandIn
             if (!active) Coroutines.StopInactive();
         }
 
-        private static IEnumerable<Component> Affected(GameObject go)
+        /// <summary>The components of the object whose active state changed, and of its children that are active themselves.</summary>
+        private static IEnumerable<Component> Affected(GameObject go, bool changed = false)
         {
-            if (!go.activeSelf) yield break;
+            if (!changed && !go.activeSelf) yield break;
             foreach (var c in go.Components.ToList()) yield return c;
             foreach (var child in go.transform.Children.ToList())
             {

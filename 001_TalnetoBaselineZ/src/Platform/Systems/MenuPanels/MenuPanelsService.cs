@@ -1,15 +1,23 @@
 using System;
 using System.Collections.Generic;
+using DG.Tweening;
+using Talneto.BaselineZ.Geology.Unity.Application;
 
 namespace Talneto.BaselineZ.Platform.Systems.MenuPanels
 {
     /// <summary>
     /// Opens and closes the menu panels. A request to open or close tells the start of the change,
-    /// then the panel's new state.
+    /// then, once the panel's animation has run, its new state.
     /// </summary>
     public class MenuPanelsService : IMenuPanelsService
     {
         private readonly Dictionary<MenuPanelType, MenuPanelState> m_states = new Dictionary<MenuPanelType, MenuPanelState>();
+        private readonly AnimationSettings m_animationSettings;
+
+        public MenuPanelsService(AnimationSettings animationSettings)
+        {
+            m_animationSettings = animationSettings;
+        }
 
         public event EventHandler<PanelEventArgs> PanelStateChanged;
 
@@ -22,7 +30,8 @@ namespace Talneto.BaselineZ.Platform.Systems.MenuPanels
         {
             bool open = state == MenuPanelState.open || state == MenuPanelState.OpenStarted;
             SetState(type, open ? MenuPanelState.OpenStarted : MenuPanelState.CloseStarted);
-            SetState(type, open ? MenuPanelState.open : MenuPanelState.closed);
+            DOTween.Sequence().AppendInterval(m_animationSettings.PanelAnimDuration)
+                .AppendCallback(() => SetState(type, open ? MenuPanelState.open : MenuPanelState.closed));
         }
 
         private void SetState(MenuPanelType type, MenuPanelState state)
