@@ -119,13 +119,10 @@ namespace Host
             FillReferences(list.DeviceCodeFlow);
         }
 
-        /// <summary>The hand menu's exit button, with its tooltip.</summary>
-        private static void ExitButton(GameObject handMenu)
+        /// <summary>The hand menu's exit button's tooltip.</summary>
+        private static void ExitButton(HandMenuExitButton button)
         {
-            var exit = Node(handMenu, "Exit");
-            var button = exit.AddComponent<HandMenuExitButton>();
-            Set(button, "m_button", exit.AddComponent<Button>());
-            var tooltip = Widget<TooltipOnObject>(exit, "Tooltip");
+            var tooltip = Widget<TooltipOnObject>(button.gameObject, "Tooltip");
             Set(tooltip, "m_text", tooltip.gameObject.AddComponent<TextMeshProUGUI>());
             Set(button, "m_tooltip", tooltip);
             Set(button, "m_tooltipTextExitApp", "Sign out");

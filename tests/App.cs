@@ -28,6 +28,9 @@ namespace Program.Tests
             return UnityEngine.GameObject.Find("Space3D/North Field");
         }
 
+        /// <summary>Starts the HEAD app on a new device, adds the test cloud's account with a PIN and so enters the room.</summary>
+        public static void SignIn() => TestCloud.AddAccount(TestCloud.Url, "123456");
+
         /// <summary>Runs host commands, as a user types them.</summary>
         public static void Run(params string[] commands)
         {

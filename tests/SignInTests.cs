@@ -129,11 +129,14 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ExitButton_WithoutAProject_SignsOut_AndTheSignInScreenReturns()
+        public void ExitButton_ClosesTheProject_ThenSignsOut_AndTheSignInScreenReturns()
         {
             TestCloud.AddAccount(TestCloud.Url, "123456");
-            App.Run("click HandMenu/Exit");
+            App.Run("open North Field", "gesture right PalmUp on", "wait 1", "click HandMenu/Panel/Right/Exit/Content", "frames 2");
+            Assert.Equal(0, GameObject.Find("Space3D").transform.childCount);
+            Assert.True(App.Get<IBaselineZCloudService>().Connected);
 
+            App.Run("click HandMenu/Panel/Right/Exit/Content");
             Assert.NotNull(App.Until("SignIn/Accounts/List/Ada Berg"));
             Assert.False(App.Get<IBaselineZCloudService>().Connected);
         }

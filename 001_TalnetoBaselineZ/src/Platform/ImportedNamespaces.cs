@@ -57,10 +57,6 @@ namespace Talneto.BaselineZPlatform.Systems.Signals
 {
 }
 
-namespace Talneto.BaselineZPlatform.Systems.Colocation
-{
-}
-
 namespace Assets.Talneto.BaselineZ.Platform.Unity.Services.Infrastructure
 {
 }

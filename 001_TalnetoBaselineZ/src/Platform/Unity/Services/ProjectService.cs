@@ -90,6 +90,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             }
 
             m_projectViewModel = null;
+            SelectedProject = null;
             ProjectCollection = null;
             IsCollaborationSession = false;
             m_gameObjects.Clear();
