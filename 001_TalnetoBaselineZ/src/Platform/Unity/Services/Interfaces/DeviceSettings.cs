@@ -28,6 +28,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         public DeviceSetting<float> UIAuraCubeWidth { get; } = new DeviceSetting<float>(2f);
 
         /// <summary>
+        /// The chosen controller type, by its id in the input settings.
+        /// </summary>
+        public DeviceSetting<int> ControllerTypeSetting { get; } = new DeviceSetting<int>();
+
+        /// <summary>
         /// Where the user has moved the menus, by menu id.
         /// </summary>
         public DeviceSetting<List<MenuPosition>> MenuPositions { get; } = new DeviceSetting<List<MenuPosition>>(new List<MenuPosition>());
