@@ -13,6 +13,7 @@ using Talneto.BaselineZHead.Systems.ProjectLoading;
 using Talneto.BaselineZHead.Systems.UIAura.Scripts.Services;
 using Talneto.BaselineZHead.Systems.XR.Scripts;
 using Talneto.BaselineZPlatform.Platform.Unity.Services;
+using Talneto.BaselineZPlatform.Systems.InputSystem;
 using System.Linq;
 using Talneto.BaselineZ.Platform.HEAD.Services;
 using NaughtyAttributes;
@@ -58,6 +59,7 @@ namespace Talneto.BaselineZHead.Installers
             Container.BindInterfacesAndSelfTo<ControllerInputService>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<MenusActiveOnHEADService>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<XRManipulationService>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<InputService>().AsSingle();
 
             RegisterWorldTransitionServices();
             RegisterMicrophoneServices();

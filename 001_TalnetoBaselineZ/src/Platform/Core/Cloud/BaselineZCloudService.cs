@@ -311,6 +311,8 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
 
             public bool IsOwner => m_project.Participants?.Any(p => p.Id == m_cloud.Account.Current?.Id && p.Type == ProjectMemberType.ProjectMemberType0) == true;
 
+            public AiSettingsModel AiSettings => m_project.AiSettings;
+
             public Task<PostModel> PostFileWithMessage(string fileName, string message, string contentType, byte[] bytes)
             {
                 return m_cloud.Post<PostModel>($"/api/projects/{m_project.Id}/posts",

@@ -18,6 +18,17 @@ namespace Talneto.BaselineZ.Platform.Unity.Extensions
         }
 
         /// <summary>
+        /// Destroys every child of the transform (at the end of the frame, as Destroy does).
+        /// </summary>
+        public static void DestroyChildren(this Transform transform)
+        {
+            foreach (Transform child in transform)
+            {
+                Object.Destroy(child.gameObject);
+            }
+        }
+
+        /// <summary>
         /// Animates the local position, rotation and scale together, after moving the transform
         /// under newParent when one is given.
         /// </summary>

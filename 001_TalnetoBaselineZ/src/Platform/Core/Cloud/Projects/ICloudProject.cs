@@ -11,6 +11,11 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Projects
         bool IsOwner { get; }
 
         /// <summary>
+        /// The project's AI settings, or null where it has none.
+        /// </summary>
+        AiSettingsModel AiSettings { get; }
+
+        /// <summary>
         /// Posts a file with a message on the project's timeline.
         /// </summary>
         Task<PostModel> PostFileWithMessage(string fileName, string message, string contentType, byte[] bytes);

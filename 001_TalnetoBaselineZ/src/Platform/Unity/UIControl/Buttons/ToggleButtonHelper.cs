@@ -17,6 +17,12 @@ namespace Talneto.BaselineZ.Platform.Unity.UIControl.Buttons
 
         public bool IsToggledOn { get; private set; }
 
+        public bool Interactable
+        {
+            get => m_button.interactable;
+            set => m_button.interactable = value;
+        }
+
         private void Awake()
         {
             m_button.onClick.AddListener(() => OnClick?.Invoke());

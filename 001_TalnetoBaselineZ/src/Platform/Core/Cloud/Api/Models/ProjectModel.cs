@@ -21,5 +21,7 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Api.Models
         public bool IsDemo { get; set; }
 
         public ProjectMemberModel[] Participants { get; set; }
+
+        public AiSettingsModel AiSettings { get; set; }
     }
 }
