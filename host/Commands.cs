@@ -1,5 +1,5 @@
 // The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the device
-// commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
+// commands (move, hover, gesture, hold, release, say) and quit. Each runs what the user's action would run,
 // then lets a frame pass.
 using System;
 using System.Collections.Generic;
@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using Meta.WitAi.Dictation;
 using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
@@ -122,6 +123,10 @@ namespace Host
                     var held = rest.Split(' ');
                     var usage = (InputFeatureUsage<bool>)typeof(CommonUsages).GetField(held[1] + "Button").GetValue(null);
                     Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
+                    Player.Frame();
+                    break;
+                case "say":
+                    DictationService.Hear(rest);
                     Player.Frame();
                     break;
                 default:

@@ -2,8 +2,8 @@
 // 127.0.0.1 that serves a data folder (Data/ beside this file). It signs in the data folder's
 // account: its login page redirects at once to the app's callback with a code, and a device code
 // is approved when its verification address is opened. It lists the account's projects with their
-// items and commits, takes new commits and timeline posts (kept in memory until it stops), and
-// refuses every licence.
+// items and commits, takes new commits and timeline posts (kept in memory until it stops), answers
+// the AI assistant's questions by repeating them, and refuses every licence.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -139,6 +139,10 @@ namespace Cloud
                     var pincode = Account["Pincode"];
                     if (pincode == null || form["user"] != (string)Account["Name"]) return (403, "No PIN sign-in for this user");
                     return form["pincode"] == (string)pincode ? (200, Tokens(NewToken(m_refreshTokens))) : (401, "Wrong PIN");
+                case "POST api" when path[1] == "assistant":
+                    var asked = JObject.Parse(body);
+                    var assistant = (string)asked["AssistantType"] == "Assistant" ? $"assistant {asked["AssistantKey"]}" : "default assistant";
+                    return (200, new { Message = $"You asked: {asked["Question"]}. This is the {assistant}." });
             }
 
             if (path[0] != "api" || !m_accessTokens.Contains(request.Headers["Authorization"]?.Replace("Bearer ", "") ?? string.Empty)) return (401, "Not signed in");

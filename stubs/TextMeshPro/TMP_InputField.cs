@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_InputField : Selectable, ISelectHandler, IDeselectHandler, ISubmitHandler
+    public class TMP_InputField : Selectable, ISelectHandler, IDeselectHandler, ISubmitHandler, IPointerClickHandler
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
@@ -55,6 +55,9 @@ namespace TMPro
                 onValueChanged.Invoke(value);
             }
         }
+
+        /// <summary>A click into the field selects it, as its pointer-down does in Unity.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData) => Select();
 
         public virtual void OnSelect(BaseEventData eventData)
         {
