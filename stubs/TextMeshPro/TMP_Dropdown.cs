@@ -1,14 +1,16 @@
-// Stand-in for TextMeshPro's TMP_Dropdown (Unity Technologies): a list of options with the chosen index; no list is drawn.
+// Stand-in for TextMeshPro's TMP_Dropdown (Unity Technologies): a list of options with the chosen index;
+// a click opens the list of options as toggles, and clicking one chooses it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_Dropdown : Selectable
+    public class TMP_Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -27,6 +29,7 @@ namespace TMPro
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
         [SerializeField] private TMP_Text m_CaptionText;
+        [NonSerialized] private GameObject m_Dropdown;
 
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
 
@@ -90,7 +93,33 @@ namespace TMPro
             m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? string.Empty : string.Empty;
         }
 
-        /// <summary>Closes the option list; the stand-in never opens one, so there is nothing to close.</summary>
-        public void Hide() { }
+        public virtual void OnPointerClick(PointerEventData eventData) => Show();
+
+        /// <summary>Opens the option list: a child "Dropdown List" holding a toggle "Item N: TEXT" an option.</summary>
+        public void Show()
+        {
+            if (!IsInteractable() || m_Dropdown != null) return;
+            m_Dropdown = new GameObject("Dropdown List");
+            m_Dropdown.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                var item = new GameObject($"Item {i}: {m_Options[i].text}").AddComponent<Toggle>();
+                item.transform.SetParent(m_Dropdown.transform, false);
+                item.SetIsOnWithoutNotify(i == m_Value);
+                int index = i;
+                item.onValueChanged.AddListener(_ =>
+                {
+                    value = index;
+                    Hide();
+                });
+            }
+        }
+
+        /// <summary>Closes the option list.</summary>
+        public void Hide()
+        {
+            if (m_Dropdown != null) Destroy(m_Dropdown);
+            m_Dropdown = null;
+        }
     }
 }

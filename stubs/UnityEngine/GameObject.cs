@@ -69,7 +69,7 @@ namespace UnityEngine
             {
                 foreach (var r in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
                 {
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                    if (r != null && typeof(Component).IsAssignableFrom(r) && GetComponent(r) == null) AddComponent(r);
                 }
             }
             var component = (Component)Activator.CreateInstance(componentType, true);

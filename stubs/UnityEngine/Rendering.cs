@@ -306,6 +306,13 @@ namespace UnityEngine
             => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "Sprite" };
     }
 
+    /// <summary>The scene's sky and ambient light.</summary>
+    public static class RenderSettings
+    {
+        public static Material skybox { get; set; }
+        public static Color ambientLight { get; set; }
+    }
+
     public enum LightType { Spot, Directional, Point }
 
     public class Light : Behaviour

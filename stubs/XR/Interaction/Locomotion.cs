@@ -1,6 +1,6 @@
 // Stand-in for the XR Interaction Toolkit 2.x locomotion (Unity): the locomotion system grants one
 // provider at a time the right to move the XR origin; the teleportation provider moves it to queued
-// teleport requests and reports the begin and end of each move.
+// teleport requests, after its delay, and reports the begin and end of each move.
 using System;
 using Unity.XR.CoreUtils;
 
@@ -100,21 +100,40 @@ namespace UnityEngine.XR.Interaction.Toolkit
     }
 
     /// <summary>
-    /// Carries out the queued teleport request on its next Update, once the locomotion system grants it
-    /// the origin: turns the origin as the request asks, then moves it so the camera stands at the
-    /// destination at its current height.
+    /// Carries out the queued teleport request once the locomotion system grants it the origin and
+    /// its delay has passed: turns the origin as the request asks, then moves it so the camera
+    /// stands at the destination at its current height.
     /// </summary>
     public class TeleportationProvider : LocomotionProvider
     {
+        /// <summary>Seconds between the begin of the locomotion and the move.</summary>
+        [SerializeField] private float m_DelayTime;
+
         [NonSerialized] private TeleportRequest m_CurrentRequest;
         [NonSerialized] private bool m_ValidRequest;
+        [NonSerialized] private bool m_HasExclusiveLocomotion;
+        [NonSerialized] private float m_TimeStarted;
 
         protected TeleportRequest currentRequest { get => m_CurrentRequest; set => m_CurrentRequest = value; }
         protected bool validRequest { get => m_ValidRequest; set => m_ValidRequest = value; }
 
+        public virtual bool QueueTeleportRequest(TeleportRequest teleportRequest)
+        {
+            m_CurrentRequest = teleportRequest;
+            m_ValidRequest = true;
+            return true;
+        }
+
         protected virtual void Update()
         {
-            if (!m_ValidRequest || !BeginLocomotion()) return;
+            if (!m_ValidRequest) return;
+            if (!m_HasExclusiveLocomotion)
+            {
+                if (!BeginLocomotion()) return;
+                m_HasExclusiveLocomotion = true;
+                m_TimeStarted = Time.time;
+            }
+            if (m_DelayTime > 0f && Time.time - m_TimeStarted < m_DelayTime) return;
 
             var origin = system.xrOrigin;
             if (origin != null)
@@ -137,6 +156,7 @@ namespace UnityEngine.XR.Interaction.Toolkit
             }
 
             EndLocomotion();
+            m_HasExclusiveLocomotion = false;
             m_ValidRequest = false;
         }
     }
