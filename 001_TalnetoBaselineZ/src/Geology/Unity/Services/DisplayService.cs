@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
 
 namespace Talneto.BaselineZ.Geology.Unity.Services
@@ -7,5 +8,17 @@ namespace Talneto.BaselineZ.Geology.Unity.Services
     /// </summary>
     public class DisplayService : IDisplayService
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string RoomName { get; private set; }
+
+        /// <summary>
+        /// Sets the option of that name and tells the listeners.
+        /// </summary>
+        public void SetValue(string propertyName, object value)
+        {
+            GetType().GetProperty(propertyName).SetValue(this, value);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
     }
 }

@@ -4,6 +4,7 @@ using Talneto.BaselineZ.Geology.Demo;
 using Talneto.BaselineZ.Platform.Core.Cloud;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Objects;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Utils;
 using Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces;
 
@@ -12,16 +13,19 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
     /// <summary>
     /// Opens a project with its items: a local demo's come from its dataset; a cloud project's
     /// from the head commit in the cloud repository of the signed-in user, and it becomes the cloud's
-    /// active project.
+    /// active project. The loading tasks run before and after the project opens.
     /// </summary>
     public class NavigationService : INavigationService
     {
         private readonly IProjectOpenAndCloseService m_projectOpenAndCloseService;
         private readonly IDemoMetaDataProviderService m_demoService;
         private readonly IBaselineZCloudService m_cloudService;
+        private readonly IProjectLoadingService m_projectLoadingService;
 
-        public NavigationService(IProjectOpenAndCloseService projectOpenAndCloseService, IDemoMetaDataProviderService demoService, IBaselineZCloudService cloudService)
+        public NavigationService(IProjectOpenAndCloseService projectOpenAndCloseService, IDemoMetaDataProviderService demoService, IBaselineZCloudService cloudService,
+            IProjectLoadingService projectLoadingService)
         {
+            m_projectLoadingService = projectLoadingService;
             m_projectOpenAndCloseService = projectOpenAndCloseService;
             m_demoService = demoService;
             m_cloudService = cloudService;
@@ -29,6 +33,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         public async void InitializeProject(ProjectModel project)
         {
+            await m_projectLoadingService.RunPreloadTasks();
             var isLocal = project.ProjectType == ProjectType.LocalDemo;
             m_cloudService.Projects.SetActiveProject(isLocal ? null : project);
             var dataset = isLocal ? m_demoService.GetProjectData(project.Name) : null;
@@ -41,10 +46,13 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             {
                 DebugTools.LogError($"The items of project {project.Name} can only be read from the cloud repository, which needs a signed-in user.");
                 m_projectOpenAndCloseService.OpenProject(project, Enumerable.Empty<Item>());
-                return;
+            }
+            else
+            {
+                m_projectOpenAndCloseService.OpenProject(project, dataset.CreateItems());
             }
 
-            m_projectOpenAndCloseService.OpenProject(project, dataset.CreateItems());
+            await m_projectLoadingService.RunOnBeforeEndLoadTasks();
         }
     }
 }

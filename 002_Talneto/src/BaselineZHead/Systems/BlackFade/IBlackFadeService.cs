@@ -1,3 +1,6 @@
+using System;
+using System.Threading.Tasks;
+
 namespace Talneto.BaselineZHead.Systems.BlackFade
 {
     /// <summary>
@@ -5,8 +8,20 @@ namespace Talneto.BaselineZHead.Systems.BlackFade
     /// </summary>
     public interface IBlackFadeService
     {
+        event Action OnFadeOutStart;
+
+        event Action OnFadeOutComplete;
+
+        event Action OnFadeInStart;
+
+        event Action OnFadeInComplete;
+
         void AddBlackFader(BlackFader blackFader);
 
         void RemoveBlackFader(BlackFader blackFader);
+
+        Task FadeOut();
+
+        Task FadeIn();
     }
 }

@@ -6,5 +6,8 @@ namespace Talneto.BaselineZPlatform.Systems.Colocation
     {
         public event Action<bool> BeforeColocationActiveChanged;
         public event Action<bool> AfterColocationActiveChanged;
+        public event Action<bool> ColocationActiveChanged;
+
+        public bool IsColocationActive { get; private set; }
     }
 }

@@ -10,5 +10,9 @@ namespace Talneto.BaselineZPlatform.Systems.Colocation
         event Action<bool> BeforeColocationActiveChanged;
 
         event Action<bool> AfterColocationActiveChanged;
+
+        event Action<bool> ColocationActiveChanged;
+
+        bool IsColocationActive { get; }
     }
 }

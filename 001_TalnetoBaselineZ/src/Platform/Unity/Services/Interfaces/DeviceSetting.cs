@@ -3,7 +3,7 @@ using System;
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 {
     /// <summary>
-    /// One setting kept on this device; a new value raises ValueChanged.
+    /// One setting kept on this device; a new value raises ValueChanged, then SettingUpdated.
     /// </summary>
     public class DeviceSetting<T>
     {
@@ -16,6 +16,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 
         public event Action<T> ValueChanged;
 
+        public event Action SettingUpdated;
+
         public T Value
         {
             get => m_value;
@@ -23,6 +25,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
             {
                 m_value = value;
                 ValueChanged?.Invoke(value);
+                SettingUpdated?.Invoke();
             }
         }
     }

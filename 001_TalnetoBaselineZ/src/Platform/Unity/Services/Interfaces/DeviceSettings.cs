@@ -33,6 +33,23 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         public DeviceSetting<int> ControllerTypeSetting { get; } = new DeviceSetting<int>();
 
         /// <summary>
+        /// Metres between the eyes of the stereo view.
+        /// </summary>
+        public DeviceSetting<float> EyeDistance { get; } = new DeviceSetting<float>(0.064f);
+
+        /// <summary>
+        /// Whether a projection room shows its view in stereo.
+        /// </summary>
+        public DeviceSetting<bool> StereoMode { get; } = new DeviceSetting<bool>();
+
+        public DeviceSetting<bool> PointerSmoothingEnabledSetting { get; } = new DeviceSetting<bool>(true);
+
+        /// <summary>
+        /// Seconds the pointer takes to follow its input while smoothing is on.
+        /// </summary>
+        public DeviceSetting<float> PointerSmoothingSetting { get; } = new DeviceSetting<float>(0.2f);
+
+        /// <summary>
         /// Where the user has moved the menus, by menu id.
         /// </summary>
         public DeviceSetting<List<MenuPosition>> MenuPositions { get; } = new DeviceSetting<List<MenuPosition>>(new List<MenuPosition>());

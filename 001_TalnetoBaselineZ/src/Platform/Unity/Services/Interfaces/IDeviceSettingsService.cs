@@ -1,3 +1,5 @@
+using System;
+
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 {
     /// <summary>
@@ -6,6 +8,13 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     public interface IDeviceSettingsService
     {
         DeviceSettings Settings { get; }
+
+        /// <summary>
+        /// Raised when the player is to go back to the start.
+        /// </summary>
+        event Action PlayerReset;
+
+        void ResetPlayer();
 
         /// <summary>
         /// Keeps the settings on the device for the next start.

@@ -13,5 +13,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         event Action OnRepositionRoom;
 
         Vector3 Position { get; set; }
+
+        /// <summary>
+        /// Puts the open project's model back where it started.
+        /// </summary>
+        void ResetProjectCollection();
     }
 }

@@ -14,6 +14,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         PlaceRoom,
         RenameRoom,
         RemoveRoom,
+        HazardMesh,
+        Directory,
         None = NONE
     }
 }
