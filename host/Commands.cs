@@ -1,5 +1,5 @@
 // The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the device
-// commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
+// commands (move, hover, gesture, hold, release, teleport) and quit. Each runs what the user's action would run,
 // then lets a frame pass.
 using System;
 using System.Collections.Generic;
@@ -18,6 +18,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.XR;
 using UnityEngine.XR.Hands;
+using UnityEngine.XR.Interaction.Toolkit;
 using Zenject;
 using UnityEngine.StandIn;
 
@@ -101,7 +102,7 @@ namespace Host
                     Player.Frame();
                     break;
                 case "move":
-                    var values = rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    var values = Numbers(rest);
                     Camera.main.transform.localPosition = new Vector3(values[0], values[1], values[2]);
                     if (values.Length > 3) Camera.main.transform.localEulerAngles = new Vector3(0f, values[3], 0f);
                     Player.Frame();
@@ -124,10 +125,17 @@ namespace Host
                     Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
                     Player.Frame();
                     break;
+                case "teleport":
+                    var to = Numbers(rest);
+                    UnityEngine.Object.FindObjectOfType<TeleportationProvider>().QueueTeleportRequest(new TeleportRequest { destinationPosition = new Vector3(to[0], to[1], to[2]) });
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
         }
+
+        private static float[] Numbers(string rest) => rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
 
         public static GameObject Find(string path)
         {

@@ -1,6 +1,7 @@
 // The start of the program: does what the Unity player does for the geology app. It runs the
 // [RuntimeInitializeOnLoadMethod] methods, builds the first scene of the HEAD app (or, with the
-// argument AR, of the AR app), runs frames, and reads the user's commands from standard input.
+// argument AR, of the AR app; with Igloo, the HEAD app with the PC Igloo scene's objects), runs
+// frames, and reads the user's commands from standard input.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -17,17 +18,18 @@ namespace Host
         public static int Main(string[] args)
         {
             var ar = args.Any(a => a.Equals("AR", StringComparison.OrdinalIgnoreCase));
-            Start(ar);
+            Start(ar, args.Any(a => a.Equals("Igloo", StringComparison.OrdinalIgnoreCase)));
             return new Commands(Console.Out).Run(Console.In);
         }
 
         /// <summary>
-        /// Starts the app as the player would: the start-up methods, the first scene, one frame.
+        /// Starts the app as the player would: the start-up methods, the first scene (with the PC
+        /// Igloo scene's objects for igloo), one frame.
         /// </summary>
-        public static SceneContext Start(bool ar)
+        public static SceneContext Start(bool ar, bool igloo = false)
         {
             Player.Attach();
-            Scenes.Register(ar);
+            Scenes.Register(ar, igloo);
             RunInitializers(RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded,
                 RuntimeInitializeLoadType.BeforeSplashScreen, RuntimeInitializeLoadType.BeforeSceneLoad);
             Console.WriteLine($"Build numbers: iOS {ApplicationConstants.IosBuildNumber}, Android {ApplicationConstants.AndroidBuildNumber}");

@@ -1,4 +1,5 @@
-// What the screen shows: the active objects with their texts, toggle and slider values and images.
+// What the screen shows: the active objects with their texts, toggle and slider values, images, and
+// renderers that draw nothing or fade.
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -43,7 +44,9 @@ namespace Host
                 Toggle toggle => $"toggle {(toggle.isOn ? "on" : "off")}",
                 Slider slider => $"slider {slider.value:0.##}",
                 Button button => button.interactable ? "button" : "button (disabled)",
-                Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}",
+                Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}" + (image.material != null ? $", alpha {image.material.color.a:0.##}" : ""),
+                Renderer renderer when !renderer.enabled => "not drawn",
+                Renderer renderer when renderer.material?.GetFloat("_Opacity") > 0f => $"opacity {renderer.material.GetFloat("_Opacity"):0.##}",
                 _ => null
             }).Where(p => p != null).ToList();
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";
