@@ -11,7 +11,7 @@ namespace Program.Tests
     /// <summary>Starts the app as the host does and runs frames.</summary>
     public static class App
     {
-        public static DiContainer Start(bool ar = false) => Host.Program.Start(ar).Container;
+        public static DiContainer Start(bool ar = false, bool igloo = false) => Host.Program.Start(ar, igloo).Container;
 
         public static T Get<T>() => ServiceContainer.Instance.GetService<T>();
 
@@ -28,8 +28,8 @@ namespace Program.Tests
             return UnityEngine.GameObject.Find("Space3D/North Field");
         }
 
-        /// <summary>Starts the HEAD app on a new device, adds the test cloud's account with a PIN and so enters the room.</summary>
-        public static void SignIn() => TestCloud.AddAccount(TestCloud.Url, "123456");
+        /// <summary>Starts the HEAD app (with the PC Igloo scene's objects for igloo) on a new device, adds the test cloud's account with a PIN and so enters the room.</summary>
+        public static void SignIn(bool igloo = false) => TestCloud.AddAccount(TestCloud.Url, "123456", igloo);
 
         /// <summary>Runs host commands, as a user types them.</summary>
         public static void Run(params string[] commands)
@@ -44,6 +44,8 @@ namespace Program.Tests
             Player.RunUntil(() => UnityEngine.GameObject.Find(path) != null, 10f);
             return UnityEngine.GameObject.Find(path);
         }
+
+        public static void Wait(Task task) => Player.RunUntil(() => task.IsCompleted, 10f);
 
         public static T Wait<T>(Task<T> task)
         {

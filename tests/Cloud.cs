@@ -55,10 +55,10 @@ namespace Program.Tests
         }
 
         /// <summary>Starts the HEAD app on a new device and adds the account by the web view with the PIN.</summary>
-        public static void AddAccount(string url, string pincode)
+        public static void AddAccount(string url, string pincode, bool igloo = false)
         {
             NewDevice(url);
-            App.Start();
+            App.Start(igloo: igloo);
             App.Run("frames 5", "click SignIn/Accounts/AddAccount");
             App.Until("SignIn/Pincode/Input");
             App.Run($"type SignIn/Pincode/Input {pincode}");

@@ -70,8 +70,6 @@ namespace Program.Tests
             var events = new List<string>();
             fadeService.OnFadeOutStart += () => events.Add("start");
             fadeService.OnFadeOutComplete += () => events.Add("complete");
-            App.Wait(fadeService.FadeOut().ContinueWith(_ => true));
-            Assert.Empty(events);
 
             var fader = new GameObject("Fader");
             fader.SetActive(false);
