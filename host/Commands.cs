@@ -1,6 +1,6 @@
 // The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the device
-// commands (move, hover, gesture, hold, release, say) and quit. Each runs what the user's action would run,
-// then lets a frame pass.
+// commands (move, hover, gesture, hold, release, say, teleport) and quit. Each runs what the user's action
+// would run, then lets a frame pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +19,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.XR;
 using UnityEngine.XR.Hands;
+using UnityEngine.XR.Interaction.Toolkit;
 using Zenject;
 using UnityEngine.StandIn;
 
@@ -102,7 +103,7 @@ namespace Host
                     Player.Frame();
                     break;
                 case "move":
-                    var values = rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    var values = Numbers(rest);
                     Camera.main.transform.localPosition = new Vector3(values[0], values[1], values[2]);
                     if (values.Length > 3) Camera.main.transform.localEulerAngles = new Vector3(0f, values[3], 0f);
                     Player.Frame();
@@ -129,10 +130,17 @@ namespace Host
                     DictationService.Hear(rest);
                     Player.Frame();
                     break;
+                case "teleport":
+                    var to = Numbers(rest);
+                    UnityEngine.Object.FindObjectOfType<TeleportationProvider>().QueueTeleportRequest(new TeleportRequest { destinationPosition = new Vector3(to[0], to[1], to[2]) });
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
         }
+
+        private static float[] Numbers(string rest) => rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
 
         public static GameObject Find(string path)
         {
