@@ -29,6 +29,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The folder StreamingAssets beside the program, where the build puts the files it ships.</summary>
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
         public static bool isFocused { get; internal set; } = true;

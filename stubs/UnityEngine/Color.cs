@@ -63,3 +63,16 @@ namespace UnityEngine
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 }
+
+namespace UnityEngine
+{
+    public static class ColorUtility
+    {
+        /// <summary>The colour as six hexadecimal digits, RRGGBB.</summary>
+        public static string ToHtmlStringRGB(Color color)
+        {
+            Color32 c = color;
+            return $"{c.r:X2}{c.g:X2}{c.b:X2}";
+        }
+    }
+}

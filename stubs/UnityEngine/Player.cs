@@ -222,7 +222,7 @@ namespace UnityEngine.StandIn
         #region Frame
 
         /// <summary>
-        /// Runs one frame: Start of new scripts, Update, coroutines and main-thread continuations,
+        /// Runs one frame: Start of new scripts, FixedUpdate (one fixed step a frame), Update, coroutines and main-thread continuations,
         /// LateUpdate, end-of-frame coroutines, then the destroys that are due.
         /// </summary>
         public static void Frame()
@@ -243,6 +243,7 @@ namespace UnityEngine.StandIn
 
             var behaviours = AllGameObjects().Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.Components.OfType<MonoBehaviour>()).OrderBy(ExecutionOrder).ToList();
+            Each(behaviours, "FixedUpdate");
             Each(behaviours, "Update");
             Coroutines.Step(false);
             Context.RunPending();

@@ -144,6 +144,7 @@ namespace Zenject
         private Type m_customType;
         private Func<object, object[], object> m_customCreate;
         private object m_custom;
+        private UnityEngine.Object m_prefab;
 
         internal FactoryBinderBase(BindInfo info, Type valueType)
         {
@@ -155,6 +156,13 @@ namespace Zenject
 
         internal BindInfo Info { get; }
 
+        /// <summary>Each Create instantiates the prefab, injected, and returns its value component.</summary>
+        public FactoryBinderBase FromComponentInNewPrefab(UnityEngine.Object prefab)
+        {
+            m_prefab = prefab;
+            return this;
+        }
+
         internal FactoryBinderBase UseCustom(Type customType, Func<object, object[], object> create)
         {
             m_customType = customType;
@@ -165,6 +173,7 @@ namespace Zenject
 
         private object Create(List<TypedArg> args)
         {
+            if (m_prefab != null) return Info.Container.InstantiatePrefabCore(m_prefab, null, m_valueType, args);
             if (m_customType == null) return Info.Container.InstantiateCore(m_valueType, args, null, null);
             if (m_custom == null) m_custom = Info.Container.Instantiate(m_customType);
             return m_customCreate(m_custom, args.Select(a => a.Value).ToArray());

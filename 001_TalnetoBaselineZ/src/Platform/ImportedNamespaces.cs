@@ -76,3 +76,19 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.ThirdParty.Tasks.Extensions
 namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
 {
 }
+
+namespace Talneto.BaselineZ.Bootstrapping
+{
+}
+
+namespace Talneto.BaselineZ.Core.Systems
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Core.Systems.SelectionConfig
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Services.CalculationUpdates
+{
+}

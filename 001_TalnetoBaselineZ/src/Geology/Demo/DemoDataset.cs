@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Utils;
@@ -50,7 +51,8 @@ namespace Talneto.BaselineZ.Geology.Demo
         }
 
         /// <summary>
-        /// New items for the project; an item of an unknown kind is left out and logged.
+        /// New items for the project, each with its parent among the items listed before it; an item
+        /// of an unknown kind is left out and logged.
         /// </summary>
         public List<Item> CreateItems()
         {
@@ -67,6 +69,15 @@ namespace Talneto.BaselineZ.Geology.Demo
                 var item = (Item)Activator.CreateInstance(type, new ItemId(demoItem.Id));
                 item.Name = demoItem.Name;
                 item.Location = new Vector3(demoItem.Location[0], demoItem.Location[1], demoItem.Location[2]);
+                item.MD = demoItem.MD;
+                item.Parent = items.FirstOrDefault(parent => parent.ItemId.Id == demoItem.Parent);
+                if (item is Talneto.BaselineZ.Geology.Core.Objects.Core core)
+                {
+                    core.EndMD = demoItem.EndMD;
+                    demoItem.Images?.ForEach(image => image.ItemId = demoItem.Id);
+                    core.Images.AddRange(demoItem.Images ?? new List<CoreImage>());
+                }
+
                 items.Add(item);
             }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Objects;
 
 namespace Talneto.BaselineZ.Geology.Demo
@@ -17,6 +19,23 @@ namespace Talneto.BaselineZ.Geology.Demo
         public string Name { get; set; }
 
         public float[] Location { get; set; } = new float[3];
+
+        /// <summary>
+        /// Id of the item this one belongs to, e.g. a core's core set or an information point's item.
+        /// </summary>
+        public string Parent { get; set; }
+
+        public float MD { get; set; }
+
+        /// <summary>
+        /// A core's base depth.
+        /// </summary>
+        public float EndMD { get; set; }
+
+        /// <summary>
+        /// A core's photographs.
+        /// </summary>
+        public List<CoreImage> Images { get; set; }
 
         public static DemoItem FromItem(Item item)
         {

@@ -13,6 +13,7 @@ using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Services.MovementService;
 using Talneto.BaselineZ.Systems.Probe;
+using Talneto.BaselineZ.Systems.Tooltip;
 using Talneto.BaselineZPlatform.Platform.Unity.Services;
 using Talneto.BaselineZPlatform.Systems.Colocation;
 using Talneto.BaselineZPlatform.Systems.MenuPanels.Teleportation;
@@ -88,6 +89,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             container.BindInterfacesAndSelfTo<TeleportationService>().AsSingle();
             container.BindInterfacesAndSelfTo<ColocationService>().AsSingle();
             container.BindInterfacesAndSelfTo<ProbeService>().AsSingle();
+            container.BindInterfacesAndSelfTo<TooltipService>().AsSingle();
         }
 
         /// <summary>

@@ -72,6 +72,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             Container.BindInterfacesAndSelfTo<RayTipToolsService>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<ClippingToolService>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<WellCoreLabelCollisionService>().AsSingle().NonLazy();
+            Container.BindFactory<Geology.Unity.Viewer.Label.WellCoreLabelCollectionHelper, Geology.Unity.Viewer.Label.WellCoreLabelCollectionHelper.Factory>().FromComponentInNewPrefab(geologyLoadConfiguration.WellCoreLabelCollectionPrefab);
 
             Container.BindInterfacesAndSelfTo<ButtonService>().AsSingle().NonLazy();
 

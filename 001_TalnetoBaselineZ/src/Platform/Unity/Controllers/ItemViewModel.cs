@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Core.CommandSystem;
 using Talneto.BaselineZ.Platform.Core.Objects;
@@ -15,7 +16,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     /// at its defaults.
     /// </summary>
     [Serializable]
-    public abstract class ItemViewModel<T> : IItemViewModel, IGameObjectViewModel, IDefaultable where T : Item
+    public abstract class ItemViewModel<T> : IItemViewModel, IGameObjectViewModel, IDefaultable, INotifyPropertyChanged where T : Item
     {
         #region Protected members
 
@@ -29,6 +30,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         protected readonly ICommandBusWithSync m_commandBusWithSync;
 
         #endregion
+
+        private bool m_activeSelf;
 
         protected ItemViewModel(T item, IScalingService scalingService, IDisplayService displayService, IProjectService projectService, IUnitSystemService unitSystemService, DefaultVisibilitySettings visibility, IColorSetService colorSetService, IUnityThreadHelperService threadHelper, ICommandBusWithSync commandBusWithSync)
         {
@@ -56,7 +59,17 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         /// </summary>
         public Vector3 Location => m_scalingService.GetLocation(Item.Location);
 
-        public bool ActiveSelf { get; set; }
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public bool ActiveSelf
+        {
+            get => m_activeSelf;
+            set
+            {
+                m_activeSelf = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ActiveSelf)));
+            }
+        }
 
         /// <summary>
         /// The visibility the item starts with; items are visible unless a kind says otherwise.

@@ -1,5 +1,7 @@
 using Talneto.BaselineZ.Platform.Core.Objects;
+using Talneto.BaselineZ.Platform.Core.Services;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using UnityEngine;
 
 namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
@@ -13,6 +15,7 @@ namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
         {
             Item = informationPoint;
             Md = informationPoint.MD;
+            OwnerItemId = informationPoint.Parent?.ItemId;
         }
 
         public InformationPoint Item { get; }
@@ -22,9 +25,9 @@ namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
         public string Name => Item.Name;
 
         /// <summary>
-        /// Location of the point in project coordinates.
+        /// Location of the point in the local space of the shown model.
         /// </summary>
-        public Vector3 Location => Item.Location;
+        public Vector3 Location => ServiceContainer.Instance.GetService<IScalingService>().GetLocation(Item.Location);
 
         /// <summary>
         /// Id of the item the point is pinned to.

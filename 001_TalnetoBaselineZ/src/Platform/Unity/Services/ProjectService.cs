@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
+using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
 using Talneto.BaselineZ.Platform.Unity.Project;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using UnityEngine;
@@ -14,7 +16,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
     /// The selected project and, once opened, its items, their view models and the game objects made
     /// for them under the project's collection.
     /// </summary>
-    public class ProjectService : IProjectService, IGameObjectLookUp
+    public class ProjectService : IProjectService, IGameObjectLookUp, IGameObjectConnectionService
     {
         private readonly IGameObjectFactoryService m_gameObjectFactory;
         private readonly Dictionary<IItemViewModel, GameObject> m_gameObjects = new Dictionary<IItemViewModel, GameObject>();
@@ -65,6 +67,15 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         public Task<GameObject> GetGameObjectWithViewModelAsync(IItemViewModel itemViewModel)
         {
             return Task.FromResult(itemViewModel != null && m_gameObjects.TryGetValue(itemViewModel, out var gameObject) ? gameObject : null);
+        }
+
+        /// <summary>
+        /// The game objects made for the item of that id.
+        /// </summary>
+        public bool TryGetGameObjects(string itemId, out IEnumerable<GameObject> gameObjects)
+        {
+            gameObjects = m_gameObjects.Where(pair => pair.Key.Item.ItemId.Id == itemId).Select(pair => pair.Value).ToList();
+            return gameObjects.Any();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace Talneto.BaselineZ.Systems.Probe
 {
@@ -10,5 +11,15 @@ namespace Talneto.BaselineZ.Systems.Probe
         event Action<bool> OnProbeEnabled;
 
         bool ProbeEnabled { get; set; }
+
+        /// <summary>
+        /// Where the probe reads, in world space.
+        /// </summary>
+        Vector3 PointerProbePosition { get; set; }
+
+        /// <summary>
+        /// Where the probing pointer's ray starts, in world space.
+        /// </summary>
+        Vector3 PointerStartPoint { get; set; }
     }
 }

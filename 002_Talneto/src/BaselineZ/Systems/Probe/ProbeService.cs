@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace Talneto.BaselineZ.Systems.Probe
 {
@@ -17,5 +18,9 @@ namespace Talneto.BaselineZ.Systems.Probe
                 OnProbeEnabled?.Invoke(value);
             }
         }
+
+        public Vector3 PointerProbePosition { get; set; }
+
+        public Vector3 PointerStartPoint { get; set; }
     }
 }

@@ -1,3 +1,6 @@
+using Talneto.BaselineZ.Platform.Unity.Services;
+using UnityEngine;
+
 namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
 {
     /// <summary>
@@ -5,5 +8,15 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
     /// </summary>
     public interface IBaselineZInteractor
     {
+        BaselineZHandedness BaselineZHandedness { get; }
+
+        bool TryGetTargetGameObject(out GameObject target);
+
+        /// <summary>
+        /// Where the pointer hits the object it rests on, in world space.
+        /// </summary>
+        bool TryGetPointerPositionOnObject(out Vector3 position);
+
+        Vector3 GetRaycastOrigin();
     }
 }

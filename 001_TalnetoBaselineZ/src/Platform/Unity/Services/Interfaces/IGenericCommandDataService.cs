@@ -10,6 +10,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     {
         void RegisterHandler<T>(string id, Action<T> handler);
 
+        void RegisterHandler<T, T1>(string id, Action<T, T1> handler);
+
         void RegisterHandler<T, T1, T2, T3>(string id, Action<T, T1, T2, T3> handler);
 
         void SendData(string id, params object[] @params);

@@ -49,6 +49,8 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 
         public event Action OnProjectOpened;
 
+        public event Action OnStartProjectClosing;
+
         public bool CanSaveProject => !m_projectLoading.IsLoading && m_permissions.CanSave();
 
         public Task SaveProject()
@@ -87,6 +89,7 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
         {
             if (m_projectService.Project != null)
             {
+                OnStartProjectClosing?.Invoke();
                 m_projectEvents.ProjectClosed();
                 UnityEngine.Object.Destroy(m_projectService.ProjectCollection.gameObject);
                 m_projectService.ClearOpenProject();

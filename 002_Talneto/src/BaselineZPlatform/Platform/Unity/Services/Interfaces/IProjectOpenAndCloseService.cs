@@ -14,6 +14,11 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces
         event Action OnProjectOpened;
 
         /// <summary>
+        /// Raised as the open project starts to close, before anything of it is removed.
+        /// </summary>
+        event Action OnStartProjectClosing;
+
+        /// <summary>
         /// Whether the user may save the selected project now: not while it loads.
         /// </summary>
         bool CanSaveProject { get; }
