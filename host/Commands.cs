@@ -1,5 +1,5 @@
 // The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the device
-// commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
+// commands (move, hover, gesture, point, hold, release) and quit. Each runs what the user's action would run,
 // then lets a frame pass.
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,7 @@ using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -117,6 +118,10 @@ namespace Host
                     Gesture(rest.Split(' '));
                     Player.Frame();
                     break;
+                case "point":
+                    Point(rest.Split(' ', 2));
+                    Player.Frame();
+                    break;
                 case "hold":
                 case "release":
                     var held = rest.Split(' ');
@@ -162,6 +167,18 @@ namespace Host
             hands.SetJointPose(handedness, XRHandJointID.Palm, pose);
             hands.SetHandTracked(handedness, true);
             Service<ControllerInputService>().SetHandGesture(new HandGesture(args[1], handedness, args[2] == "on"));
+        }
+
+        /// <summary>
+        /// point HAND [PATH]: the ray of the hand's pointer comes to rest on the object at PATH, at its
+        /// origin, or on nothing.
+        /// </summary>
+        private static void Point(string[] args)
+        {
+            var handedness = Enum.Parse<BaselineZHandedness>(args[0], true);
+            var target = args.Length > 1 ? Find(args[1]) : null;
+            var pointer = UnityEngine.Object.FindObjectsOfType<HandPointer>().First(p => p.BaselineZHandedness == handedness);
+            pointer.SetHit(target, target != null ? target.transform.position : Vector3.zero);
         }
 
         /// <summary>The hand's controller, connected on first use and held in front of the head.</summary>

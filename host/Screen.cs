@@ -1,4 +1,5 @@
-// What the screen shows: the active objects with their texts, toggle and slider values and images.
+// What the screen shows: the active objects with their texts, toggle and slider values, images and
+// textures.
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -44,6 +45,7 @@ namespace Host
                 Slider slider => $"slider {slider.value:0.##}",
                 Button button => button.interactable ? "button" : "button (disabled)",
                 Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}",
+                Renderer renderer when renderer.enabled && renderer.material.mainTexture != null => $"texture {renderer.material.mainTexture.name} {renderer.material.mainTexture.width}x{renderer.material.mainTexture.height}",
                 _ => null
             }).Where(p => p != null).ToList();
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";
