@@ -27,12 +27,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Services
         /// </summary>
         public void AddLabel(Item coreSet, WellCoreLabelHelper label)
         {
-            if (!m_labels.TryGetValue(coreSet, out var labels))
-            {
-                m_labels[coreSet] = labels = new List<WellCoreLabelHelper>();
-            }
-
-            labels.Add(label);
+            Labels(coreSet).Add(label);
             if (m_collections.ContainsKey(coreSet))
             {
                 CoreSetActivated(coreSet);
@@ -47,12 +42,13 @@ namespace Talneto.BaselineZ.Geology.Unity.Services
         {
             CoreSetDeactivated(coreSet);
             var collections = m_collections[coreSet] = new List<WellCoreLabelCollectionHelper>();
-            m_labels.TryGetValue(coreSet, out var all);
-            var labels = (all ?? new List<WellCoreLabelHelper>()).Where(label => label != null).OrderByDescending(label => label.transform.position.y).ToList();
-            for (int first = 0, count; first < labels.Count; first += count)
+            var labels = Labels(coreSet).Where(label => label != null).OrderByDescending(label => label.transform.position.y).ToList();
+            for (int first = 0; first < labels.Count;)
             {
-                for (count = 1; first + count < labels.Count && Collide(labels[first + count - 1], labels[first + count]); count++)
+                var count = 1;
+                while (first + count < labels.Count && Collide(labels[first + count - 1], labels[first + count]))
                 {
+                    count++;
                 }
 
                 if (count > 1)
@@ -63,6 +59,8 @@ namespace Talneto.BaselineZ.Geology.Unity.Services
                 {
                     labels[first].LabelInfo.gameObject.SetActive(true);
                 }
+
+                first += count;
             }
         }
 
@@ -83,6 +81,16 @@ namespace Talneto.BaselineZ.Geology.Unity.Services
                 collection.SquareButtonARHololensHelper.RemoveFromCollection();
                 Object.Destroy(collection.gameObject);
             }
+        }
+
+        private List<WellCoreLabelHelper> Labels(Item coreSet)
+        {
+            if (!m_labels.TryGetValue(coreSet, out var labels))
+            {
+                m_labels[coreSet] = labels = new List<WellCoreLabelHelper>();
+            }
+
+            return labels;
         }
 
         private static bool Collide(WellCoreLabelHelper upper, WellCoreLabelHelper lower)

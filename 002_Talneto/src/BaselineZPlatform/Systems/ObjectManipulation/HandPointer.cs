@@ -80,9 +80,13 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
                 m_heldSeconds = 0f;
                 m_controllerInputService.SetClickAndHold(ClickAndHoldType.started, this);
             }
-            else if (m_heldSeconds < m_clickAndHoldSeconds && (m_heldSeconds += Time.deltaTime) >= m_clickAndHoldSeconds)
+            else if (m_heldSeconds < m_clickAndHoldSeconds)
             {
-                m_controllerInputService.SetClickAndHold(ClickAndHoldType.achieved, this);
+                m_heldSeconds += Time.deltaTime;
+                if (m_heldSeconds >= m_clickAndHoldSeconds)
+                {
+                    m_controllerInputService.SetClickAndHold(ClickAndHoldType.achieved, this);
+                }
             }
         }
     }
