@@ -1,5 +1,5 @@
-// What the screen shows: the active objects with their texts, toggle and slider values, images, and
-// renderers that draw nothing or fade.
+// What the screen shows: the active objects with their texts, toggle and slider values, images,
+// textures, and renderers that draw nothing or fade.
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -47,6 +47,7 @@ namespace Host
                 Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}" + (image.material != null ? $", alpha {image.material.color.a:0.##}" : ""),
                 Renderer renderer when !renderer.enabled => "not drawn",
                 Renderer renderer when renderer.material?.GetFloat("_Opacity") > 0f => $"opacity {renderer.material.GetFloat("_Opacity"):0.##}",
+                Renderer renderer when renderer.material?.mainTexture != null => $"texture {renderer.material.mainTexture.name} {renderer.material.mainTexture.width}x{renderer.material.mainTexture.height}",
                 _ => null
             }).Where(p => p != null).ToList();
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";

@@ -80,3 +80,19 @@ namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
 namespace Talneto.BaselineZHead.Scripts.UI
 {
 }
+
+namespace Talneto.BaselineZ.Bootstrapping
+{
+}
+
+namespace Talneto.BaselineZ.Core.Systems
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Core.Systems.SelectionConfig
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Services.CalculationUpdates
+{
+}
