@@ -1,6 +1,6 @@
-// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the device
-// commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
-// then lets a frame pass.
+// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, input, the
+// device commands (move, hover, gesture, hold, release, pose, hand, grab, runtime, mouse, scroll) and
+// quit. Each runs what the user's action would run, then lets a frame pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,12 +12,15 @@ using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.XR;
 using UnityEngine.XR.Hands;
+using UnityEngine.XR.Interaction.Toolkit;
+using UnityEngine.XR.OpenXR;
 using Zenject;
 using UnityEngine.StandIn;
 
@@ -81,7 +84,7 @@ namespace Host
                     Player.Frame();
                     break;
                 case "key":
-                    Input.Press(Enum.Parse<KeyCode>(rest, true));
+                    foreach (var key in rest.Split('+')) Input.Press(Enum.Parse<KeyCode>(key, true));
                     Player.Frame();
                     Player.Frame();
                     break;
@@ -120,8 +123,46 @@ namespace Host
                 case "hold":
                 case "release":
                     var held = rest.Split(' ');
+                    if (held.Length == 1)
+                    {
+                        if (parts[0] == "hold") Input.Hold(Enum.Parse<KeyCode>(rest, true));
+                        else Input.Release(Enum.Parse<KeyCode>(rest, true));
+                        Player.Frame();
+                        break;
+                    }
                     var usage = (InputFeatureUsage<bool>)typeof(CommonUsages).GetField(held[1] + "Button").GetValue(null);
                     Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
+                    Player.Frame();
+                    break;
+                case "input":
+                    Service<IDeviceSettingsService>().Settings.ControllerTypeSetting.Value = int.Parse(rest);
+                    Player.Frame();
+                    break;
+                case "pose":
+                    Pose(rest.Split(' '));
+                    Player.Frame();
+                    break;
+                case "hand":
+                    var hand = rest.Split(' ');
+                    TrackHand(Enum.Parse<Handedness>(hand[0], true), hand[1] == "on");
+                    Player.Frame();
+                    break;
+                case "grab":
+                    Grab(rest.Split(' ', 2));
+                    Player.Frame();
+                    break;
+                case "runtime":
+                    OpenXRRuntime.SetRuntime(rest);
+                    break;
+                case "mouse":
+                    var moved = rest.Split(' ');
+                    Input.mousePosition = moved.Length == 2 && float.TryParse(moved[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var dx)
+                        ? Input.mousePosition + new Vector3(dx, float.Parse(moved[1], CultureInfo.InvariantCulture), 0f)
+                        : Camera.main.WorldToScreenPoint(Find(rest).transform.position);
+                    Player.Frame();
+                    break;
+                case "scroll":
+                    Input.Scroll(float.Parse(rest, CultureInfo.InvariantCulture));
                     Player.Frame();
                     break;
                 default:
@@ -153,15 +194,50 @@ namespace Host
         private static void Gesture(string[] args)
         {
             var handedness = Enum.Parse<Handedness>(args[0], true);
+            TrackHand(handedness, true);
+            Service<ControllerInputService>().SetHandGesture(new HandGesture(args[1], handedness, args[2] == "on"));
+        }
+
+        /// <summary>hand HAND on|off: XR Hands starts tracking the hand, its wrist and palm in front of the head, or stops.</summary>
+        private static void TrackHand(Handedness handedness, bool tracked)
+        {
+            var pose = new Pose(Camera.main.transform.localPosition + new Vector3(handedness == Handedness.Left ? -0.2f : 0.2f, -0.4f, 0.3f), Quaternion.identity);
+            SetHandPose(handedness, pose).SetHandTracked(handedness, tracked);
+        }
+
+        private static XRHandSubsystem SetHandPose(Handedness handedness, Pose pose)
+        {
             var subsystems = new List<XRHandSubsystem>();
             SubsystemManager.GetSubsystems(subsystems);
             var hands = subsystems.Count > 0 ? subsystems[0] : new XRHandSubsystem();
             hands.Start();
-            var pose = new Pose(Camera.main.transform.localPosition + new Vector3(handedness == Handedness.Left ? -0.2f : 0.2f, -0.4f, 0.3f), Quaternion.identity);
             hands.SetJointPose(handedness, XRHandJointID.Wrist, pose);
             hands.SetJointPose(handedness, XRHandJointID.Palm, pose);
-            hands.SetHandTracked(handedness, true);
-            Service<ControllerInputService>().SetHandGesture(new HandGesture(args[1], handedness, args[2] == "on"));
+            return hands;
+        }
+
+        /// <summary>pose HAND X Y Z [YAW]: the hand's controller, and the hand, move to X Y Z in the rig, turned YAW degrees.</summary>
+        private static void Pose(string[] args)
+        {
+            var handedness = Enum.Parse<Handedness>(args[0], true);
+            var values = args.Skip(1).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            var pose = new Pose(new Vector3(values[0], values[1], values[2]), Quaternion.Euler(0f, values.Length > 3 ? values[3] : 0f, 0f));
+            Controller(handedness).Set(CommonUsages.devicePosition, pose.position).Set(CommonUsages.deviceRotation, pose.rotation);
+            SetHandPose(handedness, pose);
+        }
+
+        /// <summary>
+        /// grab HAND PATH: the hand's controller closes its grip on the grabbable object at PATH;
+        /// release HAND grip lets go.
+        /// </summary>
+        private static void Grab(string[] args)
+        {
+            var handedness = Enum.Parse<Handedness>(args[0], true);
+            var interactor = Find($"XR Origin/{handedness}Controller").GetComponent<XRDirectInteractor>();
+            var target = Find(args[1]).GetComponent<IXRSelectInteractable>() ?? throw new ArgumentException($"Nothing at '{args[1]}' can be grabbed");
+            Controller(handedness).Set(CommonUsages.gripButton, true);
+            Player.Frame();
+            interactor.interactionManager.SelectEnter(interactor, target);
         }
 
         /// <summary>The hand's controller, connected on first use and held in front of the head.</summary>

@@ -1,6 +1,8 @@
-// What the screen shows: the active objects with their texts, toggle and slider values and images.
+// What the screen shows: the active objects with their texts, toggle and slider values and images,
+// and where the grabbable ones are.
 using System.IO;
 using System.Linq;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,6 +48,11 @@ namespace Host
                 Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}",
                 _ => null
             }).Where(p => p != null).ToList();
+            if (go.GetComponent<IObjectManipulator>() != null)
+            {
+                var t = go.transform;
+                parts.Add($"at {t.position.ToString("F2")}, turned {t.eulerAngles.ToString("F0")}, scale {t.localScale.ToString("F2")}");
+            }
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";
         }
     }

@@ -18,10 +18,11 @@ namespace UnityEngine
 
         public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
 
+        /// <summary>A ray that starts inside the collider does not hit it, as in Unity.</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            if (!RaycastLocal(ray, out float distance) || distance > maxDistance) return false;
+            if (!RaycastLocal(ray, out float distance) || distance <= 0f || distance > maxDistance) return false;
             hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, m_collider = this, normal = -ray.direction };
             return true;
         }

@@ -36,6 +36,17 @@ namespace UnityEngine
             return new Ray(transform.position, transform.rotation * local);
         }
 
+        /// <summary>The screen point (pixels, origin bottom left) a world position is seen at; z is its depth.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var local = transform.InverseTransformPoint(position);
+            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector3((local.x / (local.z * tan * aspect) + 1f) * 0.5f * pixelWidth, (local.y / (local.z * tan) + 1f) * 0.5f * pixelHeight, local.z);
+        }
+
+        /// <summary>Goes back to the aspect of the screen.</summary>
+        public void ResetAspect() => aspect = (float)pixelWidth / pixelHeight;
+
         public void Render() { }
     }
 

@@ -8,7 +8,12 @@ namespace UnityEngine
     {
         public enum Status { Visible, Done, Canceled, LostFocus }
 
+        private static TouchScreenKeyboard s_opened;
+
         private TouchScreenKeyboard(string text) { this.text = text; }
+
+        /// <summary>Whether the keyboard last opened is still shown.</summary>
+        public static bool visible => s_opened != null && s_opened.active;
 
         public string text { get; set; }
 
@@ -17,6 +22,6 @@ namespace UnityEngine
         public Status status => active ? Status.Visible : Status.Canceled;
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert)
-            => new TouchScreenKeyboard(text);
+            => s_opened = new TouchScreenKeyboard(text);
     }
 }

@@ -34,6 +34,9 @@ namespace Zenject
         public object[] Arguments;
         public bool NonLazy;
         public bool IfNotBound;
+
+        /// <summary>When set, the binding serves only the requests it accepts.</summary>
+        public Func<InjectContext, bool> Condition;
         public Action<InjectContext, object> OnInstantiated;
 
         /// <summary>Runs on a new instance right after its constructor, before member injection.</summary>
@@ -113,6 +116,13 @@ namespace Zenject
         public ConcreteBinder<TContract> IfNotBound()
         {
             Info.IfNotBound = true;
+            return this;
+        }
+
+        /// <summary>Serves only the objects of these types (or derived ones) being injected.</summary>
+        public ConcreteBinder<TContract> WhenInjectedInto(params Type[] targets)
+        {
+            Info.Condition = context => context.ObjectType != null && targets.Any(t => t.IsAssignableFrom(context.ObjectType));
             return this;
         }
 

@@ -119,12 +119,16 @@ namespace Zenject
         private IEnumerable<BindInfo> Local(Type contract, object id)
             => m_byContract.TryGetValue(contract, out var list) ? list.Where(b => Equals(b.Id, id)) : Enumerable.Empty<BindInfo>();
 
-        /// <summary>The bindings of this container for the contract, or else those of the nearest parents that have some.</summary>
-        private List<BindInfo> FindBindings(Type contract, object id)
+        /// <summary>
+        /// The bindings of this container for the contract that serve the request, or else those of the
+        /// nearest parents that have some; where several serve it, those with a condition win.
+        /// </summary>
+        private List<BindInfo> FindBindings(Type contract, object id, InjectContext context = null)
         {
             FlushBindings();
-            var found = Local(contract, id).ToList();
-            for (int i = 0; found.Count == 0 && i < m_parents.Length; i++) found = m_parents[i].FindBindings(contract, id);
+            var found = Local(contract, id).Where(b => b.Condition == null || context != null && b.Condition(context)).ToList();
+            if (found.Count > 1 && found.Any(b => b.Condition != null)) found = found.Where(b => b.Condition != null).ToList();
+            for (int i = 0; found.Count == 0 && i < m_parents.Length; i++) found = m_parents[i].FindBindings(contract, id, context);
             return found;
         }
 
@@ -166,7 +170,7 @@ namespace Zenject
         private object ResolveCore(InjectContext context)
         {
             if (context.MemberType == typeof(DiContainer) && context.Identifier == null) return this;
-            var bindings = FindBindings(context.MemberType, context.Identifier);
+            var bindings = FindBindings(context.MemberType, context.Identifier, context);
             if (bindings.Count == 0)
             {
                 if (context.Optional) return null;

@@ -1,6 +1,7 @@
-// Stand-in for the XR Interaction Toolkit 2.x base interactor and socket interactor (Unity): an
+// Stand-in for the XR Interaction Toolkit 2.x base, socket and direct interactors (Unity): an
 // interactor registers with the interaction manager while enabled and keeps what it selects and hovers;
-// a socket hovers the interactables inside its trigger colliders and selects the first of them.
+// a socket hovers the interactables inside its trigger colliders and selects the first of them; a
+// direct interactor takes those it touches while its controller's grip is pressed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,6 +97,20 @@ namespace UnityEngine.XR.Interaction.Toolkit
         public bool IsSelecting(IXRSelectInteractable interactable) => m_InteractablesSelected.Contains(interactable);
         public bool IsHovering(IXRHoverInteractable interactable) => m_InteractablesHovered.Contains(interactable);
 
+        /// <summary>Adds the registered interactables with a collider whose bounds meet this object's enabled trigger colliders, nearest first.</summary>
+        protected void GetTouching(List<IXRInteractable> results)
+        {
+            if (interactionManager == null) return;
+            var triggers = GetComponents<Collider>().Where(c => c.enabled && c.isTrigger).ToList();
+            if (triggers.Count == 0) return;
+            var registered = new List<IXRInteractable>();
+            interactionManager.GetRegisteredInteractables(registered);
+            var center = GetAttachTransform(null).position;
+            results.AddRange(registered
+                .Where(i => i.colliders.Any(c => c != null && c.enabled && triggers.Any(t => t.bounds.Intersects(c.bounds))))
+                .OrderBy(i => (i.transform.position - center).sqrMagnitude));
+        }
+
         #region Interaction steps
 
         protected virtual void OnRegistered(InteractorRegisteredEventArgs args) => m_RegisteredManager = args.manager;
@@ -150,7 +165,6 @@ namespace UnityEngine.XR.Interaction.Toolkit
     {
         [SerializeField] private bool m_SocketActive = true;
 
-        private readonly List<IXRInteractable> m_Registered = new List<IXRInteractable>();
         private readonly List<IXRInteractable> m_Inside = new List<IXRInteractable>();
 
         public bool socketActive { get => m_SocketActive; set => m_SocketActive = value; }
@@ -176,14 +190,26 @@ namespace UnityEngine.XR.Interaction.Toolkit
         private void FindInside()
         {
             m_Inside.Clear();
-            if (interactionManager == null) return;
-            var triggers = GetComponents<Collider>().Where(c => c.enabled && c.isTrigger).ToList();
-            if (triggers.Count == 0) return;
-            interactionManager.GetRegisteredInteractables(m_Registered);
-            var center = GetAttachTransform(null).position;
-            m_Inside.AddRange(m_Registered
-                .Where(i => i.colliders.Any(c => c != null && c.enabled && triggers.Any(t => t.bounds.Intersects(c.bounds))))
-                .OrderBy(i => (i.transform.position - center).sqrMagnitude));
+            GetTouching(m_Inside);
         }
+    }
+
+    /// <summary>
+    /// A hand's grabber: its valid targets are the interactables touching its trigger colliders, and
+    /// it selects while the XR controller it sits on presses select (the grip).
+    /// </summary>
+    public class XRDirectInteractor : XRBaseInteractor
+    {
+        private XRBaseController m_Controller;
+
+        public override bool isSelectActive => base.isSelectActive && m_Controller != null && m_Controller.selectInteractionState.active;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            m_Controller = GetComponentInParent<XRBaseController>();
+        }
+
+        public override void GetValidTargets(List<IXRInteractable> targets) => GetTouching(targets);
     }
 }

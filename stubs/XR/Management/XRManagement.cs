@@ -22,6 +22,14 @@ namespace UnityEngine.XR.Management
     {
         private readonly List<XRLoader> m_Loaders = new List<XRLoader>();
 
+        /// <summary>Adds a loader to try, as the project's XR settings list it.</summary>
+        public bool TryAddLoader(XRLoader loader)
+        {
+            if (loader == null || m_Loaders.Contains(loader)) return false;
+            m_Loaders.Add(loader);
+            return true;
+        }
+
         /// <summary>The loader that initialized, or null when none did (or none was tried).</summary>
         public XRLoader activeLoader { get; private set; }
 

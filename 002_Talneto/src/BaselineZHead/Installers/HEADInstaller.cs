@@ -88,6 +88,7 @@ namespace Talneto.BaselineZHead.Installers
             Container.Bind<ISettingsService>().FromInstance(settingsService).AsSingle().NonLazy();
             // ApplicationType is bound from the service's own getter, so both agree.
             Container.Bind<ApplicationType>().FromInstance(settingsService.GetApplicationType()).AsSingle().NonLazy();
+            Container.Bind<ApplicationType>().FromInstance(settingsService.GetPlatformType()).WhenInjectedInto(typeof(XRManipulationService), typeof(HandTrackerController));
         }
         
     }

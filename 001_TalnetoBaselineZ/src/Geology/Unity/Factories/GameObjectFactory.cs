@@ -2,17 +2,22 @@ using System;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using UnityEngine;
+using Zenject;
 
 namespace Talneto.BaselineZ.Geology.Unity.Factories
 {
     /// <summary>
     /// Makes the game object of one kind of view model: named after the item, placed at its
-    /// location under the parent, with placeholder geometry, connected to the view model and
-    /// active when the view model is visible.
+    /// location under the parent, with placeholder geometry (an empty mesh in a 10 cm box to point
+    /// at), connected to the view model, made
+    /// grabbable where the app manipulates objects, and active when the view model is visible.
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
     {
+        [InjectOptional] private IManipulationService m_manipulationService;
+
         public Type ViewModelType => typeof(TViewModel);
 
         public GameObject Create(IItemViewModel viewModel, Transform parent)
@@ -27,7 +32,13 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
 
             gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = viewModel.Item.GetType().Name };
             gameObject.AddComponent<MeshRenderer>();
+            gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
             Connect(gameObject, (TViewModel)viewModel);
+            foreach (var manipulator in m_manipulationService?.PrepareInteractable(gameObject) ?? new IObjectManipulator[0])
+            {
+                manipulator.AllowedManipulations = TransformFlags.Move | TransformFlags.Rotate | TransformFlags.Scale;
+            }
+
             gameObject.SetActive(!(viewModel is IGameObjectViewModel shown) || shown.ActiveSelf);
             return gameObject;
         }

@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using UnityEngine;
@@ -21,6 +22,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         }
 
         public DeviceSettings Settings { get; } = new DeviceSettings();
+
+        public event Action PlayerReset;
 
         public void SerializeSettings()
         {

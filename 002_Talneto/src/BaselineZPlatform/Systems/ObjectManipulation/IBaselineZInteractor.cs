@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
 {
     /// <summary>
@@ -5,5 +7,14 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
     /// </summary>
     public interface IBaselineZInteractor
     {
+        /// <summary>
+        /// Where the pointer's ray meets an object, with the surface normal there; false when it
+        /// meets none.
+        /// </summary>
+        bool TryGetPointerPositionAndNormalOnObject(out Vector3 position, out Vector3 normal);
+
+        Vector3 GetRaycastOrigin();
+
+        Vector3 GetDirection();
     }
 }

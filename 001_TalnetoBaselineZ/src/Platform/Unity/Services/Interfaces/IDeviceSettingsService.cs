@@ -1,3 +1,5 @@
+using System;
+
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 {
     /// <summary>
@@ -6,6 +8,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     public interface IDeviceSettingsService
     {
         DeviceSettings Settings { get; }
+
+        /// <summary>
+        /// The user asks to put the player back where it started.
+        /// </summary>
+        event Action PlayerReset;
 
         /// <summary>
         /// Keeps the settings on the device for the next start.

@@ -23,7 +23,7 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
 
         public TransformFlags AllowedManipulations { get; set; }
 
-        public List<CustomTransformer> Transformers { get; set; }
+        public List<CustomTransformer> Transformers { get; set; } = new List<CustomTransformer>();
 
         public List<Collider> Colliders => null;
 

@@ -301,6 +301,11 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
         protected override void OnSelectExited(SelectExitEventArgs args)
         {
             base.OnSelectExited(args);
+            // The hands still holding start over from the pose at this moment.
+            m_transformPose = new TransformPose(transform.position, transform.rotation, transform.localScale);
+            m_scaleLogic.Setup(interactorsSelecting, this, m_transformPose);
+            m_rotationLogic.Setup(interactorsSelecting, this, m_transformPose);
+            m_moveLogic.Setup(interactorsSelecting, this, m_transformPose);
 
             // Only the pivot is destroyed on release. The anchor stays for
             // GetAttachOriginTransform.

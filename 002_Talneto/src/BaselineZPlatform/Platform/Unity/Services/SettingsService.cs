@@ -1,4 +1,5 @@
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using UnityEngine;
 
 namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 {
@@ -17,6 +18,25 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
         public ApplicationType GetApplicationType()
         {
             return m_applicationType;
+        }
+
+        /// <summary>
+        /// The platform the player runs on, by its name among the application types: an app such as
+        /// HEAD runs on several.
+        /// </summary>
+        public ApplicationType GetPlatformType()
+        {
+            switch (Application.platform)
+            {
+                case RuntimePlatform.Android:
+                    return ApplicationType.Android;
+                case RuntimePlatform.IPhonePlayer:
+                    return ApplicationType.iOS;
+                case RuntimePlatform.WebGLPlayer:
+                    return ApplicationType.WebGL;
+                default:
+                    return ApplicationType.PC;
+            }
         }
     }
 }
