@@ -233,7 +233,7 @@ namespace Host
         private static void Grab(string[] args)
         {
             var handedness = Enum.Parse<Handedness>(args[0], true);
-            var interactor = Find($"XR Origin/{handedness}Controller").GetComponent<XRDirectInteractor>();
+            var interactor = Find($"XROrigin/{handedness}Controller").GetComponent<XRDirectInteractor>();
             var target = Find(args[1]).GetComponent<IXRSelectInteractable>() ?? throw new ArgumentException($"Nothing at '{args[1]}' can be grabbed");
             Controller(handedness).Set(CommonUsages.gripButton, true);
             Player.Frame();

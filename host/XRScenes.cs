@@ -28,7 +28,7 @@ namespace Host
         private static void BuildXRRig()
         {
             new GameObject("XR Interaction Manager").AddComponent<XRInteractionManager>();
-            var origin = new GameObject("XR Origin");
+            var origin = new GameObject("XROrigin");
             Camera.main.transform.SetParent(origin.transform, false);
             var headRay = Pointer(Camera.main.gameObject, "HeadRay");
             var left = Controller(origin, "LeftController", XRNode.LeftHand);

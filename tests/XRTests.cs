@@ -65,16 +65,16 @@ namespace Program.Tests
         {
             XR();
             var tracker = GameObject.Find("Avatar").GetComponent<HandTracker>();
-            Assert.NotNull(GameObject.Find("XR Origin/RightController"));
+            Assert.NotNull(GameObject.Find("XROrigin/RightController"));
             App.Run("hand right on", "pose right 0.3 1.2 0.4");
-            Assert.NotNull(GameObject.Find("XR Origin/RightHand/Model"));
-            Assert.Null(GameObject.Find("XR Origin/RightController"));
+            Assert.NotNull(GameObject.Find("XROrigin/RightHand/Model"));
+            Assert.Null(GameObject.Find("XROrigin/RightController"));
             Assert.IsType<OpenXRHandTrackingProvider>(tracker.RightHandTracker);
             Assert.Equal(new Vector3(0.3f, 1.2f, 0.4f), GameObject.Find("Avatar/AvatarRightHand").transform.localPosition);
 
             App.Run("hand right off", "key LeftShift+H");
-            Assert.NotNull(GameObject.Find("XR Origin/Main Camera/HeadRay"));
-            Assert.Null(GameObject.Find("XR Origin/RightController"));
+            Assert.NotNull(GameObject.Find("XROrigin/Main Camera/HeadRay"));
+            Assert.Null(GameObject.Find("XROrigin/RightController"));
             Assert.IsType<SimulationAvatarHandTrackingProvider>(tracker.RightHandTracker);
         }
 
@@ -99,11 +99,11 @@ namespace Program.Tests
         {
             App.Start();
             App.Run("input 1");
-            Assert.False(GameObject.Find("XR Origin").GetComponent<OpenXRPlayer>().enabled);
+            Assert.False(GameObject.Find("XROrigin").GetComponent<OpenXRPlayer>().enabled);
 
             App.SignIn();
-            var mouse = GameObject.Find("XR Origin").GetComponent<OpenXRPlayer>();
-            var keys = GameObject.Find("XR Origin").GetComponent<OpenXRPCControllerPlayer>();
+            var mouse = GameObject.Find("XROrigin").GetComponent<OpenXRPlayer>();
+            var keys = GameObject.Find("XROrigin").GetComponent<OpenXRPCControllerPlayer>();
             App.Run("input 1");
             Assert.True(mouse.enabled && !keys.enabled);
             App.Run("input 2");
@@ -130,11 +130,11 @@ namespace Program.Tests
             XR();
             App.Get<PlatformSpecificRuntimeVariableSettings>().InactiveControllerTimeout = 0.5f;
             App.Run("pose right 0.25 1.1 0.3", "wait 0.4");
-            Assert.NotNull(GameObject.Find("XR Origin/RightController/Model"));
+            Assert.NotNull(GameObject.Find("XROrigin/RightController/Model"));
             App.Run("wait 0.5");
-            Assert.Null(GameObject.Find("XR Origin/RightController/Model"));
+            Assert.Null(GameObject.Find("XROrigin/RightController/Model"));
             App.Run("pose right 0.3 1.1 0.3");
-            Assert.NotNull(GameObject.Find("XR Origin/RightController/Model"));
+            Assert.NotNull(GameObject.Find("XROrigin/RightController/Model"));
         }
 
         /// <summary>The app makes the hider on Android only; added here as it makes it there.</summary>
@@ -143,8 +143,8 @@ namespace Program.Tests
         {
             XR();
             new GameObject(nameof(HideTrackedVisualsWithoutFocus)).AddComponent<HideTrackedVisualsWithoutFocus>();
-            var model = GameObject.Find("XR Origin/RightController/Model").GetComponent<MeshRenderer>();
-            var ray = GameObject.Find("XR Origin/RightController/Ray").GetComponent<XRInteractorLineVisualCustom>();
+            var model = GameObject.Find("XROrigin/RightController/Model").GetComponent<MeshRenderer>();
+            var ray = GameObject.Find("XROrigin/RightController/Ray").GetComponent<XRInteractorLineVisualCustom>();
             App.Run("focus off");
             Assert.False(model.enabled || ray.enabled);
             App.Run("focus on");
