@@ -11,8 +11,8 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
     /// <summary>
     /// Makes the game object of one kind of view model: named after the item, placed at its
     /// location under the parent, with placeholder geometry (an empty mesh in a 10 cm box to point
-    /// at), connected to the view model, made
-    /// grabbable where the app manipulates objects, and active when the view model is visible.
+    /// at), connected to the view model, grabbable where the app manipulates objects, and active
+    /// when the view model is visible.
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
     {
