@@ -31,7 +31,7 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
         protected override void OnDisable()
         {
             base.OnDisable();
-            if (m_pointerService.PrimaryPointer != this)
+            if (!ReferenceEquals(m_pointerService.PrimaryPointer, this))
             {
                 return;
             }
