@@ -1,7 +1,8 @@
 // What the screen shows: the active objects with their texts, toggle and slider values, images,
-// textures, and renderers that draw nothing or fade.
+// textures, renderers that draw nothing or fade, and where the grabbable ones are.
 using System.IO;
 using System.Linq;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -50,6 +51,11 @@ namespace Host
                 Renderer renderer when renderer.material?.mainTexture != null => $"texture {renderer.material.mainTexture.name} {renderer.material.mainTexture.width}x{renderer.material.mainTexture.height}",
                 _ => null
             }).Where(p => p != null).ToList();
+            if (go.GetComponent<IObjectManipulator>() != null)
+            {
+                var t = go.transform;
+                parts.Add($"at {t.position.ToString("F2")}, turned {t.eulerAngles.ToString("F0")}, scale {t.localScale.ToString("F2")}");
+            }
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";
         }
     }

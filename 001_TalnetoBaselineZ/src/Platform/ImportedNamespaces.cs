@@ -96,3 +96,7 @@ namespace Talneto.BaselineZ.Platform.Core.Systems.SelectionConfig
 namespace Talneto.BaselineZ.Platform.Unity.Services.CalculationUpdates
 {
 }
+
+namespace Assets.Talneto.BaselineZ.Platform.Unity.ARRooms.Avatar.Controls
+{
+}

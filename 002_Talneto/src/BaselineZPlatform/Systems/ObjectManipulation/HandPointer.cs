@@ -62,9 +62,23 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
             return m_target != null;
         }
 
+        /// <summary>
+        /// The surface faces the pointer.
+        /// </summary>
+        public bool TryGetPointerPositionAndNormalOnObject(out Vector3 position, out Vector3 normal)
+        {
+            normal = -GetDirection();
+            return TryGetPointerPositionOnObject(out position);
+        }
+
         public Vector3 GetRaycastOrigin()
         {
             return transform.position;
+        }
+
+        public Vector3 GetDirection()
+        {
+            return transform.forward;
         }
 
         private void Update()
