@@ -1,5 +1,5 @@
 // The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the device
-// commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
+// commands (move, hover, gesture, hold, release), another player in the room (remote) and quit. Each runs what the user's action would run,
 // then lets a frame pass.
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,9 @@ using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using Talneto.BaselineZPlatform.Platform.Unity.Settings;
+using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -27,6 +30,8 @@ namespace Host
     {
         private static readonly Dictionary<Handedness, SimulatedDevice> s_controllers = new Dictionary<Handedness, SimulatedDevice>();
         private static GameObject s_hovered;
+        private static GameObject s_remoteUser;
+        private static IProjectService s_explorerProjects;
 
         private readonly TextWriter m_out;
 
@@ -124,6 +129,10 @@ namespace Host
                     Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
                     Player.Frame();
                     break;
+                case "remote":
+                    Remote(rest.Split(' ', 2));
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
@@ -137,13 +146,67 @@ namespace Host
         private static T Service<T>() => UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
 
         /// <summary>
-        /// Opens the project of that name from the project list, as the room's project explorer does.
+        /// Opens the project of that name from the project list, as the room's project explorer does,
+        /// and joins its room (the lobby's room named with the project's id, else a new one); closing
+        /// the project leaves the room.
         /// </summary>
         private static void Open(string name)
         {
             if (!SceneManager.GetSceneByName(ApplicationConstants.RoomScene).isLoaded) throw new ArgumentException("The project explorer is in the room: sign in first");
             var project = Service<ProjectListService>().GetProjects().FirstOrDefault(p => p.Name == name) ?? throw new ArgumentException($"No project '{name}'");
+            var connection = Service<PhotonConnectionService>();
+            var projects = Service<IProjectService>();
+            if (s_explorerProjects != projects)
+            {
+                s_explorerProjects = projects;
+                projects.ProjectViewModelChanged += (sender, args) =>
+                {
+                    if (args.CurrentProjectViewModel == null && connection.InPhotonRoom) connection.LeaveRoomAsync();
+                };
+            }
+            if (connection.InPhotonRoom) Wait(connection.LeaveRoomAsync());
             Service<INavigationService>().InitializeProject(project);
+            Wait(JoinRoom(connection, projects.GetCollabRoomIdentifier(project)));
+        }
+
+        private static async Task<bool> JoinRoom(PhotonConnectionService connection, string projectRoom)
+        {
+            if (!await connection.EnsureConnectedToLobby()) return false;
+            var room = await connection.GetRoomInfo(projectRoom);
+            return await connection.StartJoinAttempt(room?.Name ?? projectRoom, new Photon.Realtime.RoomOptions(), Photon.Realtime.TypedLobby.Default, new string[0]);
+        }
+
+        private static void Wait(Task task) => Player.RunUntil(() => task.IsCompleted, 30f);
+
+        /// <summary>The client of the other player, once one has joined.</summary>
+        public static RemoteClient RemotePlayer { get; private set; }
+
+        /// <summary>
+        /// remote join NAME | move X Y Z [YAW] | leave: another player's client joins the room and
+        /// instantiates its player as the app's client does (its account has no avatar), sends its pose
+        /// in the shared space, or leaves.
+        /// </summary>
+        private static void Remote(string[] args)
+        {
+            switch (args[0])
+            {
+                case "join":
+                    RemotePlayer = new RemoteClient(args[1]);
+                    RemotePlayer.Join();
+                    var model = new PlayerModel { ApplicationType = ApplicationType.HEAD };
+                    s_remoteUser = RemotePlayer.Instantiate(Service<AvatarSettings>().PhotonUserPrefabLocation, Vector3.zero, Quaternion.identity, new object[] { JsonUtility.ToJson(model) });
+                    break;
+                case "move":
+                    var values = args[1].Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    var rotation = Quaternion.Euler(0f, values.Length > 3 ? values[3] : 0f, 0f);
+                    RemotePlayer.Serialize(s_remoteUser.GetComponent<PhotonView>(), new Vector3(values[0], values[1], values[2]), rotation, false, Vector3.zero);
+                    break;
+                case "leave":
+                    RemotePlayer.Leave();
+                    break;
+                default:
+                    throw new ArgumentException($"Unknown remote command '{args[0]}'");
+            }
         }
 
         /// <summary>

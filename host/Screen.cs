@@ -44,6 +44,7 @@ namespace Host
                 Slider slider => $"slider {slider.value:0.##}",
                 Button button => button.interactable ? "button" : "button (disabled)",
                 Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}",
+                LineRenderer line when line.enabled => $"line {line.GetPosition(0)} to {line.GetPosition(1)}",
                 _ => null
             }).Where(p => p != null).ToList();
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";

@@ -11,7 +11,12 @@ namespace Program.Tests
     /// <summary>Starts the app as the host does and runs frames.</summary>
     public static class App
     {
-        public static DiContainer Start(bool ar = false) => Host.Program.Start(ar).Container;
+        /// <summary>Starts the app as a new process would: the network client of the app before goes first.</summary>
+        public static DiContainer Start(bool ar = false)
+        {
+            Photon.Pun.PhotonNetwork.Disconnect();
+            return Host.Program.Start(ar).Container;
+        }
 
         public static T Get<T>() => ServiceContainer.Instance.GetService<T>();
 

@@ -153,11 +153,11 @@ namespace Program.Tests
         public void HandMenu_LaysTheShownButtonsOnAnArc_AndHidesAButtonWithAnEmptySubMenu()
         {
             Room("open North Field");
-            string[] shown = { "Camera", "Scale", "Measure", "Legend", "Probe", "ScreenMenu", "Exit" };
+            string[] shown = { "Camera", "Scale", "Measure", "Legend", "Probe", "ScreenMenu", "Laser", "Microphone", "Exit" };
             Assert.Equal(shown, GameObject.Find(Right).GetComponentsInChildren<HandMenuButton>().Where(b => b.IsActive).Select(b => b.name));
             for (int i = 0; i < shown.Length; i++)
             {
-                Assert.Equal(0f, Mathf.DeltaAngle(-90f + (3f - i) * 30f, Button(shown[i]).transform.localEulerAngles.z), 2);
+                Assert.Equal(0f, Mathf.DeltaAngle(-90f + (4f - i) * 30f, Button(shown[i]).transform.localEulerAngles.z), 2);
             }
             Assert.Equal("m_firstButtonVisual", Button("Camera").transform.Find("Background").GetComponent<Image>().sprite.name);
             Assert.Equal("m_lastButtonVisual", Button("Exit").transform.Find("Background").GetComponent<Image>().sprite.name);
@@ -167,7 +167,7 @@ namespace Program.Tests
             subMenu.transform.SetParent(GameObject.Find(Right + "Probe/Content").transform, false);
             App.Run("wait 2");
             Assert.False(Button("Probe").IsActive);
-            Assert.Equal(0f, Mathf.DeltaAngle(-135f, Button("ScreenMenu").transform.localEulerAngles.z), 2);
+            Assert.Equal(0f, Mathf.DeltaAngle(-105f, Button("ScreenMenu").transform.localEulerAngles.z), 2);
         }
 
         [Fact]

@@ -146,6 +146,8 @@ namespace Cloud
             {
                 case "GET account":
                     return (200, new JObject(Account.Properties().Where(p => p.Name != "Pincode")));
+                case "GET avatar":
+                    return (200, Account["Avatar"]);
                 case "GET license":
                     return (403, "No licence");
                 case "GET projects":

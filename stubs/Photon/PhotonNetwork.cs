@@ -1,5 +1,6 @@
 // Stand-in for Photon PUN 2 (Exit Games): PhotonNetwork over a plain in-process game server — connect, lobby,
-// rooms with the local player as master client, network instantiation, and RPCs that run locally.
+// rooms with the local player as master client, network instantiation, RPCs, events and the state of views,
+// shared with the remote clients (RemoteClient) that the host feeds.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -14,8 +15,9 @@ namespace Photon.Pun
     /// The client and, behind it, the game server, both in this process. Operations that go to the
     /// server change NetworkClientState at once and complete on later frames, one step a frame,
     /// driven by a hidden object's Update (made on first use); their callbacks fire at the step that
-    /// completes them. Offline mode has no server: its operations complete at once. The only client is
-    /// the local player, so it is the master client of every room it joins.
+    /// completes them. Offline mode has no server: its operations complete at once. The local player is
+    /// the master client of every room it joins; other players are remote clients that join its room
+    /// and leave it when the local player does.
     /// </summary>
     public static class PhotonNetwork
     {
@@ -41,6 +43,8 @@ namespace Photon.Pun
         public static IPunPrefabPool PrefabPool { get; set; } = new DefaultPool();
 
         public static AuthenticationValues AuthValues { get; set; }
+
+        public static LoadBalancingClient NetworkingClient { get; } = new LoadBalancingClient();
 
         public static string NickName
         {
@@ -270,8 +274,20 @@ namespace Photon.Pun
                 return;
             }
             if (s_state == ClientState.PeerCreated || s_state == ClientState.Disconnected) return;
-            s_steps.Clear();
             s_state = ClientState.Disconnecting;
+            DropConnection(DisconnectCause.DisconnectByClientLogic);
+        }
+
+        /// <summary>The connection is lost: as Disconnect, with the cause ClientTimeout.</summary>
+        internal static void LoseConnection()
+        {
+            if (s_offlineMode || s_state == ClientState.PeerCreated || s_state == ClientState.Disconnected) return;
+            DropConnection(DisconnectCause.ClientTimeout);
+        }
+
+        private static void DropConnection(DisconnectCause cause)
+        {
+            s_steps.Clear();
             Step(() =>
             {
                 bool wasInRoom = s_room != null;
@@ -279,7 +295,7 @@ namespace Photon.Pun
                 s_inLobby = false;
                 s_state = ClientState.Disconnected;
                 if (wasInRoom) Raise<IMatchmakingCallbacks>(c => c.OnLeftRoom());
-                Raise<IConnectionCallbacks>(c => c.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
+                Raise<IConnectionCallbacks>(c => c.OnDisconnected(cause));
             });
         }
 
@@ -300,6 +316,7 @@ namespace Photon.Pun
                 RemoveInstance(root);
             }
             s_fromServer.Clear();
+            foreach (var remote in Remotes) s_room.Remove(remote.Player, false, Time.unscaledTime);
             s_room.Remove(LocalPlayer, becomeInactive, Time.unscaledTime);
             s_room = null;
         }
@@ -327,7 +344,7 @@ namespace Photon.Pun
                 Debug.LogError($"Failed to Instantiate prefab: {prefabName}. Client should be in a room. State: {NetworkClientState}");
                 return null;
             }
-            return NetworkInstantiate(prefabName, position, rotation, data, LocalPlayer.ActorNumber);
+            return NetworkInstantiate(prefabName, position, rotation, data, LocalPlayer.ActorNumber, LocalPlayer);
         }
 
         /// <summary>As Instantiate, but the object belongs to the room (controlled by the master client); master client only.</summary>
@@ -338,10 +355,10 @@ namespace Photon.Pun
                 Debug.LogError($"Failed to InstantiateRoomObject prefab: {prefabName}. Client is not the master client of a room.");
                 return null;
             }
-            return NetworkInstantiate(prefabName, position, rotation, data, 0);
+            return NetworkInstantiate(prefabName, position, rotation, data, 0, LocalPlayer);
         }
 
-        private static GameObject NetworkInstantiate(string prefabName, Vector3 position, Quaternion rotation, object[] data, int creator)
+        internal static GameObject NetworkInstantiate(string prefabName, Vector3 position, Quaternion rotation, object[] data, int creator, Player sender)
         {
             var go = PrefabPool.Instantiate(prefabName, position, rotation);
             if (go == null) return null;
@@ -357,7 +374,7 @@ namespace Photon.Pun
                 view.SetUp(AllocateViewId(creator), creator, data, go);
             }
             go.SetActive(true);
-            var info = new PhotonMessageInfo(LocalPlayer, ServerTimestamp, views[0]);
+            var info = new PhotonMessageInfo(sender, ServerTimestamp, views[0]);
             foreach (var callback in go.GetComponents<IPunInstantiateMagicCallback>())
             {
                 try
@@ -398,6 +415,15 @@ namespace Photon.Pun
                 return;
             }
             RemoveInstance(targetView.InstantiatedRoot);
+        }
+
+        /// <summary>Removes what the player instantiated, as the server does when a player leaves.</summary>
+        internal static void RemovePlayerObjects(int actorNumber)
+        {
+            foreach (var root in s_views.Values.Where(v => v != null && v.InstantiatedRoot != null && v.CreatorActorNr == actorNumber).Select(v => v.InstantiatedRoot).Distinct().ToList())
+            {
+                RemoveInstance(root);
+            }
         }
 
         private static void RemoveInstance(GameObject root)
@@ -442,10 +468,9 @@ namespace Photon.Pun
         internal static PhotonView FindView(int viewId) => s_views.TryGetValue(viewId, out var view) && view != null ? view : null;
 
         /// <summary>
-        /// Sends an RPC. The local player is the only client, so only targets that include it run it:
-        /// All and AllBuffered at once, the ViaServer targets when the server echoes them on the next
-        /// frame (at once offline), MasterClient at once; Others reaches nobody. Buffering keeps
-        /// nothing, as no other client can join this process.
+        /// Sends an RPC. On the local client: All and AllBuffered run at once, the ViaServer targets when
+        /// the server echoes them on the next frame (at once offline), MasterClient at once. Every target
+        /// but MasterClient also reaches the remote clients. Buffering keeps nothing.
         /// </summary>
         internal static void Rpc(PhotonView view, string methodName, RpcTarget target, Player player, object[] parameters)
         {
@@ -469,7 +494,12 @@ namespace Photon.Pun
             if (player != null)
             {
                 if (player.IsLocal) view.ExecuteRpc(methodName, parameters, sender);
+                player.Remote?.Rpcs.Add((view.ViewID, methodName, parameters));
                 return;
+            }
+            if (target != RpcTarget.MasterClient)
+            {
+                foreach (var remote in Remotes) remote.Rpcs.Add((view.ViewID, methodName, parameters));
             }
             switch (target)
             {
@@ -486,6 +516,28 @@ namespace Photon.Pun
                     break;
             }
         }
+
+        /// <summary>Raises an event: the remote clients keep it, the local client gets it on the next frame if a receiver.</summary>
+        public static bool RaiseEvent(byte eventCode, object eventContent, RaiseEventOptions raiseEventOptions, ExitGames.Client.Photon.SendOptions sendOptions)
+        {
+            if (!InRoom)
+            {
+                Debug.LogWarning($"RaiseEvent({eventCode}) failed: not in a room.");
+                return false;
+            }
+            var receivers = (raiseEventOptions ?? RaiseEventOptions.Default).Receivers;
+            var data = new ExitGames.Client.Photon.EventData { Code = eventCode, CustomData = eventContent, Sender = LocalPlayer.ActorNumber };
+            if (receivers != ReceiverGroup.MasterClient)
+            {
+                foreach (var remote in Remotes) remote.Events.Add(data);
+            }
+            if (receivers != ReceiverGroup.Others) FromServer(() => Raise<IOnEventCallback>(c => c.OnEvent(data)));
+            return true;
+        }
+
+        /// <summary>The clients of the other players in the room.</summary>
+        internal static List<RemoteClient> Remotes
+            => s_room == null ? new List<RemoteClient>() : s_room.Players.Values.Where(p => p.Remote != null).Select(p => p.Remote).ToList();
 
         /// <summary>The server's clock in milliseconds.</summary>
         internal static int ServerTimestamp => (int)s_serverClock.ElapsedMilliseconds;
@@ -550,11 +602,15 @@ namespace Photon.Pun
             s_handler = go.AddComponent<PhotonHandler>();
         }
 
-        /// <summary>One frame of the client and server: the next operation step, the due messages, and rooms left empty too long.</summary>
+        /// <summary>
+        /// One frame of the client and server: the next operation step, the due messages, the state of
+        /// the local client's views for the remote clients, and rooms left empty too long.
+        /// </summary>
         internal static void Service()
         {
             int frame = Time.frameCount;
             if (s_steps.Count > 0 && s_steps.Peek().frame < frame) s_steps.Dequeue().step();
+            SendViewStates();
 
             var due = s_fromServer.Where(m => m.frame < frame).ToList();
             s_fromServer.RemoveAll(m => m.frame < frame);
@@ -574,6 +630,21 @@ namespace Photon.Pun
             foreach (var room in expired) s_rooms.Remove(room.Name);
             var gone = expired.Where(r => r.IsVisible && r.Lobby.SameAs(s_lobby)).Select(r => r.Listing(true)).ToList();
             if (InLobby && gone.Count > 0) Raise<ILobbyCallbacks>(c => c.OnRoomListUpdate(gone));
+        }
+
+        /// <summary>Sends the state of the views this client controls, as their IPunObservable scripts write it, to the remote clients.</summary>
+        private static void SendViewStates()
+        {
+            var remotes = Remotes;
+            if (remotes.Count == 0) return;
+            foreach (var view in s_views.Values.Where(v => v != null && v.IsMine).ToList())
+            {
+                var stream = new PhotonStream(true, null);
+                var info = new PhotonMessageInfo(LocalPlayer, ServerTimestamp, view);
+                foreach (var observed in view.GetComponents<IPunObservable>()) observed.OnPhotonSerializeView(stream, info);
+                if (stream.Count == 0) continue;
+                foreach (var remote in remotes) remote.Receive(view.ViewID, stream.ToArray());
+            }
         }
 
         #endregion

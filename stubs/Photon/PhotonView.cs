@@ -52,6 +52,11 @@ namespace Photon.Pun
 
         public bool IsMine => Owner != null ? Owner.IsLocal : PhotonNetwork.IsMasterClient;
 
+        /// <summary>The data given to PhotonNetwork.Instantiate when this view's object was made.</summary>
+        public object[] InstantiationData => m_instantiationData;
+
+        internal int CreatorActorNr => m_creatorActorNr;
+
         /// <summary>The object PhotonNetwork.Instantiate made this view part of; null for scene views.</summary>
         internal GameObject InstantiatedRoot => m_instantiatedRoot;
 
@@ -223,11 +228,22 @@ namespace Photon.Pun
         }
 
         public bool IsWriting { get; }
+
+        public bool IsReading => !IsWriting;
+
+        /// <summary>The number of values in the stream.</summary>
+        public int Count => m_values.Count;
+
+        public void SendNext(object obj) => m_values.Add(obj);
+
+        public object ReceiveNext() => m_values[m_read++];
+
+        public object[] ToArray() => m_values.ToArray();
     }
 
     /// <summary>
-    /// A script that sends and receives its state through its view's stream. PUN sends that state only
-    /// to other players, so with the local player alone in the room it is not called.
+    /// A script that sends and receives its state through its view's stream: written for the other
+    /// players while they are in the room, read when another player's state of the view arrives.
     /// </summary>
     public interface IPunObservable
     {

@@ -290,6 +290,9 @@ namespace Photon.Realtime
 
         internal Room Room { get; set; }
 
+        /// <summary>The client of another player, which the host feeds; null for the local player.</summary>
+        internal RemoteClient Remote { get; set; }
+
         /// <summary>
         /// Sets properties on the player (a null value removes the key). In a room, OnPlayerPropertiesUpdate
         /// follows for the changed keys on the next frame (at once offline); outside a room they are only
@@ -334,7 +337,7 @@ namespace Photon.Realtime
         void OnLeftRoom();
     }
 
-    /// <summary>Callbacks while in a room. No other client shares this process, so only the property updates fire.</summary>
+    /// <summary>Callbacks while in a room. Other players are the host's remote clients; the master client never changes.</summary>
     public interface IInRoomCallbacks
     {
         void OnPlayerEnteredRoom(Player newPlayer);
@@ -342,5 +345,50 @@ namespace Photon.Realtime
         void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged);
         void OnPlayerPropertiesUpdate(Player targetPlayer, Hashtable changedProps);
         void OnMasterClientSwitched(Player newMasterClient);
+    }
+
+    /// <summary>Gets the events that other clients raise in the room.</summary>
+    public interface IOnEventCallback
+    {
+        void OnEvent(EventData photonEvent);
+    }
+
+    public enum ReceiverGroup { Others, All, MasterClient }
+
+    public class RaiseEventOptions
+    {
+        public static readonly RaiseEventOptions Default = new RaiseEventOptions();
+
+        public ReceiverGroup Receivers { get; set; }
+    }
+
+    /// <summary>The client's connection to the game server, as PhotonNetwork.NetworkingClient.</summary>
+    public class LoadBalancingClient
+    {
+        /// <summary>Drops the connection, as when the network goes away: the client times out on the next frame.</summary>
+        public void SimulateConnectionLoss(bool simulateTimeout)
+        {
+            if (simulateTimeout) PhotonNetwork.LoseConnection();
+        }
+    }
+}
+
+namespace ExitGames.Client.Photon
+{
+    public struct SendOptions
+    {
+        public static readonly SendOptions SendReliable = new SendOptions { Reliability = true };
+
+        public bool Reliability;
+    }
+
+    /// <summary>An event raised in the room: its code, its content and the actor number of who raised it.</summary>
+    public class EventData
+    {
+        public byte Code { get; set; }
+
+        public object CustomData { get; set; }
+
+        public int Sender { get; set; }
     }
 }

@@ -68,4 +68,10 @@ namespace UnityEngine
             focusChanged?.Invoke(focus);
         }
     }
+
+    public static class SystemInfo
+    {
+        /// <summary>The name of this machine.</summary>
+        public static string deviceName => Environment.MachineName;
+    }
 }

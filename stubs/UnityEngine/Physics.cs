@@ -21,7 +21,8 @@ namespace UnityEngine
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
-            if (!RaycastLocal(ray, out float distance) || distance > maxDistance) return false;
+            // A ray that starts inside the collider does not hit it, as in Unity.
+            if (!RaycastLocal(ray, out float distance) || distance <= 0f || distance > maxDistance) return false;
             hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, m_collider = this, normal = -ray.direction };
             return true;
         }

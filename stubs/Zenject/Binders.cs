@@ -87,6 +87,20 @@ namespace Zenject
             return this;
         }
 
+        /// <summary>Makes each instance as a component on a new GameObject named after its type, then injects it.</summary>
+        public ConcreteBinder<TContract> FromNewComponentOnNewGameObject()
+        {
+            Info.Source = BindSource.Method;
+            var type = Info.ConcreteType;
+            Info.Method = context =>
+            {
+                var component = new UnityEngine.GameObject(type.Name).AddComponent(type);
+                context.Container.Inject(component);
+                return component;
+            };
+            return this;
+        }
+
         /// <summary>Gets instances from a factory that the container builds once for this binding.</summary>
         public ConcreteBinder<TContract> FromFactory<TFactory>() where TFactory : IFactory<TContract>
         {

@@ -144,4 +144,18 @@ namespace Zenject
         /// <summary>Forgets the project context, so that later scene contexts have no parent (for a fresh start).</summary>
         public static void Reset() => s_instance = null;
     }
+
+    /// <summary>
+    /// Injects its GameObject, made at run time (by a network spawn, say), with the container of the
+    /// scene it is in, when it wakes; being its object's first component, before the others wake.
+    /// </summary>
+    public class ZenAutoInjecter : MonoBehaviour
+    {
+        private void Awake()
+        {
+            var contexts = FindObjectsOfType<SceneContext>();
+            var context = contexts.FirstOrDefault(c => c.gameObject.scene == gameObject.scene) ?? contexts.FirstOrDefault();
+            context?.Container.InjectGameObject(gameObject);
+        }
+    }
 }

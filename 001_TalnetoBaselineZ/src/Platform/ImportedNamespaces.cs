@@ -76,3 +76,27 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.ThirdParty.Tasks.Extensions
 namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
 {
 }
+
+namespace Talneto.BaselineZ.Platform.Unity.Photon.Services
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.ARRooms.Room
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Services
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Avatar
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Body
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Collaboration
+{
+}

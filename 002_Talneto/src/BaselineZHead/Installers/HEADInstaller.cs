@@ -74,6 +74,7 @@ namespace Talneto.BaselineZHead.Installers
         private void RegisterMicrophoneServices()
         {
             Container.BindInterfacesAndSelfTo<MicrophoneServiceOculus>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<MicrophoneAudioRecordingService>().AsSingle();
         }
 
 

@@ -31,7 +31,7 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
         public const string RedirectUri = "bzapp://signin";
 
         private readonly HttpClient m_http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-        private readonly CloudAccount m_account = new CloudAccount();
+        private readonly CloudAccount m_account;
         private readonly CloudProjects m_projects;
         private readonly List<SignInRecord> m_lastLogins = new List<SignInRecord>();
         private string m_accessToken;
@@ -39,6 +39,7 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
 
         public BaselineZCloudService()
         {
+            m_account = new CloudAccount(this);
             m_projects = new CloudProjects(this);
         }
 
@@ -264,6 +265,13 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
 
         private class CloudAccount : ICloudAccount
         {
+            private readonly BaselineZCloudService m_cloud;
+
+            public CloudAccount(BaselineZCloudService cloud)
+            {
+                m_cloud = cloud;
+            }
+
             public AccountModel Current { get; set; }
 
             public LicenseModel License { get; set; }
@@ -271,6 +279,11 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
             public bool IsAdmin()
             {
                 return false;
+            }
+
+            public Task<AvatarModel> GetAvatar()
+            {
+                return Current == null ? Task.FromResult<AvatarModel>(null) : m_cloud.Get<AvatarModel>("/api/avatar");
             }
         }
 

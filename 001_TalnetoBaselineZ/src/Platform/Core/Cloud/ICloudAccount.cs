@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 
 namespace Talneto.BaselineZ.Platform.Core.Cloud
@@ -15,5 +16,10 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
         LicenseModel License { get; }
 
         bool IsAdmin();
+
+        /// <summary>
+        /// The account's avatar, or null when nobody is signed in or the account has none.
+        /// </summary>
+        Task<AvatarModel> GetAvatar();
     }
 }

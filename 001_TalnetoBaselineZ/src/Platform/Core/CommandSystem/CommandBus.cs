@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ExitGames.Client.Photon;
+using Photon.Pun;
+using Photon.Realtime;
 using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Utils;
 
@@ -8,15 +11,24 @@ namespace Talneto.BaselineZ.Platform.Core.CommandSystem
 {
     /// <summary>
     /// Runs each command through the handler registered for its type. The modules' handlers from
-    /// AppCommandRegistration are registered when the bus is created.
+    /// AppCommandRegistration are registered when the bus is created. In a shared room a command
+    /// also goes, serialized, to the other users, whose buses run it.
     /// </summary>
-    public class CommandBus : ICommandBusWithSync
+    public class CommandBus : ICommandBusWithSync, IOnEventCallback, IDisposable
     {
-        private readonly Dictionary<Type, Func<object, Task>> m_handlers = new Dictionary<Type, Func<object, Task>>();
+        /// <summary>
+        /// The room event that carries a command.
+        /// </summary>
+        public const byte CommandEventCode = 1;
 
-        public CommandBus()
+        private readonly Dictionary<Type, Func<object, Task>> m_handlers = new Dictionary<Type, Func<object, Task>>();
+        private readonly ICommandSerializationService m_serializationService;
+
+        public CommandBus(ICommandSerializationService serializationService)
         {
+            m_serializationService = serializationService;
             AppCommandRegistration.RegisterHandlers(this);
+            PhotonNetwork.AddCallbackTarget(this);
         }
 
         /// <summary>
@@ -28,6 +40,29 @@ namespace Talneto.BaselineZ.Platform.Core.CommandSystem
         }
 
         public Task DispatchAsync(object command)
+        {
+            if (command != null && PhotonNetwork.InRoom)
+            {
+                PhotonNetwork.RaiseEvent(CommandEventCode, m_serializationService.Serialize(command), RaiseEventOptions.Default, SendOptions.SendReliable);
+            }
+
+            return Run(command);
+        }
+
+        public void OnEvent(EventData photonEvent)
+        {
+            if (photonEvent.Code == CommandEventCode)
+            {
+                Run(m_serializationService.Deserialize((string)photonEvent.CustomData));
+            }
+        }
+
+        public void Dispose()
+        {
+            PhotonNetwork.RemoveCallbackTarget(this);
+        }
+
+        private Task Run(object command)
         {
             if (command == null || !m_handlers.TryGetValue(command.GetType(), out var handler))
             {

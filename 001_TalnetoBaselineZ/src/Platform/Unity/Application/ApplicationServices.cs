@@ -6,6 +6,7 @@ using Talneto.BaselineZ.Platform.Systems.ContextMenus;
 using Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos;
 using Talneto.BaselineZ.Platform.Unity.Compass.Services;
 using Talneto.BaselineZ.Platform.Unity.FirstTimeUser;
+using Talneto.BaselineZ.Platform.Unity.Networking;
 using Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service;
 using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Platform.Unity.Serialization;
@@ -67,6 +68,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
 
             container.BindInterfacesAndSelfTo<DeviceSettingsService>().AsSingle();
             container.BindInterfacesAndSelfTo<PhotonConnectionService>().AsSingle();
+            container.BindInterfacesAndSelfTo<PhotonLobby>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            container.BindInterfacesAndSelfTo<PlayerService>().AsSingle();
+            container.BindInterfacesAndSelfTo<UIBlockService>().AsSingle();
+            container.BindInterfacesAndSelfTo<CrossSectionUpdateService>().AsSingle();
 
             container.BindInterfacesAndSelfTo<ProjectService>().AsSingle();
             container.BindInterfacesAndSelfTo<ProjectOpenAndCloseService>().AsSingle();

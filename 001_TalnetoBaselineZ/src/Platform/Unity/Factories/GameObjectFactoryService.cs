@@ -9,7 +9,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Factories
     /// Picks the factory for a view model by its type; the factory of the nearest base type wins
     /// when there is none for the type itself.
     /// </summary>
-    public class GameObjectFactoryService : IGameObjectFactoryService
+    public class GameObjectFactoryService : IGameObjectFactoryService, IGameObjectLoadingService
     {
         private readonly List<IGameObjectFactory> m_factories = new List<IGameObjectFactory>();
 

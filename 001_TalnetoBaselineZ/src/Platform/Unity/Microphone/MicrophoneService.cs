@@ -7,7 +7,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Microphone
 {
     /// <summary>
     /// The microphone of the device: a device-specific subclass asks for the permissions, then the
-    /// scene's voice components are handed over.
+    /// scene's voice components are handed over. The voice goes to the room while the collaboration
+    /// service has it on.
     /// </summary>
     public abstract class MicrophoneService : IMicrophoneService
     {
@@ -20,6 +21,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Microphone
             m_projectService = projectService;
             m_collaborationService = collaborationService;
             m_microphoneSettings = microphoneServiceSettings;
+            m_collaborationService.OnVoiceEnabled += OnVoiceEnabled;
         }
 
         /// <summary>
@@ -41,6 +43,15 @@ namespace Talneto.BaselineZ.Platform.Unity.Microphone
         {
             GetRecorder = recorder;
             VoiceNetwork = photonVoiceNetwork;
+            recorder.TransmitEnabled = m_collaborationService.VoiceEnabled;
+        }
+
+        private void OnVoiceEnabled(object sender, bool enabled)
+        {
+            if (GetRecorder != null)
+            {
+                GetRecorder.TransmitEnabled = enabled;
+            }
         }
     }
 }

@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using Photon.Pun;
 using Photon.Realtime;
+using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using Zenject;
 
 namespace Talneto.BaselineZ.Platform.Unity.Networking
 {
     /// <summary>
-    /// Follows the lobby's list of shared rooms; room is null while there is no such object.
+    /// Follows the lobby's list of shared rooms and, on entering a room, creates the user's player
+    /// there; room is null while there is no such object.
     /// </summary>
     public class PhotonRoom : MonoBehaviourPunCallbacks
     {
@@ -18,6 +21,16 @@ namespace Talneto.BaselineZ.Platform.Unity.Networking
         /// The rooms of the last lobby update, or null before the first.
         /// </summary>
         public List<RoomInfo> lastRoomInfo;
+
+        public PhotonSyncService PhotonSyncService;
+
+        private IPlayerService m_playerService;
+
+        [Inject]
+        private void Construct(IPlayerService playerService)
+        {
+            m_playerService = playerService;
+        }
 
         private void Awake()
         {
@@ -36,6 +49,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Networking
         {
             lastRoomInfo = roomList;
             OnRoomInfoUpdated?.Invoke();
+        }
+
+        public override void OnJoinedRoom()
+        {
+            m_playerService.CreateOwnedPlayer();
         }
     }
 }

@@ -39,6 +39,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         public ProjectCollection ProjectCollection { get; private set; }
 
+        public GameObject Space3D => GameObject.Find("Space3D");
+
         /// <summary>
         /// Whether the open project is shared with other users in a room.
         /// </summary>

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
     /// </summary>
     public interface IBaselineZInteractor
     {
+        Vector3 GetRaycastOrigin();
+
+        Vector3 GetDirection();
+
+        /// <summary>
+        /// What the pointer's ray hits, if anything.
+        /// </summary>
+        bool TryGetRaycastHit(out RaycastHit raycastHit);
     }
 }

@@ -7,7 +7,7 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
     /// </summary>
     public class SendValuePlaceholder : MonoBehaviour
     {
-        [Photon.Pun.PunRPC]
+        [global::Photon.Pun.PunRPC]
         void SendValue(string methodName, object value)
         {
             // This is a placeholder because scripts with 

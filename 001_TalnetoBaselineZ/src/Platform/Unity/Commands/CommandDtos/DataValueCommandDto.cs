@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 
 namespace Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos
 {
@@ -10,6 +11,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos
     {
         public string Id { get; set; }
 
+        [JsonConverter(typeof(TypedValuesConverter))]
         public object[] Value { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Talneto.BaselineZPlatform.Platform.Platform.Unity.Systems.UI_System.Misc_Components;
 
@@ -31,6 +32,16 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         /// The chosen controller type, by its id in the input settings.
         /// </summary>
         public DeviceSetting<int> ControllerTypeSetting { get; } = new DeviceSetting<int>();
+
+        /// <summary>
+        /// Aligns the room with the other headsets in the same physical room.
+        /// </summary>
+        public DeviceSetting<bool> ColocationActive { get; } = new DeviceSetting<bool>();
+
+        /// <summary>
+        /// The id of the anchor this device saved for colocation.
+        /// </summary>
+        public DeviceSetting<Guid> SavedSpatialAnchorID { get; } = new DeviceSetting<Guid>();
 
         /// <summary>
         /// Where the user has moved the menus, by menu id.

@@ -32,6 +32,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         ProjectCollection ProjectCollection { get; }
 
         /// <summary>
+        /// The shared space the projects and the other users are placed in, or null before the room
+        /// is there.
+        /// </summary>
+        UnityEngine.GameObject Space3D { get; }
+
+        /// <summary>
         /// Makes the project the selected one, which the project screens show.
         /// </summary>
         void SelectProject(ProjectModel project);

@@ -10,5 +10,10 @@ namespace Assets.Talneto.BaselineZPlatform.Platform.Unity.Serialization
         void InitializeServices(IEnumerable<ISerializationHandler> handlers);
 
         void InitializeServices(IEnumerable<IPhotonSerializationHandler> handlers);
+
+        /// <summary>
+        /// Writes the handler's state into the session, where the room's users read it.
+        /// </summary>
+        void WriteServiceDto(ISerializationHandler handler);
     }
 }

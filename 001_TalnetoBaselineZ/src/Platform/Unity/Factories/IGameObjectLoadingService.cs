@@ -1,0 +1,9 @@
+namespace Talneto.BaselineZ.Platform.Unity.Factories
+{
+    /// <summary>
+    /// Loads the game objects of the project's items.
+    /// </summary>
+    public interface IGameObjectLoadingService
+    {
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for Meta's spatial anchors (Meta XR Core SDK): an anchor is a pose the headset keeps, saved
+// on the device by its id or shared with a group; both are kept while this process runs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using UnityEngine;
+
+/// <summary>The answer of an operation: whether it succeeded, and its value.</summary>
+public readonly struct OVRResult<TValue>
+{
+    public OVRResult(bool success, TValue value)
+    {
+        Success = success;
+        Value = value;
+    }
+
+    public bool Success { get; }
+
+    public TValue Value { get; }
+
+    public string Status => Success ? "Success" : "Failure";
+}
+
+/// <summary>An anchor in the room: its object's pose is the anchor's.</summary>
+public class OVRSpatialAnchor : MonoBehaviour
+{
+    private static readonly Dictionary<Guid, UnboundAnchor> s_saved = new Dictionary<Guid, UnboundAnchor>();
+    private static readonly Dictionary<Guid, List<UnboundAnchor>> s_shared = new Dictionary<Guid, List<UnboundAnchor>>();
+
+    public Guid Uuid { get; private set; } = Guid.NewGuid();
+
+    /// <summary>Keeps the anchor on this device, where LoadUnboundAnchorsAsync finds it by its id.</summary>
+    public Task<OVRResult<Guid>> SaveAnchorAsync()
+    {
+        s_saved[Uuid] = new UnboundAnchor(Uuid, transform.position, transform.rotation);
+        return Task.FromResult(new OVRResult<Guid>(true, Uuid));
+    }
+
+    /// <summary>The anchors of these ids saved on this device.</summary>
+    public static Task<OVRResult<List<UnboundAnchor>>> LoadUnboundAnchorsAsync(IEnumerable<Guid> uuids, List<UnboundAnchor> unboundAnchors)
+    {
+        unboundAnchors.AddRange(uuids.Where(s_saved.ContainsKey).Select(id => s_saved[id]));
+        return Task.FromResult(new OVRResult<List<UnboundAnchor>>(true, unboundAnchors));
+    }
+
+    public static Task<OVRResult<List<UnboundAnchor>>> LoadUnboundSharedAnchorsAsync(Guid groupUuid, List<UnboundAnchor> unboundAnchors)
+    {
+        bool found = s_shared.TryGetValue(groupUuid, out var shared);
+        if (found) unboundAnchors.AddRange(shared);
+        return Task.FromResult(new OVRResult<List<UnboundAnchor>>(found, unboundAnchors));
+    }
+
+    /// <summary>Shares the anchors with a group, whose devices can then load them.</summary>
+    public static Task<OVRResult<Guid>> ShareAsync(IEnumerable<OVRSpatialAnchor> anchors, Guid groupUuid)
+    {
+        if (!s_shared.ContainsKey(groupUuid)) s_shared[groupUuid] = new List<UnboundAnchor>();
+        s_shared[groupUuid].AddRange(anchors.Select(a => new UnboundAnchor(a.Uuid, a.transform.position, a.transform.rotation)));
+        return Task.FromResult(new OVRResult<Guid>(true, groupUuid));
+    }
+
+    /// <summary>A loaded anchor not yet on an object; once localized it is bound to one.</summary>
+    public readonly struct UnboundAnchor
+    {
+        private readonly Vector3 m_position;
+        private readonly Quaternion m_rotation;
+
+        internal UnboundAnchor(Guid uuid, Vector3 position, Quaternion rotation)
+        {
+            Uuid = uuid;
+            m_position = position;
+            m_rotation = rotation;
+        }
+
+        public Guid Uuid { get; }
+
+        /// <summary>Finds the anchor in the room; the headset here always does.</summary>
+        public Task<bool> LocalizeAsync() => Task.FromResult(true);
+
+        /// <summary>The object takes the anchor's id and pose.</summary>
+        public void BindTo(OVRSpatialAnchor spatialAnchor)
+        {
+            spatialAnchor.Uuid = Uuid;
+            spatialAnchor.transform.SetPositionAndRotation(m_position, m_rotation);
+        }
+    }
+}
