@@ -1,12 +1,8 @@
 // The room's input objects, as its scene and prefabs hold them: the numeric and letter keypads, two
-// input fields that ask for them, the microphone's voice components, dictation and the speaker, and
-// the AI assistant's panel.
+// input fields that ask for them, dictation and the speaker, and the AI assistant's panel.
 using Meta.WitAi.Dictation;
 using Meta.WitAi.TTS.Utilities;
-using Photon.Voice.PUN;
-using Photon.Voice.Unity;
 using Talneto.BaselineZ.Platform.Core.Services;
-using Talneto.BaselineZ.Platform.Unity.Microphone;
 using Talneto.BaselineZHead.Systems.InputSystems.Numerical;
 using Talneto.BaselineZHead.Systems.Modeling.ModelingMenu;
 using Talneto.BaselineZPlatform.Systems.AIIntegration;
@@ -22,8 +18,6 @@ namespace Host
     {
         private static void BuildInput()
         {
-            var voice = new GameObject("Microphone");
-            FillReferences(voice.AddComponent<MicrophoneComponents>(), voice.AddComponent<Recorder>(), voice.AddComponent<PhotonVoiceNetwork>());
             var speech = new GameObject("Speech");
             Set(speech.AddComponent<SpeechToTextVoiceSDK>(), "m_dictationService", speech.AddComponent<DictationService>());
             Set(speech.AddComponent<TextToSpeechVoiceSDK>(), "m_ttsSpeaker", speech.AddComponent<TTSSpeaker>());

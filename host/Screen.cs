@@ -49,6 +49,7 @@ namespace Host
                 Renderer renderer when !renderer.enabled => "not drawn",
                 Renderer renderer when renderer.material?.GetFloat("_Opacity") > 0f => $"opacity {renderer.material.GetFloat("_Opacity"):0.##}",
                 Renderer renderer when renderer.material?.mainTexture != null => $"texture {renderer.material.mainTexture.name} {renderer.material.mainTexture.width}x{renderer.material.mainTexture.height}",
+                LineRenderer line when line.enabled => $"line {line.GetPosition(0)} to {line.GetPosition(1)}",
                 _ => null
             }).Where(p => p != null).ToList();
             if (go.GetComponent<IObjectManipulator>() != null)

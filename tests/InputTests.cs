@@ -109,7 +109,7 @@ namespace Program.Tests
         public void SpeechToText_SeparatesUtterances_AndGivesTheRecorderBack()
         {
             App.SignIn();
-            var recorder = GameObject.Find("Microphone").GetComponent<Recorder>();
+            var recorder = GameObject.Find("Voice").GetComponent<Recorder>();
             recorder.StartRecording();
             string text = null;
             var input = App.Get<IInputService>();

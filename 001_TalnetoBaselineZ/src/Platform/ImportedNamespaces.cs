@@ -100,3 +100,27 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.CalculationUpdates
 namespace Assets.Talneto.BaselineZ.Platform.Unity.ARRooms.Avatar.Controls
 {
 }
+
+namespace Talneto.BaselineZ.Platform.Unity.Photon.Services
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.ARRooms.Room
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Services
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Avatar
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.Body
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Collaboration
+{
+}

@@ -81,6 +81,11 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
             return transform.forward;
         }
 
+        public bool TryGetRaycastHit(out RaycastHit raycastHit)
+        {
+            return Physics.Raycast(GetRaycastOrigin(), GetDirection(), out raycastHit);
+        }
+
         private void Update()
         {
             var node = m_handedness == BaselineZHandedness.Left ? XRNode.LeftHand : XRNode.RightHand;

@@ -26,5 +26,10 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
         Vector3 GetRaycastOrigin();
 
         Vector3 GetDirection();
+
+        /// <summary>
+        /// What the pointer's ray hits, if anything.
+        /// </summary>
+        bool TryGetRaycastHit(out RaycastHit raycastHit);
     }
 }

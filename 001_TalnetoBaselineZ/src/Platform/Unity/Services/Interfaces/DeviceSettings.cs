@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Talneto.BaselineZPlatform.Platform.Platform.Unity.Systems.UI_System.Misc_Components;
 
@@ -48,6 +49,16 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         /// Seconds the pointer takes to follow its input while smoothing is on.
         /// </summary>
         public DeviceSetting<float> PointerSmoothingSetting { get; } = new DeviceSetting<float>(0.2f);
+
+        /// <summary>
+        /// Aligns the room with the other headsets in the same physical room.
+        /// </summary>
+        public DeviceSetting<bool> ColocationActive { get; } = new DeviceSetting<bool>();
+
+        /// <summary>
+        /// The id of the anchor this device saved for colocation.
+        /// </summary>
+        public DeviceSetting<Guid> SavedSpatialAnchorID { get; } = new DeviceSetting<Guid>();
 
         /// <summary>
         /// Where the user has moved the menus, by menu id.

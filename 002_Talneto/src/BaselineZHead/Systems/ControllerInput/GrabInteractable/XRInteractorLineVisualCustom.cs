@@ -47,9 +47,14 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
             }
         }
 
+        public bool TryGetRaycastHit(out RaycastHit raycastHit)
+        {
+            return Physics.Raycast(new Ray(GetRaycastOrigin(), GetDirection()), out raycastHit);
+        }
+
         public bool TryGetPointerPositionAndNormalOnObject(out Vector3 position, out Vector3 normal)
         {
-            var isHit = Physics.Raycast(new Ray(GetRaycastOrigin(), GetDirection()), out var hit);
+            var isHit = TryGetRaycastHit(out var hit);
             position = hit.point;
             normal = hit.normal;
             return isHit;
@@ -57,7 +62,7 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
 
         public bool TryGetTargetGameObject(out GameObject target)
         {
-            var isHit = Physics.Raycast(new Ray(GetRaycastOrigin(), GetDirection()), out var hit);
+            var isHit = TryGetRaycastHit(out var hit);
             target = isHit ? hit.collider.gameObject : null;
             return isHit;
         }

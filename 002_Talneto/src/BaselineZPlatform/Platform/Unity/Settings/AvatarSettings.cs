@@ -1,15 +1,21 @@
 using System.Collections.Generic;
 using System.Linq;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using Assets.Talneto.BaselineZ.Platform.Unity.ARRooms.Avatar.Generating;
 using UnityEngine;
 
 namespace Talneto.BaselineZPlatform.Platform.Unity.Settings
 {
     /// <summary>
-    /// Settings of the users' avatars.
+    /// The players' avatars: the networked player prefab's name, the avatar generator and where the
+    /// avatar's hands sit from the tracked hands.
     /// </summary>
     public class AvatarSettings : ScriptableObject
     {
+        public string PhotonUserPrefabLocation = "PhotonPrefabs/PhotonUser";
+
+        public AvatarGeneratorService AvatarGeneratorPrefab;
+
         [SerializeField] private List<AvatarHandTrackingOffsetSettings> m_handTrackingOffsets = new List<AvatarHandTrackingOffsetSettings>();
 
         /// <summary>
