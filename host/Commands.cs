@@ -1,6 +1,6 @@
-// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the device
-// commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
-// then lets a frame pass.
+// The user's commands, one a line: frames, wait, click, type, choose, key, focus, show, call, open, the
+// device commands (move, hover, gesture, hold, release, pick) and quit. Each runs what the user's action
+// would run, then lets a frame pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,7 +11,9 @@ using System.Threading.Tasks;
 using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -124,6 +126,16 @@ namespace Host
                     Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
                     Player.Frame();
                     break;
+                case "choose":
+                    var chosen = rest.Split(' ', 2);
+                    var dropdown = Find(chosen[0]).GetComponent<TMP_Dropdown>() ?? throw new ArgumentException($"No dropdown at '{chosen[0]}'");
+                    dropdown.value = dropdown.options.FindIndex(o => o.text == chosen[1]) is var index && index >= 0 ? index : throw new ArgumentException($"No option '{chosen[1]}'");
+                    Player.Frame();
+                    break;
+                case "pick":
+                    Pick(rest.Split(' '));
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
@@ -177,6 +189,41 @@ namespace Host
                 s_controllers[handedness] = controller;
             }
             return controller;
+        }
+
+        /// <summary>
+        /// pick PATH [DX DY DZ]: the pointer's ray meets the object at PATH, DX DY DZ metres from
+        /// its position, and the user clicks.
+        /// </summary>
+        private static void Pick(string[] args)
+        {
+            var numbers = args.Skip(Math.Max(1, args.Length - 3)).Select(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+            bool offsetGiven = numbers.Length == 3 && !numbers.Any(float.IsNaN);
+            var target = Find(string.Join(" ", args.Take(args.Length - (offsetGiven ? 3 : 0))));
+            var offset = offsetGiven ? new Vector3(numbers[0], numbers[1], numbers[2]) : Vector3.zero;
+            var hit = new HitEventData { TargetObject = target, Position = target.transform.position + offset };
+            Service<SelectHoverService>().ObjectClicked(hit);
+            Service<PointerService>().PointerClicked(new Pointer(hit));
+        }
+
+        /// <summary>The pointer as it meets an object.</summary>
+        private class Pointer : IBaselineZInteractor
+        {
+            private readonly HitEventData m_hit;
+
+            public Pointer(HitEventData hit) => m_hit = hit;
+
+            public bool TryGetPointerPositionOnObject(out Vector3 position)
+            {
+                position = m_hit.Position;
+                return true;
+            }
+
+            public bool TryGetTargetGameObject(out GameObject target)
+            {
+                target = m_hit.TargetObject;
+                return true;
+            }
         }
 
         private static void Click(GameObject target)

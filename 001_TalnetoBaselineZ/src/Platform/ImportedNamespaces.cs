@@ -76,3 +76,15 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.ThirdParty.Tasks.Extensions
 namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
 {
 }
+
+namespace Talneto.BaselineZ.Geology.Core.Events
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.UIControl.TopMenu.Generic
+{
+}
+
+namespace Talneto.BaselineZHead.Systems.BuildingArea
+{
+}

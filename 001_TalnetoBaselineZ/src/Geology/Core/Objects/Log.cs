@@ -3,10 +3,14 @@ using Talneto.BaselineZ.Platform.Core.Objects;
 namespace Talneto.BaselineZ.Geology.Core.Objects
 {
     /// <summary>
-    /// One log curve measured along a well.
+    /// One log curve measured along a well: a value at each measured depth.
     /// </summary>
     public class Log : Item
     {
         public Log(ItemId id) : base(id) { }
+
+        public float[] Depths { get; set; } = new float[0];
+
+        public float[] Values { get; set; } = new float[0];
     }
 }

@@ -2,13 +2,14 @@ using System;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using UnityEngine;
 
 namespace Talneto.BaselineZ.Geology.Unity.Factories
 {
     /// <summary>
     /// Makes the game object of one kind of view model: named after the item, placed at its
-    /// location under the parent, with placeholder geometry, connected to the view model and
+    /// location under the parent, with placeholder geometry, connected to the view model, selectable and
     /// active when the view model is visible.
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
@@ -27,6 +28,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
 
             gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = viewModel.Item.GetType().Name };
             gameObject.AddComponent<MeshRenderer>();
+            gameObject.AddComponent<Selectable>();
             Connect(gameObject, (TViewModel)viewModel);
             gameObject.SetActive(!(viewModel is IGameObjectViewModel shown) || shown.ActiveSelf);
             return gameObject;

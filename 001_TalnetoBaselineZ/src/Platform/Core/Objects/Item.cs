@@ -8,7 +8,7 @@ namespace Talneto.BaselineZ.Platform.Core.Objects
     /// through Parent.
     /// </summary>
     [Serializable]
-    public class Item
+    public class Item : IItem
     {
         public Item(ItemId id)
         {
@@ -20,6 +20,8 @@ namespace Talneto.BaselineZ.Platform.Core.Objects
         public string Name { get; set; }
 
         public string Category { get; set; }
+
+        public bool IsModelled { get; set; }
 
         public Item Parent { get; set; }
 

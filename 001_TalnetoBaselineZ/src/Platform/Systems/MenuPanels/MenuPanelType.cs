@@ -5,6 +5,7 @@ namespace Talneto.BaselineZ.Platform.Systems.MenuPanels
     /// </summary>
     public enum MenuPanelType
     {
-        CameraPanel
+        CameraPanel,
+        ModelingPanel
     }
 }

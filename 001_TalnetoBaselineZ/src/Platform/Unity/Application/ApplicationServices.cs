@@ -52,6 +52,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
 
             container.BindInterfacesAndSelfTo<CommandSerializationService>().AsSingle();
             container.BindInterfacesAndSelfTo<CommandBus>().AsSingle();
+            container.BindInterfacesAndSelfTo<CommandStackService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ItemChangeService>().AsSingle();
             container.BindInterfacesAndSelfTo<GenericCommandDataService>().AsSingle();
             container.BindInterfacesAndSelfTo<ProjectLoadAndCloseEventsService>().AsSingle();
 
@@ -91,10 +93,21 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
         }
 
         /// <summary>
-        /// Generic data commands reach the generic command data service.
+        /// Generic data commands reach the generic command data service; item changes and admin
+        /// visibility reach the open project.
         /// </summary>
         private static void RegisterHandlers(ICommandBus commandBus)
         {
+            commandBus.RegisterHandler<ItemsChangeCommandDto>(command =>
+            {
+                ServiceContainer.Instance.GetService<ItemChangeService>().Apply(command);
+                return Task.CompletedTask;
+            });
+            commandBus.RegisterHandler<AdminVisibleCommandDto>(command =>
+            {
+                ServiceContainer.Instance.GetService<ProjectService>().SetAdminVisible(command);
+                return Task.CompletedTask;
+            });
             commandBus.RegisterHandler<DataValueCommandDto>(command =>
             {
                 ServiceContainer.Instance.GetService<GenericCommandDataService>().OnGetData(command);
@@ -105,6 +118,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
         private static void RegisterSerializers(ICommandSerializationService serializationService)
         {
             serializationService.RegisterSerializer<DataValueCommandDto>(nameof(DataValueCommandDto));
+            serializationService.RegisterSerializer<ItemsChangeCommandDto>(nameof(ItemsChangeCommandDto));
+            serializationService.RegisterSerializer<AdminVisibleCommandDto>(nameof(AdminVisibleCommandDto));
         }
     }
 }

@@ -12,6 +12,6 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         /// <summary>
         /// Whether the view model's game object is shown.
         /// </summary>
-        bool ActiveSelf { get; }
+        bool ActiveSelf { get; set; }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Talneto.BaselineZ.Platform.Unity.ViewModelAdmin;
+
 namespace Talneto.BaselineZ.Platform.Unity.Controllers
 {
     /// <summary>
@@ -6,6 +9,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     public interface IProjectViewModel
     {
         Talneto.BaselineZ.Platform.Core.Objects.Project Item { get; }
+
+        IEnumerable<IItemViewModel> ItemViewModels { get; }
+
+        IAdminViewModelContainer AdminViewModelContainer { get; }
 
         IItemViewModel GetViewModel(string itemId);
     }

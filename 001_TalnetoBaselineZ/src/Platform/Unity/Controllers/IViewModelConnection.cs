@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Talneto.BaselineZ.Platform.Unity.Controllers
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     public interface IViewModelConnection
     {
         object ViewModel { get; }
+
+        GameObject gameObject { get; }
     }
 }

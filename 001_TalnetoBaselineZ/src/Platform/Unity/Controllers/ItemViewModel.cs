@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Core.CommandSystem;
 using Talneto.BaselineZ.Platform.Core.Objects;
@@ -15,7 +16,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     /// at its defaults.
     /// </summary>
     [Serializable]
-    public abstract class ItemViewModel<T> : IItemViewModel, IGameObjectViewModel, IDefaultable where T : Item
+    public abstract class ItemViewModel<T> : IItemViewModel, IGameObjectViewModel, IDefaultable, INotifyPropertyChanged where T : Item
     {
         #region Protected members
 
@@ -45,6 +46,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
             ResetToDefaults();
         }
 
+        public event PropertyChangedEventHandler PropertyChanged;
+
         public T Item { get; }
 
         Item IItemViewModel.Item => Item;
@@ -62,6 +65,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         /// The visibility the item starts with; items are visible unless a kind says otherwise.
         /// </summary>
         protected virtual Visibility DefaultVisibility => Visibility.Visible;
+
+        public void OnItemChanged()
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Item)));
+        }
 
         public virtual void ResetToDefaults()
         {

@@ -1,17 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Unity.Factories;
+using Talneto.BaselineZ.Platform.Unity.ViewModelAdmin;
 
 namespace Talneto.BaselineZ.Platform.Unity.Controllers
 {
     /// <summary>
     /// Keeps a view model for each item of the open project: adding an item to the project makes its
     /// view model, removing it drops the view model. Items of a kind without a view model are left
-    /// out.
+    /// out. The first view model of a type brings the admin of that type.
     /// </summary>
-    public class ProjectViewModel : IProjectViewModel
+    public class ProjectViewModel : IProjectViewModel, IAdminViewModelContainer
     {
+        private readonly List<IAdminViewModel> m_adminViewModels = new List<IAdminViewModel>();
         private readonly IItemViewModelFactoryService m_viewModelFactory;
         private readonly Dictionary<string, IItemViewModel> m_viewModels = new Dictionary<string, IItemViewModel>();
 
@@ -31,6 +34,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
 
         public IEnumerable<IItemViewModel> ItemViewModels => m_viewModels.Values;
 
+        public IAdminViewModelContainer AdminViewModelContainer => this;
+
+        public IEnumerable<IAdminViewModel> AdminViewModels => m_adminViewModels;
+
         public IItemViewModel GetViewModel(string itemId)
         {
             return itemId != null && m_viewModels.TryGetValue(itemId, out var viewModel) ? viewModel : null;
@@ -45,6 +52,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
             }
 
             m_viewModels[item.ItemId] = viewModel;
+            if (m_adminViewModels.All(admin => admin.ViewModelType != viewModel.GetType()))
+            {
+                m_adminViewModels.Add(new AdminViewModel(viewModel.GetType()));
+            }
             ViewModelAdded?.Invoke(viewModel);
         }
 

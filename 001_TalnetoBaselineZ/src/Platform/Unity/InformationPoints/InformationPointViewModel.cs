@@ -38,7 +38,7 @@ namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
 
         public float Md { get; set; }
 
-        public bool ActiveSelf => true;
+        public bool ActiveSelf { get; set; } = true;
 
         /// <summary>
         /// True for points placed by a user, false for points read from the repository.

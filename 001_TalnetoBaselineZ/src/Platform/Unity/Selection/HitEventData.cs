@@ -3,11 +3,13 @@ using UnityEngine;
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
-    /// What a pointer hit: the object and the world point.
+    /// What a pointer hit: the object, its selectable and the world point.
     /// </summary>
     public class HitEventData
     {
         public GameObject TargetObject { get; set; }
+
+        public Selectable TargetSelectable => Selectable.GetSelectable(TargetObject);
 
         public Vector3 Position { get; set; }
     }

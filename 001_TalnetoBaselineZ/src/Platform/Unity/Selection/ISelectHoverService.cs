@@ -1,3 +1,5 @@
+using System;
+
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
@@ -5,8 +7,14 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
     /// </summary>
     public interface ISelectHoverService
     {
+        event Action<Selectable> OnSelected;
+
+        event Action<HitEventData> OnObjectClicked;
+
         HitEventData LastObjectClick { get; }
 
         Selectable CurrentSelection { get; }
+
+        void SetSelection(Selectable selectable);
     }
 }

@@ -11,6 +11,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
     public class LicenseRightsService : ILicenseRightsService
     {
         public const string PresentationCreationFeature = "PresentationCreation";
+        public const string ModelingPanelFeature = "ConceptModeling";
 
         /// <summary>
         /// The features the app needs to show a project in the room.
@@ -23,6 +24,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         {
             m_cloudService = cloudService;
         }
+
+        public LicenseConfiguration LicenseConfiguration => new LicenseConfiguration { ModelingPanel = HasFeature(ModelingPanelFeature) };
 
         public bool HasUserPresentationCreationRights()
         {

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
+using Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.Project;
@@ -26,6 +28,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         }
 
         public event EventHandler<ViewModelEventArgs> ViewModelAdded;
+        public event EventHandler<ViewModelEventArgs> ViewModelRemoving;
         public event EventHandler<GameObjectSyncEventArgs> GameObjectAdded;
         public event EventHandler<ProjectViewModelChanged> ProjectViewModelChanged;
 
@@ -110,8 +113,31 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             GameObjectAdded?.Invoke(this, new GameObjectSyncEventArgs(viewModel, gameObject));
         }
 
+        /// <summary>
+        /// Shows or hides the admin and every view model of its type, with their game objects.
+        /// </summary>
+        public void SetAdminVisible(AdminVisibleCommandDto command)
+        {
+            var admin = m_projectViewModel?.AdminViewModels.FirstOrDefault(a => a.Guid == command.Guid);
+            if (admin == null)
+            {
+                return;
+            }
+
+            admin.ActiveSelf = command.Visible;
+            foreach (var viewModel in m_projectViewModel.ItemViewModels.Where(v => v.GetType() == admin.ViewModelType).OfType<IGameObjectViewModel>())
+            {
+                viewModel.ActiveSelf = command.Visible;
+                if (m_gameObjects.TryGetValue((IItemViewModel)viewModel, out var gameObject))
+                {
+                    gameObject.SetActive(command.Visible);
+                }
+            }
+        }
+
         private void OnViewModelRemoved(IItemViewModel viewModel)
         {
+            ViewModelRemoving?.Invoke(this, new ViewModelEventArgs(viewModel));
             if (m_gameObjects.TryGetValue(viewModel, out var gameObject))
             {
                 m_gameObjects.Remove(viewModel);

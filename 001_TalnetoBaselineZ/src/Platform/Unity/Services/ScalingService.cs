@@ -19,6 +19,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             return (projectLocation - m_origin) * m_scale;
         }
 
+        public Vector3 ConvertToDomain(Vector3 location)
+        {
+            return location / m_scale + m_origin;
+        }
+
         public void FitToBounds(Bounds projectBounds)
         {
             var size = projectBounds.size;

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
 {
     /// <summary>
@@ -5,5 +7,11 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
     /// </summary>
     public interface IBaselineZInteractor
     {
+        /// <summary>
+        /// The world point where the pointer meets the object it points at.
+        /// </summary>
+        bool TryGetPointerPositionOnObject(out Vector3 position);
+
+        bool TryGetTargetGameObject(out GameObject target);
     }
 }

@@ -18,5 +18,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.ViewModels
         public GeoTargetViewModel(GeoTarget geoTarget, IScalingService scalingService, IDisplayService displayService, IProjectService projectService, IUnitSystemService unitSystemService, DefaultVisibilitySettings visibility, IColorSetService colorSetService, IUnityThreadHelperService threadHelper, ICommandBusWithSync commandBusWithSync) : base(geoTarget, scalingService, displayService, projectService, unitSystemService, visibility, colorSetService, threadHelper, commandBusWithSync)
         {
         }
+
+        public GeoTarget GeoTarget => Item;
     }
 }

@@ -18,5 +18,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.ViewModels
         public WellBoreViewModel(WellBore wellBore, IScalingService scalingService, IDisplayService displayService, IProjectService projectService, IUnitSystemService unitSystemService, DefaultVisibilitySettings visibility, IColorSetService colorSetService, IUnityThreadHelperService threadHelper, ICommandBusWithSync commandBusWithSync) : base(wellBore, scalingService, displayService, projectService, unitSystemService, visibility, colorSetService, threadHelper, commandBusWithSync)
         {
         }
+
+        public WellBore WellBore => Item;
     }
 }

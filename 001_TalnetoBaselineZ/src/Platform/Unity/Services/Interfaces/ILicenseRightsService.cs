@@ -5,6 +5,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     /// </summary>
     public interface ILicenseRightsService
     {
+        /// <summary>
+        /// The panels the licence opens.
+        /// </summary>
+        LicenseConfiguration LicenseConfiguration { get; }
+
         bool HasUserPresentationCreationRights();
 
         /// <summary>

@@ -14,6 +14,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     {
         event EventHandler<ViewModelEventArgs> ViewModelAdded;
 
+        /// <summary>
+        /// Raised when a view model has left the project, before its game object goes.
+        /// </summary>
+        event EventHandler<ViewModelEventArgs> ViewModelRemoving;
+
         event EventHandler<GameObjectSyncEventArgs> GameObjectAdded;
 
         /// <summary>

@@ -10,6 +10,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         Vector3 GetLocation(Vector3 projectLocation);
 
         /// <summary>
+        /// The project location of a point in the local space of the shown model.
+        /// </summary>
+        Vector3 ConvertToDomain(Vector3 location);
+
+        /// <summary>
         /// Scales and centres the shown model on the bounds of the project's items.
         /// </summary>
         void FitToBounds(Bounds projectBounds);

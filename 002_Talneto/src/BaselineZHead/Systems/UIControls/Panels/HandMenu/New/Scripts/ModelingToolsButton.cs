@@ -35,6 +35,8 @@ namespace Talneto.BaselineZHead.Systems.UIControls.Panels.HandMenu.New.Scripts
             m_mainMenuButton.ToggleButton(isAllowed && !isPresentationPublishedRoom && IsButtonSuitable());
         }
 
+        protected override bool IsButtonSuitable() => m_licenseRightsService.LicenseConfiguration.ModelingPanel && base.IsButtonSuitable();
+
         private void OnDisable()
         {
             m_menuPanelsService.PanelStateChanged -= OnPanelStateChanged;

@@ -54,7 +54,7 @@ namespace Talneto.BaselineZHead.Systems.UIControls.Panels.HandMenu.New.Scripts
             m_mainMenuButton.ToggleButton(IsButtonSuitable());
         }
 
-        protected bool IsButtonSuitable()
+        protected virtual bool IsButtonSuitable()
         {
             var projectHasModel = m_projectService.ProjectViewModel != null;
             var isPresentationRoom = m_presentationSetupService.IsPresentationRoom && m_presentationSetupService.IsPresentationPublished;
