@@ -1,7 +1,6 @@
 // The room's modelling panel, as its prefab holds it: a menu panel whose content has tabs with a
-// panel for each kind of modelled item (wells, horizons, faults, anti-collision planes, geo targets),
-// the DLS log button, the delete toggle, undo and redo, and a modelling menu with a delete button; and the
-// hand menu's button that opens it, shown only where the licence allows.
+// panel for each kind of modelled item, the DLS log button, the delete toggle, undo and redo, and a
+// modelling menu with a delete button; and the hand menu's button that opens it.
 using System.Collections.Generic;
 using System.Linq;
 using Talneto.BaselineZ.Geology.Core.Services;
@@ -31,57 +30,49 @@ namespace Host
             var root = new GameObject("ModelingPanel");
             var content = Node(root, "Content");
             content.SetActive(false);
-            var menuPanel = root.AddComponent<MenuPanel>();
-            Set(menuPanel, "m_menuPanelType", MenuPanelType.ModelingPanel);
-            Set(menuPanel, "m_content", content);
+            FillReferences(root.AddComponent<MenuPanel>(), content);
+            Set(root.GetComponent<MenuPanel>(), "m_menuPanelType", MenuPanelType.ModelingPanel);
             content.AddComponent<ModelingPanel>();
 
             var wells = Category<ModelPanelWells>(content, "Wells");
             Set(wells, "m_methodDropdown", Dropdown(wells.gameObject, "Method"));
-            Set(wells, "m_calculationMethods", new List<WellBoreCalculationMethods>
-            {
-                Method("Minimum curvature", TRAJECTORY_ALGORITHM.MINIMUM_CURVATURE, true),
-                Method("Balanced tangential", TRAJECTORY_ALGORITHM.BALANCED_TANGENTIAL),
-                Method("Average angle", TRAJECTORY_ALGORITHM.AVERAGE_ANGLE),
-                Method("Tangential", TRAJECTORY_ALGORITHM.TANGENTIAL)
-            });
-            Set(wells, "m_selectParentWell", Widget<Button>(wells.gameObject, "ParentWell"));
-            foreach (var surfaces in new MonoBehaviour[] { Category<ModelPanelHorizons>(content, "Horizons"), Category<ModelPanelFaults>(content, "Faults") })
+            Set(wells, "m_calculationMethods", System.Enum.GetValues(typeof(TRAJECTORY_ALGORITHM)).Cast<TRAJECTORY_ALGORITHM>().Select(Method).ToList());
+            var horizons = Category<ModelPanelHorizons>(content, "Horizons");
+            var faults = Category<ModelPanelFaults>(content, "Faults");
+            foreach (MonoBehaviour surfaces in new MonoBehaviour[] { horizons, faults })
             {
                 Set(surfaces, "m_addMorePointsToggle", ToggleButton(Node(surfaces.gameObject, "AddPoints")));
             }
             var plane = Category<ModelPanelAntiCollisionPlane>(content, "AntiCollisionPlane");
             Set(plane, "m_wellBore1Name", Widget<TextMeshProUGUI>(plane.gameObject, "WellBore1"));
             Set(plane, "m_wellBore2Name", Widget<TextMeshProUGUI>(plane.gameObject, "WellBore2"));
-
             var geoTargets = Category<ModelPanelGeoTarget>(content, "GeoTargets");
             Set(geoTargets, "m_shapeDropdown", Dropdown(geoTargets.gameObject, "Shape"));
             Set(geoTargets, "m_shapeProviders", new List<GeoTargetShapeProviderBase>
             {
                 Shape<GeoTargetPointMenu>(geoTargets, "Point"),
-                Shape<GeoTargetRectangularMenu>(geoTargets, "Rectangular", "m_halfLength", "m_halfWidth", "m_thickness", "m_dipAngle", "m_azimuth"),
-                Shape<GeoTargetCircularMenu>(geoTargets, "Circular", "m_radius", "m_thickness", "m_dipAngle"),
-                Shape<GeoTargetEllipticalMenu>(geoTargets, "Elliptical", "m_semiMajor", "m_semiMinor", "m_thickness", "m_dipAngle", "m_azimuth")
+                Shape<GeoTargetRectangularMenu>(geoTargets, "Rectangular", "HalfLength", "HalfWidth", "Thickness", "DipAngle", "Azimuth"),
+                Shape<GeoTargetCircularMenu>(geoTargets, "Circular", "Radius", "Thickness", "DipAngle"),
+                Shape<GeoTargetEllipticalMenu>(geoTargets, "Elliptical", "SemiMajor", "SemiMinor", "Thickness", "DipAngle", "Azimuth")
             });
-
-            var kinds = new MonoBehaviour[] { wells, content.GetComponentInChildren<ModelPanelHorizons>(true), content.GetComponentInChildren<ModelPanelFaults>(true), plane, geoTargets };
+            var kinds = new MonoBehaviour[] { wells, horizons, faults, plane, geoTargets };
             var tabs = Node(content, "Tabs").AddComponent<ARTabHelper>();
             Set(tabs, "m_buttons", kinds.Select(kind => Widget<Button>(tabs.gameObject, kind.name)).ToArray());
             Set(tabs, "m_panels", kinds.Select(kind => kind.gameObject).ToArray());
 
             var logs = Node(content, "Logs");
-            Set(logs.AddComponent<ModelPanelLogs>(), "m_dlsLogButton", Widget<Button>(logs, "DLS"));
+            FillReferences(logs.AddComponent<ModelPanelLogs>(), Widget<Button>(logs, "DLS"));
             var delete = Node(content, "Delete");
             FillReferences(delete.AddComponent<DeleteItemsToggle>(), ToggleButton(delete));
             var undo = Node(content, "Undo");
-            Set(undo.AddComponent<UndoButton>(), "m_undoButton", undo.AddComponent<Button>());
+            FillReferences(undo.AddComponent<UndoButton>(), undo.AddComponent<Button>());
             var redo = Node(content, "Redo");
-            Set(redo.AddComponent<RedoButton>(), "m_redoButton", redo.AddComponent<Button>());
+            FillReferences(redo.AddComponent<RedoButton>(), redo.AddComponent<Button>());
 
             var actions = Node(content, "Actions");
             var button = Node(actions, "Delete").AddComponent<ModelingButton>();
             var tooltip = Widget<Tooltip>(button.gameObject, "Tooltip");
-            Set(tooltip, "m_text", tooltip.gameObject.AddComponent<TextMeshProUGUI>());
+            FillReferences(tooltip, tooltip.gameObject.AddComponent<TextMeshProUGUI>());
             FillReferences(button, button.gameObject.AddComponent<Button>(), tooltip, Widget<Image>(button.gameObject, "Icon"));
             var info = new ModelingInfo();
             Set(info, "m_tooltip", "Delete the selected item");
@@ -89,21 +80,16 @@ namespace Host
             Set(actions.AddComponent<ModelingContextMenu>(), "m_entries", new List<ModelingContextMenu.Entry> { entry });
         }
 
-        /// <summary>
-        /// A kind's panel: the dropdown of its modelled items, the edit and create tabs with their
-        /// settings, and the create toggle.
-        /// </summary>
+        /// <summary>A kind's panel: the dropdown of its items, the edit and create tabs, the create toggle.</summary>
         private static T Category<T>(GameObject content, string name) where T : MonoBehaviour
         {
-            var go = Node(content, name);
-            var panel = go.AddComponent<T>();
-            Set(panel, "m_dropdown", Dropdown(go, "Items"));
-            Set(panel, "m_editItemTabToggle", ToggleButton(Node(go, "EditTab")));
-            Set(panel, "m_createItemTabToggle", ToggleButton(Node(go, "CreateTab")));
-            Set(panel, "m_editSpecificSettings", Node(go, "Edit"));
-            var create = Node(go, "Create");
-            Set(panel, "m_createSpecificSettings", create);
-            Set(panel, "m_toggleButtonHelper", ToggleButton(Node(create, "New")));
+            var panel = Node(content, name).AddComponent<T>();
+            Set(panel, "m_dropdown", Dropdown(panel.gameObject, "Items"));
+            Set(panel, "m_editItemTabToggle", ToggleButton(Node(panel.gameObject, "EditTab")));
+            Set(panel, "m_createItemTabToggle", ToggleButton(Node(panel.gameObject, "CreateTab")));
+            Set(panel, "m_editSpecificSettings", Node(panel.gameObject, "Edit"));
+            Set(panel, "m_createSpecificSettings", Node(panel.gameObject, "Create"));
+            Set(panel, "m_toggleButtonHelper", ToggleButton(Node(panel.transform.Find("Create").gameObject, "New")));
             FillReferences(panel);
             return panel;
         }
@@ -115,24 +101,27 @@ namespace Host
             return dropdown;
         }
 
-        private static WellBoreCalculationMethods Method(string name, TRAJECTORY_ALGORITHM algorithm, bool isDefault = false)
+        /// <summary>A calculation method named after its algorithm ("Minimum curvature"), the first the default.</summary>
+        private static WellBoreCalculationMethods Method(TRAJECTORY_ALGORITHM algorithm)
         {
             var method = new WellBoreCalculationMethods();
-            Set(method, "m_name", name);
+            var name = algorithm.ToString().Replace('_', ' ').ToLowerInvariant();
+            Set(method, "m_name", char.ToUpperInvariant(name[0]) + name.Substring(1));
             Set(method, "m_trajectoryAlgorithm", algorithm);
-            Set(method, "m_default", isDefault);
+            Set(method, "m_default", algorithm == TRAJECTORY_ALGORITHM.MINIMUM_CURVATURE);
             return method;
         }
 
         /// <summary>A geo target shape's menu with an input field for each of its sizes.</summary>
-        private static GeoTargetShapeProviderBase Shape<T>(MonoBehaviour panel, string name, params string[] fields) where T : GeoTargetShapeProviderBase
+        private static GeoTargetShapeProviderBase Shape<T>(MonoBehaviour panel, string name, params string[] sizes) where T : GeoTargetShapeProviderBase
         {
             var menu = Node(panel.gameObject, name).AddComponent<T>();
-            foreach (var field in fields)
+            foreach (var size in sizes)
             {
-                var input = Widget<TMP_InputField>(menu.gameObject, field.Substring(2, 1).ToUpperInvariant() + field.Substring(3));
-                Set(input.gameObject.AddComponent<ModelingInputField>(), "m_inputField", input);
-                Set(menu, field, input.GetComponent<ModelingInputField>());
+                var input = Widget<TMP_InputField>(menu.gameObject, size);
+                var field = input.gameObject.AddComponent<ModelingInputField>();
+                Set(field, "m_inputField", input);
+                Set(menu, "m_" + char.ToLowerInvariant(size[0]) + size.Substring(1), field);
             }
             return menu;
         }

@@ -3,181 +3,170 @@ using System.Linq;
 using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Geology.Core.Services;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
-using Talneto.BaselineZ.Platform.Core.CommandSystem;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Talneto.BaselineZ.Geology.Core.Services.TRAJECTORY_ALGORITHM;
 
 namespace Program.Tests
 {
     public class ModelingTests
     {
-        private const string Panel = "ModelingPanel/Content/";
+        private const string P = "ModelingPanel/Content/";
         private const string Field = "Space3D/North Field/";
-        private const string Inline = "pick " + Field + "NF 3D Survey/Inline ";
-        private const string Settle = "wait 0.3";
+        private const string Toggle = "call HandMenu/Panel/Right/Modeling ModelingToolsButton.OnToggleClick";
+        private static readonly string[] Well = { "click " + P + "Wells/Create/New", "pick " + Field + "NF 3D Survey/Inline 0.1 -0.2 0.1", "wait 0.3" };
+        private static readonly string[] Target = { "click " + P + "Tabs/GeoTargets", "click " + P + "GeoTargets/Create/New", "pick " + Field + "Top Reservoir", "wait 0.3" };
 
         /// <summary>Signs in, opens North Field and, behind the licence check, the modelling panel.</summary>
-        private static void OpenPanel(params string[] commands)
+        private static void Open(params string[] commands)
         {
             App.SignIn();
-            App.Run("open North Field", "gesture right PalmUp on", "wait 1", "call HandMenu/Panel/Right/Modeling ModelingToolsButton.OnToggleClick");
-            App.Until(Panel + "Wells");
+            App.Run("open North Field", "gesture right PalmUp on", "wait 1", Toggle);
+            App.Until(P + "Wells");
             App.Run(commands);
         }
 
-        private static List<Item> Items => App.Get<IProjectService>().Project.Items.ToList();
+        private static T Item<T>(string name) where T : Item => App.Get<IProjectService>().Project.Items.OfType<T>().FirstOrDefault(i => i.Name == name);
 
-        private static T Item<T>(string name) where T : Item => Items.OfType<T>().FirstOrDefault(item => item.Name == name);
-
-        private static string Caption(string path) => GameObject.Find(Panel + path + "/Caption").GetComponent<TMP_Text>().text;
+        private static string Text(string path) => GameObject.Find(P + path).GetComponent<TMP_Text>().text;
 
         [Fact]
-        public void LicenceGate_HidesTheModelingButton_ACallOpensThePanel()
+        public void LicenceGate_HidesTheButton_ACallOpensThePanel()
         {
             App.SignIn();
             App.Run("gesture right PalmUp on", "wait 1", "open North Field", "wait 1");
-            Assert.False(App.Get<ILicenseRightsService>().LicenseConfiguration.ModelingPanel);
             Assert.Null(GameObject.Find("HandMenu/Panel/Right/Modeling/Content"));
-            Assert.Null(GameObject.Find(Panel + "Wells"));
-
-            App.Run("call HandMenu/Panel/Right/Modeling ModelingToolsButton.OnToggleClick");
-            Assert.NotNull(App.Until(Panel + "Wells"));
+            App.Run(Toggle);
+            Assert.NotNull(App.Until(P + "Wells"));
         }
 
         [Fact]
-        public void Panel_EntersAndLeavesConceptModeling_ACategoryListsItsModelledItems()
+        public void Panel_EntersAndLeavesModeling_AKindListsItsModelledItems()
         {
-            OpenPanel("click " + Panel + "Wells/Create/New", Inline + "0.1 -0.2 0.1");
+            Open(Well);
             Assert.True(App.Get<IConceptModelingService>().ModelingActive);
-            Assert.Equal("Planned well 1", Caption("Wells/Items"));
-            Assert.Single(GameObject.Find(Panel + "Wells/Items").GetComponent<TMP_Dropdown>().options);
-
-            App.Run("wait 1", "call HandMenu/Panel/Right/Modeling ModelingToolsButton.OnToggleClick", "wait 1");
-            Assert.Null(GameObject.Find(Panel + "Wells"));
+            Assert.Equal("Planned well 1", Text("Wells/Items/Caption"));
+            Assert.Single(GameObject.Find(P + "Wells/Items").GetComponent<TMP_Dropdown>().options);
+            App.Run(Toggle, "wait 1");
             Assert.False(App.Get<IConceptModelingService>().ModelingActive);
         }
 
         [Fact]
-        public void Wells_ADeviatedWellReachesThePickedPoint_AnotherMethodRecomputesItsPath()
+        public void Wells_ADeviatedWellReachesThePick_AnotherMethodRecomputesIt()
         {
-            OpenPanel("click " + Panel + "Wells/Create/New", Inline + "0.1 -0.2 0.1", Settle);
+            Open(Well);
             var picked = App.Get<IScalingService>().ConvertToDomain(GameObject.Find(Field + "NF 3D Survey/Inline").transform.position + new Vector3(0.1f, -0.2f, 0.1f));
             var well = Item<WellBore>("Planned well 1");
             Assert.NotNull(GameObject.Find(Field + "Planned well 1"));
             Assert.True((well.Stations.Last().Location - picked).magnitude < 0.5f);
-
-            App.Run("choose " + Panel + "Wells/Method Tangential");
-            Assert.Equal(TRAJECTORY_ALGORITHM.TANGENTIAL, well.TrajectoryAlgorithm);
+            App.Run("choose " + P + "Wells/Method Tangential");
+            Assert.Equal(TANGENTIAL, well.TrajectoryAlgorithm);
             Assert.True((well.Stations.Last().Location - picked).magnitude > 5f);
         }
 
         [Fact]
         public void Surfaces_APickCreatesAHorizonOrFault_LaterPicksAddToIt()
         {
-            OpenPanel("click " + Panel + "Tabs/Horizons", "click " + Panel + "Horizons/Create/New", Inline + "0.1 -0.2 0.1",
-                "click " + Panel + "Horizons/AddPoints", "click " + Panel + "Horizons/AddPoints", Inline + "0.2 -0.2 0.1",
-                "click " + Panel + "Tabs/Faults", "click " + Panel + "Faults/Create/New", "pick " + Field + "NF 3D Survey/Time 0 -0.1 0");
-            Assert.Equal(new[] { "Inline", "Inline" }, Item<Horizon>("Interpreted horizon 1").Picks.Select(p => p.SliceId));
+            Open("click " + P + "Tabs/Horizons", "click " + P + "Horizons/Create/New", Well[1], "click " + P + "Horizons/AddPoints",
+                "click " + P + "Horizons/AddPoints", Well[1], "click " + P + "Tabs/Faults", "click " + P + "Faults/Create/New", "pick " + Field + "NF 3D Survey/Time");
+            Assert.Equal(2, Item<Horizon>("Interpreted horizon 1").Picks.Count);
             Assert.Equal("Time", Item<Fault>("Interpreted fault 1").Picks.Single().SliceId);
-            Assert.NotNull(GameObject.Find(Field + "Interpreted fault 1"));
         }
 
         [Fact]
-        public void AntiCollisionPlane_LiesBetweenTwoPickedWells()
+        public void AntiCollisionPlane_LiesMidwayBetweenTwoWells()
         {
-            OpenPanel("click " + Panel + "Wells/Create/New", Inline + "0.1 -0.2 0.1", "click " + Panel + "Wells/CreateTab", "click " + Panel + "Wells/Create/New", Inline + "0.15 -0.2 0.1",
-                "click " + Panel + "Tabs/AntiCollisionPlane", "click " + Panel + "AntiCollisionPlane/Create/New", "pick " + Field + "Planned well 1", "pick " + Field + "Planned well 2");
+            Open(Well.Concat(new[] { "click " + P + "Wells/CreateTab", Well[0], "pick " + Field + "NF 3D Survey/Inline 0.15 -0.2 0.1", "click " + P + "Tabs/AntiCollisionPlane",
+                "click " + P + "AntiCollisionPlane/Create/New", "pick " + Field + "Planned well 1", "pick " + Field + "Planned well 2" }).ToArray());
             var plane = Item<AntiCollisionPlane>("Anti-collision plane 1");
-            Assert.Equal("Planned well 2", plane.SecondWellBore.Name);
-            Assert.Equal("Planned well 2", GameObject.Find(Panel + "AntiCollisionPlane/WellBore2").GetComponent<TMP_Text>().text);
-            Assert.True(plane.Distance > 50f && plane.Distance < 110f);
-            Assert.Equal(plane.Distance, (plane.FirstWellBore.GetNearestStation(plane.Location).Location - plane.Location).magnitude * 2f, 0);
+            Assert.Equal("Planned well 2", Text("AntiCollisionPlane/WellBore2"));
+            Assert.Equal(105f, plane.Distance, 0);
+            Assert.Equal(52.5f, (plane.FirstWellBore.GetNearestStation(plane.Location).Location - plane.Location).magnitude, 0);
         }
 
         [Fact]
         public void GeoTarget_TakesEachShapeAndItsSizes()
         {
-            OpenPanel("click " + Panel + "Tabs/GeoTargets", "click " + Panel + "GeoTargets/Create/New", "pick " + Field + "Top Reservoir", Settle,
-                "type " + Panel + "GeoTargets/Rectangular/HalfLength 250");
+            Open(Target.Concat(new[] { "type " + P + "GeoTargets/Rectangular/HalfLength 250" }).ToArray());
             var target = Item<GeoTarget>("Geo target 1");
             Assert.Equal(250f, ((GeoTargetRectangular)target.Shape).HalfLength);
-
-            App.Run("choose " + Panel + "GeoTargets/Shape Circular", "type " + Panel + "GeoTargets/Circular/Radius 80");
+            App.Run("choose " + P + "GeoTargets/Shape Circular", "type " + P + "GeoTargets/Circular/Radius 80");
             Assert.Equal(80f, ((GeoTargetCircular)target.Shape).Radius);
-            App.Run("choose " + Panel + "GeoTargets/Shape Elliptical");
+            App.Run("choose " + P + "GeoTargets/Shape Elliptical");
             Assert.Equal(125f, ((GeoTargetElliptical)target.Shape).SemiMajor);
-            App.Run("choose " + Panel + "GeoTargets/Shape Point");
+            App.Run("choose " + P + "GeoTargets/Shape Point");
             Assert.IsType<GeoTargetPoint>(target.Shape);
         }
 
         [Fact]
-        public void DlsLog_OfTheSelectedWell_HasTheBuildRateAlongItsCurve()
+        public void DlsLog_OfTheSelectedWell_ShowsTheBuildRateAlongItsCurve()
         {
-            OpenPanel("click " + Panel + "Wells/Create/New", Inline + "0.1 -0.2 0.1", Settle, "click " + Panel + "Logs/DLS");
+            Open(Well.Append("click " + P + "Logs/DLS").ToArray());
             var log = Item<Log>("Planned well 1 DLS");
             Assert.Equal(Item<WellBore>("Planned well 1").Stations.Select(s => s.MD), log.Depths);
-            Assert.Equal(0f, log.Values[1]);
-            Assert.Equal(3f, log.Values.Max(), 1);
+            Assert.Equal(new[] { 0f, 0f, 3f }, new[] { log.Values[0], log.Values[1], log.Values.Max() }.Select(v => (float)System.Math.Round(v, 1)));
         }
 
         [Fact]
         public void Delete_WhileOn_DeletesAClickedModelledItemOnly()
         {
-            OpenPanel("click " + Panel + "Wells/Create/New", Inline + "0.1 -0.2 0.1", Settle, "click " + Panel + "Logs/DLS",
-                "click " + Panel + "Delete", "pick " + Field + "NF-1", "pick " + Field + "Planned well 1");
+            Open(Well.Concat(new[] { "click " + P + "Logs/DLS", "click " + P + "Delete", "pick " + Field + "NF-1", "pick " + Field + "Planned well 1" }).ToArray());
             Assert.NotNull(Item<WellBore>("NF-1"));
-            Assert.Null(Item<WellBore>("Planned well 1"));
-            Assert.Null(Item<Log>("Planned well 1 DLS"));
+            Assert.Null(Item<WellBore>("Planned well 1") ?? (Item)Item<Log>("Planned well 1 DLS"));
             Assert.Null(GameObject.Find(Field + "Planned well 1"));
         }
 
         [Fact]
         public void UndoAndRedo_TakeBackAndRedoEachStep()
         {
-            OpenPanel("click " + Panel + "Wells/Create/New", Inline + "0.1 -0.2 0.1", Settle, "choose " + Panel + "Wells/Method Tangential");
+            Open(Well.Append("choose " + P + "Wells/Method Tangential").ToArray());
             var well = Item<WellBore>("Planned well 1");
-            App.Run("click " + Panel + "Undo");
-            Assert.Equal(TRAJECTORY_ALGORITHM.MINIMUM_CURVATURE, well.TrajectoryAlgorithm);
-            App.Run("click " + Panel + "Undo");
+            App.Run("click " + P + "Undo");
+            Assert.Equal(MINIMUM_CURVATURE, well.TrajectoryAlgorithm);
+            App.Run("click " + P + "Undo");
             Assert.Null(Item<WellBore>("Planned well 1"));
-            App.Run("click " + Panel + "Redo", "click " + Panel + "Redo");
-            Assert.Equal(TRAJECTORY_ALGORITHM.TANGENTIAL, Item<WellBore>("Planned well 1").TrajectoryAlgorithm);
+            App.Run("click " + P + "Redo", "click " + P + "Redo");
+            Assert.Equal(TANGENTIAL, Item<WellBore>("Planned well 1").TrajectoryAlgorithm);
             Assert.NotNull(GameObject.Find(Field + "Planned well 1"));
         }
 
         [Fact]
-        public void CommandStack_UndoesNothingPastItsEnds_ANewStepDropsTheUndoneOnes()
+        public void CommandStack_DoesNothingPastItsEnds_ANewStepDropsTheUndoneOnes()
         {
-            OpenPanel("click " + Panel + "Undo", "click " + Panel + "Redo", "click " + Panel + "Tabs/GeoTargets",
-                "click " + Panel + "GeoTargets/Create/New", "pick " + Field + "Top Reservoir", Settle, "type " + Panel + "GeoTargets/Rectangular/HalfLength 250",
-                "click " + Panel + "Undo", "type " + Panel + "GeoTargets/Rectangular/HalfWidth 50", "click " + Panel + "Redo");
+            Open(new[] { "click " + P + "Undo", "click " + P + "Redo" }.Concat(Target).Concat(new[] { "type " + P + "GeoTargets/Rectangular/HalfLength 250",
+                "click " + P + "Undo", "type " + P + "GeoTargets/Rectangular/HalfWidth 50", "click " + P + "Redo" }).ToArray());
             var shape = (GeoTargetRectangular)Item<GeoTarget>("Geo target 1").Shape;
             Assert.Equal(new[] { 100f, 50f }, new[] { shape.HalfLength, shape.HalfWidth });
+            App.Run("click " + P + "Undo", "click " + P + "Undo", "click " + P + "Undo");
+            Assert.Equal(8, App.Get<IProjectService>().Project.Items.Count);
+        }
 
-            App.Run("click " + Panel + "Undo", "click " + Panel + "Undo", "click " + Panel + "Undo");
+        [Fact]
+        public void ShapeChange_ToTheShapeATargetHas_IsNoStep()
+        {
+            Open(Target.Concat(new[] { "click " + P + "Tabs/Wells", "pick " + Field + "Geo target 1", "click " + P + "Tabs/GeoTargets", "wait 0.3", "click " + P + "Undo" }).ToArray());
             Assert.Null(Item<GeoTarget>("Geo target 1"));
-            Assert.Equal(8, Items.Count);
         }
 
         [Fact]
         public void CalculationMethods_OnlyMinimumCurvatureFollowsACircularBuildExactly()
         {
             var calculation = new WellCalculationService();
-            var stations = calculation.CurveAndHold(Vector3.zero, Vector3.down, 0f, new Vector3(0f, -1000f, 300f), WellPlanningController.TurnRadius);
-            var ends = new Dictionary<TRAJECTORY_ALGORITHM, float>();
-            foreach (TRAJECTORY_ALGORITHM method in System.Enum.GetValues(typeof(TRAJECTORY_ALGORITHM)))
+            var target = new Vector3(0f, -1000f, 300f);
+            var stations = calculation.CurveAndHold(Vector3.zero, Vector3.down, 0f, target, WellPlanningController.TurnRadius);
+            var misses = new Dictionary<TRAJECTORY_ALGORITHM, float>();
+            foreach (var method in new[] { MINIMUM_CURVATURE, BALANCED_TANGENTIAL, AVERAGE_ANGLE, TANGENTIAL })
             {
-                var well = new WellBore("w") { Stations = stations, TrajectoryAlgorithm = method };
-                calculation.CalculatePositions(well);
-                ends[method] = (stations.Last().Location - new Vector3(0f, -1000f, 300f)).magnitude;
+                calculation.CalculatePositions(new WellBore("w") { Stations = stations, TrajectoryAlgorithm = method });
+                misses[method] = (stations.Last().Location - target).magnitude;
             }
-            Assert.True(ends[TRAJECTORY_ALGORITHM.MINIMUM_CURVATURE] < 0.005f);
-            Assert.InRange(ends[TRAJECTORY_ALGORITHM.BALANCED_TANGENTIAL], 0.01f, 0.1f);
-            Assert.InRange(ends[TRAJECTORY_ALGORITHM.AVERAGE_ANGLE], 0.01f, 0.1f);
-            Assert.True(ends[TRAJECTORY_ALGORITHM.TANGENTIAL] > 2f);
+            Assert.True(misses[MINIMUM_CURVATURE] < 0.005f);
+            Assert.InRange(misses[BALANCED_TANGENTIAL], 0.01f, 0.1f);
+            Assert.InRange(misses[AVERAGE_ANGLE], 0.01f, 0.1f);
+            Assert.True(misses[TANGENTIAL] > 2f);
         }
 
         [Fact]

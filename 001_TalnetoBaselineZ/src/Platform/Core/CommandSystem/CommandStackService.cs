@@ -6,9 +6,9 @@ using static Talneto.BaselineZ.Platform.Unity.Commands.CommandDtos.ItemsChangeCo
 namespace Talneto.BaselineZ.Platform.Core.CommandSystem
 {
     /// <summary>
-    /// Keeps the steps done on the open project and where the user stands among them. Undo and
-    /// redo go through the command bus, so every participant applies them and moves its own stack
-    /// alike; a new step drops the steps that were undone. Opening or closing a project clears it.
+    /// The steps done on the open project and where the user stands among them. Undo and redo go
+    /// through the command bus, so every participant moves its stack alike; a new step drops the
+    /// undone ones; opening or closing a project clears the stack.
     /// </summary>
     public class CommandStackService : ICommandStackServiceWithSync
     {
@@ -43,7 +43,7 @@ namespace Talneto.BaselineZ.Platform.Core.CommandSystem
         }
 
         /// <summary>
-        /// Called once the step has been applied.
+        /// Takes a step that has been applied.
         /// </summary>
         public void Record(ItemsChangeCommandDto command)
         {

@@ -56,8 +56,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         }
 
         /// <summary>
-        /// Sends the step from the state before (null: a new item) to the state after (null: the
-        /// item is deleted).
+        /// Sends the step from before (null: a new item) to after (null: deleted).
         /// </summary>
         public Task Dispatch(Item before, Item after)
         {
@@ -102,7 +101,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 {
                     project.Remove(existing);
                 }
-                else if (change.After != null && existing != null)
+                else if (existing != null)
                 {
                     JsonConvert.PopulateObject(change.After, existing, m_settings);
                     m_projectService.ProjectViewModel.GetViewModel(change.ItemId)?.OnItemChanged();

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Selection;
-using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZPlatform.Systems.Pointers.PointerVisual;
 using UnityEngine;
 
