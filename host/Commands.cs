@@ -1,7 +1,7 @@
 // The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, input, the
-// device commands (move, hover, gesture, point, hold, release, pose, hand, grab, runtime, mouse, scroll,
-// say, teleport), another player in the room (remote) and quit. Each runs what the user's action would
-// run, then lets a frame pass.
+// device commands (move, hover, gesture, point, pick, hold, release, pose, hand, grab, runtime, mouse,
+// scroll, say, teleport), another player in the room (remote) and quit. Each runs what the user's action
+// would run, then lets a frame pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +13,7 @@ using Meta.WitAi.Dictation;
 using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
@@ -189,6 +190,10 @@ namespace Host
                     Remote(rest.Split(' ', 2));
                     Player.Frame();
                     break;
+                case "pick":
+                    Pick(rest.Split(' '));
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
@@ -345,6 +350,22 @@ namespace Host
                 s_controllers[handedness] = controller;
             }
             return controller;
+        }
+
+        /// <summary>
+        /// pick PATH [DX DY DZ]: the pointer's ray meets the object at PATH, DX DY DZ metres from
+        /// its position, and the user clicks.
+        /// </summary>
+        private static void Pick(string[] args)
+        {
+            var numbers = args.Skip(Math.Max(1, args.Length - 3)).Select(a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+            bool offsetGiven = numbers.Length == 3 && !numbers.Any(float.IsNaN);
+            var target = Find(string.Join(" ", args.Take(args.Length - (offsetGiven ? 3 : 0))));
+            var position = target.transform.position + (offsetGiven ? new Vector3(numbers[0], numbers[1], numbers[2]) : Vector3.zero);
+            var pointer = UnityEngine.Object.FindObjectsOfType<HandPointer>().First(p => p.BaselineZHandedness == BaselineZHandedness.Right);
+            pointer.SetHit(target, position);
+            Service<SelectHoverService>().ObjectClicked(new HitEventData { TargetObject = target, Position = position, BaselineZInteractor = pointer });
+            Service<PointerService>().PointerClicked(pointer);
         }
 
         private static void Click(GameObject target)

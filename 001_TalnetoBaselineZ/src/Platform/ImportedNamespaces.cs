@@ -124,3 +124,15 @@ namespace Talneto.BaselineZ.Platform.Unity.Body
 namespace Talneto.BaselineZ.Platform.Collaboration
 {
 }
+
+namespace Talneto.BaselineZ.Geology.Core.Events
+{
+}
+
+namespace Talneto.BaselineZ.Platform.Unity.UIControl.TopMenu.Generic
+{
+}
+
+namespace Talneto.BaselineZHead.Systems.BuildingArea
+{
+}

@@ -4,6 +4,7 @@ using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
 using Talneto.BaselineZ.Systems.Probe;
 using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using UnityEngine;
 using Zenject;
 
@@ -12,8 +13,8 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
     /// <summary>
     /// Makes the game object of one kind of view model: named after the item, placed at its
     /// location under the parent, with placeholder geometry (an empty mesh in a 10 cm box to point
-    /// at), connected to the view model, read by the probe, grabbable where the app manipulates
-    /// objects, and active when the view model is visible.
+    /// at), connected to the view model, read by the probe, selectable, grabbable where the app
+    /// manipulates objects, and active when the view model is visible.
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
     {
@@ -35,6 +36,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
             gameObject.AddComponent<MeshRenderer>();
             gameObject.AddComponent<ProbeHoverTarget>();
             gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
+            gameObject.AddComponent<Selectable>();
             Connect(gameObject, (TViewModel)viewModel);
             foreach (var manipulator in m_manipulationService?.PrepareInteractable(gameObject) ?? new IObjectManipulator[0])
             {

@@ -48,6 +48,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
             ResetToDefaults();
         }
 
+        public event PropertyChangedEventHandler PropertyChanged;
+
         public T Item { get; }
 
         Item IItemViewModel.Item => Item;
@@ -58,8 +60,6 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         /// The item's location in the local space of the shown model.
         /// </summary>
         public Vector3 Location => m_scalingService.GetLocation(Item.Location);
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public bool ActiveSelf
         {
@@ -75,6 +75,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         /// The visibility the item starts with; items are visible unless a kind says otherwise.
         /// </summary>
         protected virtual Visibility DefaultVisibility => Visibility.Visible;
+
+        public void OnItemChanged()
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Item)));
+        }
 
         public virtual void ResetToDefaults()
         {

@@ -4,11 +4,13 @@ using UnityEngine;
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
-    /// What a pointer hit: the object and the world point, and the pointer.
+    /// What a pointer hit: the object, its selectable, the world point and the pointer.
     /// </summary>
     public class HitEventData
     {
         public GameObject TargetObject { get; set; }
+
+        public Selectable TargetSelectable => Selectable.GetSelectable(TargetObject);
 
         public Vector3 Position { get; set; }
 

@@ -7,6 +7,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
     /// </summary>
     public interface ISelectHoverService
     {
+        event Action<Selectable> OnSelected;
+
+        event Action<HitEventData> OnObjectClicked;
+
         HitEventData LastObjectClick { get; }
 
         Selectable CurrentSelection { get; }
@@ -15,5 +19,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
         /// A pointer came to rest on an object.
         /// </summary>
         event Action<HitEventData> OnObjectHoverEnter;
+
+        void SetSelection(Selectable selectable);
     }
 }

@@ -19,7 +19,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             return (projectLocation - m_origin) * m_scale;
         }
 
-        public Vector3 GetProjectLocation(Vector3 location)
+        public Vector3 ConvertToDomain(Vector3 location)
         {
             return location / m_scale + m_origin;
         }

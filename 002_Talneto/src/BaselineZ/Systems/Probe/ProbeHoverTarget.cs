@@ -80,7 +80,7 @@ namespace Talneto.BaselineZ.Systems.Probe
         private Vector3 ProjectLocation(Vector3 worldPosition)
         {
             var collection = GetComponentInParent<ProjectCollection>().transform;
-            return Service<IScalingService>().GetProjectLocation(collection.InverseTransformPoint(worldPosition));
+            return Service<IScalingService>().ConvertToDomain(collection.InverseTransformPoint(worldPosition));
         }
     }
 }

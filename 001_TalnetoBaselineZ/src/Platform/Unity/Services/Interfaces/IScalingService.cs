@@ -10,9 +10,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         Vector3 GetLocation(Vector3 projectLocation);
 
         /// <summary>
-        /// A location in the shown model back in project coordinates.
+        /// The project location of a point in the local space of the shown model.
         /// </summary>
-        Vector3 GetProjectLocation(Vector3 location);
+        Vector3 ConvertToDomain(Vector3 location);
 
         /// <summary>
         /// Scales and centres the shown model on the bounds of the project's items.
