@@ -1,4 +1,5 @@
-// What the screen shows: the active objects with their texts, toggle and slider values and images.
+// What the screen shows: the active objects with their texts, toggle and slider values, images,
+// materials and meshes.
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -44,6 +45,9 @@ namespace Host
                 Slider slider => $"slider {slider.value:0.##}",
                 Button button => button.interactable ? "button" : "button (disabled)",
                 Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}",
+                Renderer renderer when renderer.material.color.a < 1f => $"material {renderer.material.name} (alpha {renderer.material.color.a:0.##})",
+                Renderer renderer when !string.IsNullOrEmpty(renderer.material.name) => $"material {renderer.material.name}",
+                MeshFilter filter when filter.sharedMesh != null && filter.sharedMesh.vertices.Length > 0 => $"mesh {filter.sharedMesh.vertices.Length} vertices",
                 _ => null
             }).Where(p => p != null).ToList();
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";

@@ -57,7 +57,7 @@ namespace Program.Tests
             Assert.Equal("14 Oct 2026 15:00", Text($"{layout}/LastOpened"));
             Assert.Equal("4.20 Mb", Text($"{layout}/Size"));
             var content = GameObject.Find($"{layout}/Content").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text);
-            Assert.Equal(new[] { "Grid3D", "1", "Horizon", "1", "Boundary", "1", "Target", "2", "WellBore", "1" }, content);
+            Assert.Equal(new[] { "Grid3D", "1", "Property", "4", "Horizon", "1", "Boundary", "1", "Target", "2", "WellBore", "1", "LogSet", "2", "Log", "2" }, content);
             Assert.Equal("DefaultCloudImage", GameObject.Find($"{layout}/ProjectImage").GetComponent<Image>().sprite.name);
             Assert.Null(GameObject.Find($"{layout}/ViewInAR"));
             App.Run($"click {layout}/Tabs/DescriptionTab");

@@ -76,3 +76,7 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.ThirdParty.Tasks.Extensions
 namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
 {
 }
+
+namespace Talneto.BaselineZ.Geology.Systems.Viewer
+{
+}

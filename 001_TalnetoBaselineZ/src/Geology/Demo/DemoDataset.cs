@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Utils;
@@ -50,7 +51,8 @@ namespace Talneto.BaselineZ.Geology.Demo
         }
 
         /// <summary>
-        /// New items for the project; an item of an unknown kind is left out and logged.
+        /// New items for the project, each under its parent; an item of an unknown kind is left out
+        /// and logged.
         /// </summary>
         public List<Item> CreateItems()
         {
@@ -67,6 +69,12 @@ namespace Talneto.BaselineZ.Geology.Demo
                 var item = (Item)Activator.CreateInstance(type, new ItemId(demoItem.Id));
                 item.Name = demoItem.Name;
                 item.Location = new Vector3(demoItem.Location[0], demoItem.Location[1], demoItem.Location[2]);
+                item.Parent = items.FirstOrDefault(parent => parent.ItemId == demoItem.Parent);
+                if (demoItem.Data != null)
+                {
+                    JsonConvert.PopulateObject(demoItem.Data.ToString(), item);
+                }
+
                 items.Add(item);
             }
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Talneto.BaselineZ.Geology.Core.Objects.Interfaces;
 using Talneto.BaselineZ.Platform.Core.Objects;
 
 namespace Talneto.BaselineZ.Geology.Core.Objects
@@ -5,8 +7,10 @@ namespace Talneto.BaselineZ.Geology.Core.Objects
     /// <summary>
     /// A drilled well path.
     /// </summary>
-    public class WellBore : Item
+    public class WellBore : Item, IWellBore
     {
         public WellBore(ItemId id) : base(id) { }
+
+        public List<Station> Stations { get; set; } = new List<Station>();
     }
 }

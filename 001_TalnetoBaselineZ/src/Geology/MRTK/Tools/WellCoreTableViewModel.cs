@@ -1,5 +1,7 @@
+using System.ComponentModel;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
+using UnityEngine;
 
 namespace Talneto.BaselineZ.Geology.MRTK.Tools
 {
@@ -14,5 +16,18 @@ namespace Talneto.BaselineZ.Geology.MRTK.Tools
         }
 
         public Item Item { get; }
+
+        public string Name => Item.Name;
+
+        public Vector3 Location => Item.Location;
+
+        public bool ActiveSelf => true;
+
+        public bool Transparent => false;
+
+        /// <summary>
+        /// None of its properties changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
     }
 }

@@ -26,19 +26,29 @@ namespace Talneto.BaselineZ.Geology.Unity.Application
         public float PanelHiddenScale = 0.8f;
 
         /// <summary>
-        /// Grows and fades the panel in; it takes input once open when interactable is set.
+        /// Shows the panel, then grows and fades it in; it takes input once open when interactable
+        /// is set (null leaves it as it is). With a height, the panel unfolds from flat to that
+        /// height instead.
         /// </summary>
-        public Tween OpenPanelAnimation(Transform panel, CanvasGroup canvasGroup, bool interactable)
+        public Sequence OpenPanelAnimation(Transform panel, CanvasGroup canvasGroup, bool? interactable = null, float? height = null)
         {
-            return AnimatePanel(panel, canvasGroup, 1f, 1f, interactable);
+            canvasGroup.gameObject.SetActive(true);
+            if (height.HasValue)
+            {
+                panel.localScale = new Vector3(1f, 0f, 1f);
+            }
+
+            return AnimatePanel(panel, canvasGroup, 1f, 1f, interactable, height);
         }
 
         /// <summary>
-        /// Shrinks and fades the panel out.
+        /// Shrinks and fades the panel out, then hides it.
         /// </summary>
-        public Tween ClosePanelAnimation(Transform panel, CanvasGroup canvasGroup, bool interactable)
+        public Sequence ClosePanelAnimation(Transform panel, CanvasGroup canvasGroup, bool? interactable = null)
         {
-            return AnimatePanel(panel, canvasGroup, PanelHiddenScale, 0f, interactable);
+            var sequence = AnimatePanel(panel, canvasGroup, PanelHiddenScale, 0f, interactable, null);
+            sequence.OnComplete(() => canvasGroup.gameObject.SetActive(false));
+            return sequence;
         }
 
         /// <summary>
@@ -68,11 +78,11 @@ namespace Talneto.BaselineZ.Geology.Unity.Application
             return sequence;
         }
 
-        private Tween AnimatePanel(Transform panel, CanvasGroup canvasGroup, float scale, float alpha, bool interactable)
+        private Sequence AnimatePanel(Transform panel, CanvasGroup canvasGroup, float scale, float alpha, bool? interactable, float? height)
         {
-            canvasGroup.interactable = interactable;
+            canvasGroup.interactable = interactable ?? canvasGroup.interactable;
             var sequence = DOTween.Sequence();
-            sequence.Append(panel.DOScale(scale, PanelAnimDuration).SetEase(PanelAnimEase));
+            sequence.Append((height.HasValue ? panel.DOScaleY(height.Value, PanelAnimDuration) : panel.DOScale(scale, PanelAnimDuration)).SetEase(PanelAnimEase));
             sequence.Join(canvasGroup.DOFade(alpha, PanelAnimDuration).SetEase(PanelAnimEase));
             return sequence;
         }

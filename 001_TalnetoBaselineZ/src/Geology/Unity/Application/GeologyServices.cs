@@ -21,7 +21,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Application
         {
             container.BindInterfacesAndSelfTo<ScalingService>().AsSingle();
             container.BindInterfacesAndSelfTo<Control3DService>().AsSingle();
-            container.BindInterfacesAndSelfTo<AdminViewModelRegistrationService>().AsSingle();
+            container.BindInterfacesAndSelfTo<AdminViewModelRegistrationService>().AsSingle().NonLazy();
             container.BindInterfacesAndSelfTo<SerializationService>().AsSingle();
             container.BindInterfacesAndSelfTo<SessionService>().AsSingle();
         }

@@ -2,17 +2,21 @@ using System;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using UnityEngine;
+using Zenject;
 
 namespace Talneto.BaselineZ.Geology.Unity.Factories
 {
     /// <summary>
     /// Makes the game object of one kind of view model: named after the item, placed at its
-    /// location under the parent, with placeholder geometry, connected to the view model and
-    /// active when the view model is visible.
+    /// location under the parent, with placeholder geometry, selectable, connected to the view model
+    /// and active when the view model is visible.
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
     {
+        [Inject] private DiContainer m_container;
+
         public Type ViewModelType => typeof(TViewModel);
 
         public GameObject Create(IItemViewModel viewModel, Transform parent)
@@ -27,7 +31,9 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
 
             gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = viewModel.Item.GetType().Name };
             gameObject.AddComponent<MeshRenderer>();
+            gameObject.AddComponent<Selectable>();
             Connect(gameObject, (TViewModel)viewModel);
+            m_container.InjectGameObject(gameObject);
             gameObject.SetActive(!(viewModel is IGameObjectViewModel shown) || shown.ActiveSelf);
             return gameObject;
         }

@@ -5,7 +5,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     /// <summary>
     /// A view model that shows one item of the project.
     /// </summary>
-    public interface IItemViewModel
+    public interface IItemViewModel : IGameObjectViewModel
     {
         Item Item { get; }
     }

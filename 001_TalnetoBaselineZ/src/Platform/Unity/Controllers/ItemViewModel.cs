@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Core.CommandSystem;
 using Talneto.BaselineZ.Platform.Core.Objects;
@@ -6,13 +10,15 @@ using Talneto.BaselineZ.Platform.Core.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Settings;
+using Talneto.BaselineZ.Platform.Unity.ViewModelAdmin;
 using UnityEngine;
+using Zenject;
 
 namespace Talneto.BaselineZ.Platform.Unity.Controllers
 {
     /// <summary>
     /// The view model of one project item: where it is shown and whether it is visible. It starts
-    /// at its defaults.
+    /// at its defaults. Setting a property tells the listeners of PropertyChanged.
     /// </summary>
     [Serializable]
     public abstract class ItemViewModel<T> : IItemViewModel, IGameObjectViewModel, IDefaultable where T : Item
@@ -28,7 +34,13 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         protected readonly IUnityThreadHelperService m_threadHelper;
         protected readonly ICommandBusWithSync m_commandBusWithSync;
 
+        [Inject] private IAdminViewModelContainer m_adminViewModelContainer;
+        private bool m_activeSelf;
+        private bool m_transparent;
+
         #endregion
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         protected ItemViewModel(T item, IScalingService scalingService, IDisplayService displayService, IProjectService projectService, IUnitSystemService unitSystemService, DefaultVisibilitySettings visibility, IColorSetService colorSetService, IUnityThreadHelperService threadHelper, ICommandBusWithSync commandBusWithSync)
         {
@@ -56,7 +68,17 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         /// </summary>
         public Vector3 Location => m_scalingService.GetLocation(Item.Location);
 
-        public bool ActiveSelf { get; set; }
+        public bool ActiveSelf
+        {
+            get => m_activeSelf;
+            set => SetProperty(ref m_activeSelf, value);
+        }
+
+        public bool Transparent
+        {
+            get => m_transparent;
+            set => SetProperty(ref m_transparent, value);
+        }
 
         /// <summary>
         /// The visibility the item starts with; items are visible unless a kind says otherwise.
@@ -66,6 +88,41 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
         public virtual void ResetToDefaults()
         {
             ActiveSelf = DefaultVisibility == Visibility.Visible;
+        }
+
+        /// <summary>
+        /// The admin view model of this view model's kind.
+        /// </summary>
+        public IAdminViewModel GetAdminViewModel()
+        {
+            return m_adminViewModelContainer.AdminViewModels.First(admin => admin.Check(this));
+        }
+
+        /// <summary>
+        /// The view models of the open project's items that match, such as this item's children.
+        /// </summary>
+        protected List<TViewModel> GetViewModels<TViewModel>(Func<Item, bool> match)
+        {
+            return m_projectService.Project.Items.Where(match).Select(item => m_projectService.ProjectViewModel.GetViewModel(item.ItemId)).OfType<TViewModel>().ToList();
+        }
+
+        /// <summary>
+        /// Sets the field and, when its value changes, tells the listeners.
+        /// </summary>
+        protected void SetProperty<TValue>(ref TValue field, TValue value, [CallerMemberName] string propertyName = null)
+        {
+            if (EqualityComparer<TValue>.Default.Equals(field, value))
+            {
+                return;
+            }
+
+            field = value;
+            OnPropertyChanged(propertyName);
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -34,5 +34,16 @@ namespace Talneto.BaselineZ.Platform.Unity.Extensions
             sequence.Join(transform.DOLocalRotate(localRotation.eulerAngles, duration).SetEase(ease));
             sequence.Join(transform.DOScale(localScale, duration).SetEase(ease));
         }
+
+        /// <summary>
+        /// Destroys every child of the transform, at the end of the frame.
+        /// </summary>
+        public static void DestroyChildren(this Transform transform)
+        {
+            foreach (Transform child in transform)
+            {
+                Object.Destroy(child.gameObject);
+            }
+        }
     }
 }

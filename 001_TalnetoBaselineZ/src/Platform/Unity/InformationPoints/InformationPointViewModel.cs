@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using UnityEngine;
@@ -39,6 +40,13 @@ namespace Talneto.BaselineZ.Platform.Unity.InformationPoints
         public float Md { get; set; }
 
         public bool ActiveSelf => true;
+
+        public bool Transparent => false;
+
+        /// <summary>
+        /// None of its shown properties changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
 
         /// <summary>
         /// True for points placed by a user, false for points read from the repository.

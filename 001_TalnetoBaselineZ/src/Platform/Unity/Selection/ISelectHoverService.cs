@@ -8,5 +8,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
         HitEventData LastObjectClick { get; }
 
         Selectable CurrentSelection { get; }
+
+        /// <summary>
+        /// The user clicked an object: it becomes the selection.
+        /// </summary>
+        void ObjectClicked(HitEventData hitEventData);
     }
 }

@@ -1,12 +1,46 @@
+using Talneto.BaselineZ.Platform.Systems.ContextMenus;
+
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
-    /// What the user selected and clicked last; nothing until the first click.
+    /// What the user selected and clicked last; nothing until the first click. The selected object
+    /// gets its context menu, which closes when the selection changes; clicking the selected object
+    /// again deselects it.
     /// </summary>
     public class SelectHoverService : ISelectHoverService
     {
+        private readonly IContextMenuRequestService m_contextMenuRequestService;
+        private ContextMenuBase m_contextMenu;
+
+        public SelectHoverService(IContextMenuRequestService contextMenuRequestService)
+        {
+            m_contextMenuRequestService = contextMenuRequestService;
+        }
+
         public HitEventData LastObjectClick { get; private set; } = new HitEventData();
 
         public Selectable CurrentSelection { get; private set; }
+
+        public void ObjectClicked(HitEventData hitEventData)
+        {
+            LastObjectClick = hitEventData;
+            var selectable = Selectable.GetSelectable(hitEventData.TargetObject);
+            SetSelection(selectable == CurrentSelection && m_contextMenu != null && m_contextMenu.IsOpen ? null : selectable);
+        }
+
+        public void SetSelection(Selectable selectable)
+        {
+            if (m_contextMenu != null && m_contextMenu.IsOpen)
+            {
+                m_contextMenu.CloseMenu();
+            }
+
+            m_contextMenu = null;
+            CurrentSelection = selectable;
+            if (selectable != null)
+            {
+                m_contextMenuRequestService.RequestMenu(selectable, selectable.ContextMenuType, menu => m_contextMenu = menu);
+            }
+        }
     }
 }

@@ -106,6 +106,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 return;
             }
 
+            // The object of a child item, such as a well's log set, sits under its parent's object.
+            if (viewModel.Item.Parent != null && m_projectViewModel.GetViewModel(viewModel.Item.Parent.ItemId) is IItemViewModel parent && m_gameObjects.TryGetValue(parent, out var parentObject))
+            {
+                gameObject.transform.SetParent(parentObject.transform, true);
+            }
+
             m_gameObjects[viewModel] = gameObject;
             GameObjectAdded?.Invoke(this, new GameObjectSyncEventArgs(viewModel, gameObject));
         }

@@ -5,6 +5,7 @@ using Talneto.BaselineZ.Geology.Unity.Services;
 using Talneto.BaselineZ.Platform.Systems.TimeAnimations;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Selection;
+using Talneto.BaselineZPlatform.Systems.Tools;
 using Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools;
 
 namespace Talneto.BaselineZHead.Systems.ContextMenus

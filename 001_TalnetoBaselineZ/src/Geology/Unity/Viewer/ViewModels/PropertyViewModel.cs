@@ -18,5 +18,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.ViewModels
         public PropertyViewModel(Property property, IScalingService scalingService, IDisplayService displayService, IProjectService projectService, IUnitSystemService unitSystemService, DefaultVisibilitySettings visibility, IColorSetService colorSetService, IUnityThreadHelperService threadHelper, ICommandBusWithSync commandBusWithSync) : base(property, scalingService, displayService, projectService, unitSystemService, visibility, colorSetService, threadHelper, commandBusWithSync)
         {
         }
+
+        public IProperty Property => Item;
     }
 }

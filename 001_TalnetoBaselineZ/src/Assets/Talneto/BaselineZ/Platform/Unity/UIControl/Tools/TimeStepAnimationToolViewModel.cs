@@ -1,5 +1,7 @@
+using System.ComponentModel;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
+using UnityEngine;
 
 namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
 {
@@ -14,6 +16,19 @@ namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
         }
 
         public Item Item { get; }
+
+        public string Name => Item.Name;
+
+        public Vector3 Location => Item.Location;
+
+        public bool ActiveSelf => true;
+
+        public bool Transparent => false;
+
+        /// <summary>
+        /// None of its properties changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
 
         /// <summary>
         /// The tool's state stored in the project.
