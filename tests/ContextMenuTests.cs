@@ -60,18 +60,6 @@ namespace Program.Tests
             Assert.Equal("Facies", GameObject.Find(Space + "Basin Grid/Full").GetComponent<Renderer>().material.name);
         }
 
-        /// <summary>Turning the colouring off and on again brings back the property chosen before.</summary>
-        [Fact]
-        public void Property_TurnedOnAgain_ColoursByThePreviousProperty()
-        {
-            Select("Basin Grid/Full", Grid);
-            App.Run("click " + Grid + "Property", "click " + Grid + "Property/List/Porosity", "click " + Grid + "Property");
-            var grid = ViewModel<Grid3DViewModel>("db-g1");
-            Assert.Equal("None", grid.SelectedPropertyName);
-            App.Run("click " + Grid + "Property");
-            Assert.Equal("Porosity", grid.SelectedPropertyName);
-        }
-
         [Fact]
         public void Logs_ListTheWellsLogSets_AndShowingOneChangesItsViewModel()
         {

@@ -12,8 +12,8 @@ using Zenject;
 namespace Talneto.BaselineZHead.Systems.ContextMenus
 {
     /// <summary>
-    /// The information a geology item's menu shows about its item: where it is, a well's total depth
-    /// and a grid's size. The lengths are shown again when the unit system changes.
+    /// The information a geology item's menu shows about its item: where it is and a well's total
+    /// depth, shown again when the unit system changes.
     /// </summary>
     public class GeoModelItemInfo : MonoBehaviour, IContextMenuInfo
     {
@@ -50,11 +50,6 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
             if (viewModel is WellBoreViewModel wellBore && wellBore.WellBore.Stations.Count > 0)
             {
                 informationItems.Add(new InformationItemUnitValue("Total depth", (float)wellBore.WellBore.Stations[^1].MD, JewelPropertyTemplate.Depth.Name));
-            }
-
-            if (viewModel is Grid3DViewModel grid)
-            {
-                informationItems.Add(new InformationItem("Cells", $"{grid.Item.NI} x {grid.Item.NJ} x {grid.Item.NK}"));
             }
 
             return true;

@@ -10,10 +10,9 @@ using UnityEngine;
 namespace Talneto.BaselineZ.Geology.Unity.Viewer.Connections
 {
     /// <summary>
-    /// Connects a 3D grid's game object to its view model. When the view model changes which meshes
-    /// show, where the slices are, the colouring property or the filter, the meshes are rebuilt in the
-    /// next frame: each holds a box (eight corners) for every cell of it that the filter lets through,
-    /// and its material is named after the colouring property.
+    /// Connects a 3D grid's game object to its view model. After a change of the view model the
+    /// meshes are rebuilt in the next frame: each shown one holds the eight corners of each of its
+    /// cells that the filter lets through, and is coloured by the selected property.
     /// </summary>
     public class Grid3DViewModelConnection : ViewModelConnection
     {
@@ -59,8 +58,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Connections
         }
 
         /// <summary>
-        /// Whether the filter, when active, lets the cell through: its value of each filtered
-        /// property is one of the picked class values.
+        /// Whether the cell's value of each filtered property is one of the picked class values.
         /// </summary>
         private bool IsDrawn(int cell)
         {
@@ -71,7 +69,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Connections
         }
 
         /// <summary>
-        /// The corners of the cell's box, one unit a cell, K going down.
+        /// The corners of the cell, one unit a cell, K going down.
         /// </summary>
         private IEnumerable<Vector3> Corners(int cell)
         {

@@ -54,14 +54,12 @@ namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
         /// </summary>
         public void SetPlayerById(ItemId id, bool create)
         {
-            var player = m_players.FirstOrDefault(p => p.Id == id);
-            if (player == null && create)
+            ActivePlayer = m_players.FirstOrDefault(player => player.Id == id);
+            if (ActivePlayer == null && create)
             {
-                player = new TimeStepPlayer(id, (IPropertyItemViewModel)m_container.Resolve<IProjectService>().ProjectViewModel.GetViewModel(id));
-                m_players.Add(player);
+                ActivePlayer = new TimeStepPlayer { Id = id };
+                m_players.Add(ActivePlayer);
             }
-
-            ActivePlayer = player;
         }
 
         public void ToggleTool()
@@ -78,7 +76,7 @@ namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
             }
 
             m_nextStepTime = Time.time + m_stepSeconds;
-            var viewModel = ActivePlayer.ViewModel;
+            var viewModel = (IPropertyItemViewModel)m_container.Resolve<IProjectService>().ProjectViewModel.GetViewModel(ActivePlayer.Id);
             var current = viewModel.Properties.FirstOrDefault(property => property.Name == viewModel.SelectedPropertyName);
             var steps = m_stepsResolver.GetOrderedStepsByString(viewModel, current)
                         ?? viewModel.Properties.Select(property => m_stepsResolver.GetOrderedStepsByString(viewModel, property)).FirstOrDefault(found => found != null);
@@ -97,15 +95,7 @@ namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
         /// </summary>
         public class TimeStepPlayer
         {
-            public TimeStepPlayer(ItemId id, IPropertyItemViewModel viewModel)
-            {
-                Id = id;
-                ViewModel = viewModel;
-            }
-
-            public ItemId Id { get; }
-
-            public IPropertyItemViewModel ViewModel { get; }
+            public ItemId Id { get; set; }
         }
     }
 }
