@@ -12,6 +12,7 @@ namespace Program.Tests
         private const string Space = "SharedViewer/SharedProject/Space3D/Delta Basin/";
         private const string Item = "UIAura/Menus/GeoModelItemMenu(Clone)/";
         private const string Grid = "UIAura/Menus/Grid3DMenu(Clone)/";
+        private const string Filter = Filter + "";
 
         /// <summary>In the room with Delta Basin open, selects the item at the path and waits for its menu.</summary>
         private static void Select(string item, string menu = Item)
@@ -26,6 +27,8 @@ namespace Program.Tests
         private static string[] Texts(string path) => GameObject.Find(path).GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToArray();
 
         private static bool Shown(string path) => GameObject.Find(path) != null;
+
+        private static void Click(params string[] paths) => App.Run(paths.Select(path => "click " + path).ToArray());
 
         [Fact]
         public void Selecting_OpensTheItemsMenuOnTheAura_AndSelectingItAgainClosesIt()
@@ -42,10 +45,10 @@ namespace Program.Tests
         {
             Select("DB-1");
             var well = GameObject.Find(Space + "DB-1");
-            App.Run("click " + Item + "Transparent");
+            Click(Item + "Transparent");
             Assert.True(ViewModel<WellBoreViewModel>("db-w1").Transparent);
             Assert.Equal(0.5f, well.GetComponent<Renderer>().material.color.a);
-            App.Run("click " + Item + "Hide");
+            Click(Item + "Hide");
             Assert.False(well.activeSelf);
             Assert.True(Shown(Item + "Hide/On"));
         }
@@ -54,9 +57,9 @@ namespace Program.Tests
         public void Property_ListsTheGridsProperties_AndThePickedOneColoursIt()
         {
             Select("Basin Grid/Full", Grid);
-            App.Run("click " + Grid + "Property");
+            Click(Grid + "Property");
             Assert.Equal(new[] { "Porosity", "Facies", "Pressure[2]" }, Texts(Grid + "Property/List"));
-            App.Run("click " + Grid + "Property/List/Facies", "frames 1");
+            Click(Grid + "Property/List/Facies");
             Assert.Equal("Facies", GameObject.Find(Space + "Basin Grid/Full").GetComponent<Renderer>().material.name);
         }
 
@@ -64,9 +67,9 @@ namespace Program.Tests
         public void Logs_ListTheWellsLogSets_AndShowingOneChangesItsViewModel()
         {
             Select("DB-1");
-            App.Run("click " + Item + "Logs/Expand");
+            Click(Item + "Logs/Expand");
             Assert.Equal(new[] { "Gamma Ray", "Density" }, Texts(Item + "Logs/List"));
-            App.Run("click " + Item + "Logs/List/Density");
+            Click(Item + "Logs/List/Density");
             Assert.False(ViewModel<LogSetViewModel>("db-ls2").ActiveSelf);
             Assert.False(Shown(Space + "DB-1/Density"));
             Assert.True(Shown(Item + "Logs/List/Gamma Ray/On"));
@@ -77,9 +80,9 @@ namespace Program.Tests
         public void Logs_ShowingALogSetWhileTheLogsAreOff_TurnsThemOn()
         {
             Select("DB-1/Gamma Ray");
-            App.Run("click " + Item + "WellLogs/Expand", "click " + Item + "WellLogs/List/Density", "click " + Item + "WellLogs");
+            Click(Item + "WellLogs/Expand", Item + "WellLogs/List/Density", Item + "WellLogs");
             Assert.False(Shown(Space + "DB-1/Gamma Ray"));
-            App.Run("click " + Item + "WellLogs/List/Density");
+            Click(Item + "WellLogs/List/Density");
             Assert.True(ViewModel<LogSetViewModel>("db-ls2").GetAdminViewModel().ActiveSelf);
             Assert.True(Shown(Space + "DB-1/Density"));
             Assert.True(Shown(Item + "WellLogs/On"));
@@ -101,16 +104,16 @@ namespace Program.Tests
         public void Grid_FiltersByThePickedClasses_HidesAMesh_AndAnimatesItsTimeSteps()
         {
             Select("Basin Grid/Full", Grid);
-            App.Run("click " + Grid + "Filter", "click " + Grid + "FilterMenu/Properties/Facies/Classes");
+            Click(Grid + "Filter", Filter + "Properties/Facies/Classes");
             Assert.Equal(new[] { "Facies", "Sand", "Shale", "Coal" }, Texts(Grid + "FilterMenu"));
-            App.Run("click " + Grid + "FilterMenu/Properties/Facies/Filter", "click " + Grid + "FilterMenu/Classes/Sand", "click " + Grid + "FilterMenu/Apply", "frames 1");
+            Click(Filter + "Properties/Facies/Filter", Filter + "Classes/Sand", Filter + "Apply");
             var full = GameObject.Find(Space + "Basin Grid/Full");
             Assert.Equal(4 * 8, full.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
             Assert.True(Shown(Grid + "Filter/On"));
 
             App.Run("click " + Grid + "TimeSteps", "wait 1.5");
             Assert.StartsWith("Pressure[", ViewModel<Grid3DViewModel>("db-g1").SelectedPropertyName);
-            App.Run("click " + Grid + "HideMesh", "frames 1");
+            Click(Grid + "HideMesh");
             Assert.False(full.activeSelf);
         }
 
@@ -119,8 +122,8 @@ namespace Program.Tests
         public void Grid_ClassPickedTwice_IsLeftOutOfTheFilter()
         {
             Select("Basin Grid/Full", Grid);
-            App.Run("click " + Grid + "Filter", "click " + Grid + "FilterMenu/Properties/Facies/Classes", "click " + Grid + "FilterMenu/Properties/Facies/Filter");
-            App.Run("click " + Grid + "FilterMenu/Classes/Sand", "click " + Grid + "FilterMenu/Classes/Coal", "click " + Grid + "FilterMenu/Classes/Sand", "click " + Grid + "FilterMenu/Apply");
+            Click(Grid + "Filter", Filter + "Properties/Facies/Classes", Filter + "Properties/Facies/Filter");
+            Click(Filter + "Classes/Sand", Filter + "Classes/Coal", Filter + "Classes/Sand", Filter + "Apply");
             var grid = ViewModel<Grid3DViewModel>("db-g1");
             Assert.Equal(new[] { 3 }, grid.GridFilter.GridFilters["Facies"]);
             Assert.Equal(new[] { 3 }, grid.Item.SelectedGridFilters["Facies"]);
