@@ -1,6 +1,6 @@
 // The user's commands, one a line: frames, wait, click, type, drag, key, focus, show, call, open, the
-// device commands (move, hover, gesture, hold, release) and quit. Each runs what the user's action would run,
-// then lets a frame pass.
+// device commands (move, hover, gesture, point, hold, release, say, teleport) and quit. Each runs what the
+// user's action would run, then lets a frame pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,16 +8,19 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using Meta.WitAi.Dictation;
 using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Services;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.XR;
 using UnityEngine.XR.Hands;
+using UnityEngine.XR.Interaction.Toolkit;
 using Zenject;
 using UnityEngine.StandIn;
 
@@ -106,7 +109,7 @@ namespace Host
                     Player.Frame();
                     break;
                 case "move":
-                    var values = rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    var values = Numbers(rest);
                     Camera.main.transform.localPosition = new Vector3(values[0], values[1], values[2]);
                     if (values.Length > 3) Camera.main.transform.localEulerAngles = new Vector3(0f, values[3], 0f);
                     Player.Frame();
@@ -122,6 +125,10 @@ namespace Host
                     Gesture(rest.Split(' '));
                     Player.Frame();
                     break;
+                case "point":
+                    Point(rest.Split(' ', 2));
+                    Player.Frame();
+                    break;
                 case "hold":
                 case "release":
                     var held = rest.Split(' ');
@@ -129,10 +136,21 @@ namespace Host
                     Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
                     Player.Frame();
                     break;
+                case "say":
+                    DictationService.Hear(rest);
+                    Player.Frame();
+                    break;
+                case "teleport":
+                    var to = Numbers(rest);
+                    UnityEngine.Object.FindObjectOfType<TeleportationProvider>().QueueTeleportRequest(new TeleportRequest { destinationPosition = new Vector3(to[0], to[1], to[2]) });
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
         }
+
+        private static float[] Numbers(string rest) => rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
 
         public static GameObject Find(string path)
         {
@@ -167,6 +185,18 @@ namespace Host
             hands.SetJointPose(handedness, XRHandJointID.Palm, pose);
             hands.SetHandTracked(handedness, true);
             Service<ControllerInputService>().SetHandGesture(new HandGesture(args[1], handedness, args[2] == "on"));
+        }
+
+        /// <summary>
+        /// point HAND [PATH]: the ray of the hand's pointer comes to rest on the object at PATH, at its
+        /// origin, or on nothing.
+        /// </summary>
+        private static void Point(string[] args)
+        {
+            var handedness = Enum.Parse<BaselineZHandedness>(args[0], true);
+            var target = args.Length > 1 ? Find(args[1]) : null;
+            var pointer = UnityEngine.Object.FindObjectsOfType<HandPointer>().First(p => p.BaselineZHandedness == handedness);
+            pointer.SetHit(target, target != null ? target.transform.position : Vector3.zero);
         }
 
         /// <summary>The hand's controller, connected on first use and held in front of the head.</summary>

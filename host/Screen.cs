@@ -1,5 +1,5 @@
 // What the screen shows: the active objects with their texts, toggle and slider values, images,
-// materials and meshes.
+// textures, renderers that draw nothing or fade, materials and meshes.
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -44,9 +44,12 @@ namespace Host
                 Toggle toggle => $"toggle {(toggle.isOn ? "on" : "off")}",
                 Slider slider => $"slider {slider.value:0.##}",
                 Button button => button.interactable ? "button" : "button (disabled)",
-                Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}",
-                Renderer renderer when renderer.material.color.a < 1f => $"material {renderer.material.name} (alpha {renderer.material.color.a:0.##})",
-                Renderer renderer when !string.IsNullOrEmpty(renderer.material.name) => $"material {renderer.material.name}",
+                Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}" + (image.material != null ? $", alpha {image.material.color.a:0.##}" : ""),
+                Renderer renderer when !renderer.enabled => "not drawn",
+                Renderer renderer when renderer.material?.GetFloat("_Opacity") > 0f => $"opacity {renderer.material.GetFloat("_Opacity"):0.##}",
+                Renderer renderer when renderer.material?.mainTexture != null => $"texture {renderer.material.mainTexture.name} {renderer.material.mainTexture.width}x{renderer.material.mainTexture.height}",
+                Renderer renderer when renderer.material?.color.a < 1f => $"material {renderer.material.name} (alpha {renderer.material.color.a:0.##})",
+                Renderer renderer when !string.IsNullOrEmpty(renderer.material?.name) => $"material {renderer.material.name}",
                 MeshFilter filter when filter.sharedMesh != null && filter.sharedMesh.vertices.Length > 0 => $"mesh {filter.sharedMesh.vertices.Length} vertices",
                 _ => null
             }).Where(p => p != null).ToList();

@@ -12,7 +12,7 @@ namespace Program.Tests
         private const string Space = "SharedViewer/SharedProject/Space3D/Delta Basin/";
         private const string Item = "UIAura/Menus/GeoModelItemMenu(Clone)/";
         private const string Grid = "UIAura/Menus/Grid3DMenu(Clone)/";
-        private const string Filter = Filter + "";
+        private const string Filter = Grid + "FilterMenu/";
 
         /// <summary>In the room with Delta Basin open, selects the item at the path and waits for its menu.</summary>
         private static void Select(string item, string menu = Item)

@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
 using Talneto.BaselineZ.Platform.Unity.Selection;
+using Talneto.BaselineZ.Systems.Probe;
 using UnityEngine;
 using Zenject;
 
@@ -10,14 +12,19 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
 {
     /// <summary>
     /// Makes the game object of one kind of view model: named after the item, placed at its
-    /// location under the parent, with placeholder geometry, selectable, connected to the view model
-    /// and active when the view model is visible.
+    /// location under the parent, with placeholder geometry, selectable, connected to the view model,
+    /// read by the probe and active when the view model is visible.
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
     {
         [Inject] private DiContainer m_container;
 
         public Type ViewModelType => typeof(TViewModel);
+
+        /// <summary>
+        /// Whether the object sits under the object of the item's parent, as a log set under its well.
+        /// </summary>
+        protected virtual bool UnderParentObject => false;
 
         public GameObject Create(IItemViewModel viewModel, Transform parent)
         {
@@ -29,9 +36,15 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
                 gameObject.transform.localPosition = placed.Location;
             }
 
+            if (UnderParentObject && m_container.Resolve<IGameObjectConnectionService>().TryGetGameObjects(viewModel.Item.Parent?.ItemId, out var parents))
+            {
+                gameObject.transform.SetParent(parents.First().transform, true);
+            }
+
             gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = viewModel.Item.GetType().Name };
             gameObject.AddComponent<MeshRenderer>();
             gameObject.AddComponent<Selectable>();
+            gameObject.AddComponent<ProbeHoverTarget>();
             Connect(gameObject, (TViewModel)viewModel);
             m_container.InjectGameObject(gameObject);
             gameObject.SetActive(!(viewModel is IGameObjectViewModel shown) || shown.ActiveSelf);

@@ -21,7 +21,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     /// at its defaults. Setting a property tells the listeners of PropertyChanged.
     /// </summary>
     [Serializable]
-    public abstract class ItemViewModel<T> : IItemViewModel, IGameObjectViewModel, IDefaultable where T : Item
+    public abstract class ItemViewModel<T> : IItemViewModel, IGameObjectViewModel, IDefaultable, INotifyPropertyChanged where T : Item
     {
         #region Protected members
 

@@ -1,11 +1,12 @@
+using System;
 using Talneto.BaselineZ.Platform.Systems.ContextMenus;
 
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
-    /// What the user selected and clicked last; nothing until the first click. The selected object
-    /// gets its context menu, which closes when the selection changes; clicking the selected object
-    /// again deselects it.
+    /// What the user selected, clicked last and points at; nothing until the first click. The
+    /// selected object gets its context menu, which closes when the selection changes; clicking the
+    /// selected object again deselects it.
     /// </summary>
     public class SelectHoverService : ISelectHoverService
     {
@@ -41,6 +42,16 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
             {
                 m_contextMenuRequestService.RequestMenu(selectable, selectable.ContextMenuType, menu => m_contextMenu = menu);
             }
+        }
+
+        public event Action<HitEventData> OnObjectHoverEnter;
+
+        /// <summary>
+        /// Called by a pointer that comes to rest on an object.
+        /// </summary>
+        public void HoverEnter(HitEventData hit)
+        {
+            OnObjectHoverEnter?.Invoke(hit);
         }
     }
 }

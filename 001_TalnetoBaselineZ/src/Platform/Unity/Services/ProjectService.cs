@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
+using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
 using Talneto.BaselineZ.Platform.Unity.Project;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using UnityEngine;
@@ -14,7 +16,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
     /// The selected project and, once opened, its items, their view models and the game objects made
     /// for them under the project's collection.
     /// </summary>
-    public class ProjectService : IProjectService, IGameObjectLookUp
+    public class ProjectService : IProjectService, IGameObjectLookUp, IGameObjectConnectionService
     {
         private readonly IGameObjectFactoryService m_gameObjectFactory;
         private readonly Dictionary<IItemViewModel, GameObject> m_gameObjects = new Dictionary<IItemViewModel, GameObject>();
@@ -68,6 +70,15 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         }
 
         /// <summary>
+        /// The game objects made for the item of that id.
+        /// </summary>
+        public bool TryGetGameObjects(string itemId, out IEnumerable<GameObject> gameObjects)
+        {
+            gameObjects = m_gameObjects.Where(pair => pair.Key.Item.ItemId.Id == itemId).Select(pair => pair.Value).ToList();
+            return gameObjects.Any();
+        }
+
+        /// <summary>
         /// Makes the project the open one; every item added to it from now on gets a view model and,
         /// where a factory makes its kind, a game object under the collection.
         /// </summary>
@@ -104,12 +115,6 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             if (gameObject == null)
             {
                 return;
-            }
-
-            // The object of a child item, such as a well's log set, sits under its parent's object.
-            if (viewModel.Item.Parent != null && m_projectViewModel.GetViewModel(viewModel.Item.Parent.ItemId) is IItemViewModel parent && m_gameObjects.TryGetValue(parent, out var parentObject))
-            {
-                gameObject.transform.SetParent(parentObject.transform, true);
             }
 
             m_gameObjects[viewModel] = gameObject;
