@@ -1,7 +1,6 @@
-// The context menus of geology items, as their prefab files hold them: the menu of any geology item
-// (title, close button, toggles, lists to pick from, the info panel and the well animation bar) and
-// the 3D grid's menu, which adds the slice toggle and slider, the filtering menu and the time-step
-// toggle. Also the time-step animation tool's object with its step text.
+// The context menus of geology items as their prefab files hold them: the menu of any geology item and
+// the 3D grid's, which adds the slice toggle and slider, the filtering menu and the time-step toggle.
+// Also the time-step animation tool's object.
 using Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools;
 using Talneto.BaselineZ.Platform.Systems.ContextMenus;
 using Talneto.BaselineZ.Platform.Unity.UIControl.Buttons;
@@ -60,9 +59,8 @@ namespace Host
         }
 
         /// <summary>
-        /// A geology item's menu, kept as a prefab: on the aura, titled, with its close button, the
-        /// visibility, transparency, property and log toggles, the info toggle and panel, and the
-        /// well animation bar.
+        /// A geology item's menu, kept as a prefab: on the aura, titled, with its close button, toggles,
+        /// info panel and well animation bar.
         /// </summary>
         private static T GeoModelMenu<T>(string name) where T : ContextMenuHead_GeoModelItem
         {
@@ -107,10 +105,7 @@ namespace Host
             return toggle;
         }
 
-        /// <summary>
-        /// A menu toggle with a list to pick from, hidden until its Expand button (or the toggle)
-        /// shows it; the list's items are toggle buttons with a label.
-        /// </summary>
+        /// <summary>A menu toggle with a list to pick from, hidden until its Expand button shows it.</summary>
         private static void ListToggle<T>(ContextMenuBase menu, string name) where T : MonoBehaviour
         {
             var toggle = MenuToggle<T>(menu, name);
@@ -128,13 +123,12 @@ namespace Host
             Set(toggle, "m_expandPanelButton", expand);
         }
 
-        /// <summary>The time-step animation tool's object, off at the start, which shows the step.</summary>
+        /// <summary>The time-step animation tool's object, off at the start.</summary>
         private static void TimeStepTool(TimeStepAnimationTool tool)
         {
             var go = Node(tool.gameObject, "TimeStepAnimation");
             go.SetActive(false);
             Set(tool, "m_tool", go);
-            Set(tool, "m_stepText", go.AddComponent<TextMeshProUGUI>());
         }
     }
 }

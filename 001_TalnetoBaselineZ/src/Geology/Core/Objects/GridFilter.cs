@@ -4,8 +4,8 @@ using System.Linq;
 namespace Talneto.BaselineZ.Geology.Core.Objects
 {
     /// <summary>
-    /// Which cells of a grid are drawn: while active, only cells whose value of each named property is
-    /// one of that property's class values. Two filters are equal when they filter alike.
+    /// Which cells of a grid are drawn: while active, those whose value of each named property is one of
+    /// its class values. Filters that filter alike are equal.
     /// </summary>
     public class GridFilter
     {

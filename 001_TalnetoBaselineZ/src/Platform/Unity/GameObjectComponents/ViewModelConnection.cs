@@ -8,9 +8,8 @@ using Zenject;
 namespace Talneto.BaselineZ.Platform.Unity.GameObjectComponents
 {
     /// <summary>
-    /// Connects a game object to the view model of the item it shows. Once injected, the object
-    /// follows the view model: it is active while the view model and its kind are shown, and its
-    /// renderers (not those of child items) are see-through while the view model is transparent.
+    /// Connects a game object to the view model of the item it shows. Once injected, the object is
+    /// active while the view model and its kind are shown, and see-through while it is transparent.
     /// </summary>
     public class ViewModelConnection : MonoBehaviour, IViewModelConnection
     {

@@ -4,9 +4,8 @@ using Talneto.BaselineZ.Platform.Systems.ContextMenus;
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
-    /// What the user selected, clicked last and points at; nothing until the first click. The
-    /// selected object gets its context menu, which closes when the selection changes; clicking the
-    /// selected object again deselects it.
+    /// What the user selected, clicked last and points at; nothing until the first click. The selected
+    /// object gets its context menu until the selection changes; a second click on it deselects it.
     /// </summary>
     public class SelectHoverService : ISelectHoverService
     {

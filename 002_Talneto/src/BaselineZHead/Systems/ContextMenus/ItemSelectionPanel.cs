@@ -8,26 +8,16 @@ using UnityEngine;
 namespace Talneto.BaselineZHead.Systems.ContextMenus
 {
     /// <summary>
-    /// A list of named items to pick from, each a toggle button named after its item; the items
-    /// shown as selected are set by the owner.
+    /// A list of named items to pick from, each a toggle button named after its item; the owner sets
+    /// which show as selected.
     /// </summary>
     public class ItemSelectionPanel : MonoBehaviour
     {
-        #region Serialized Fields
-
         [SerializeField] private ToggleButtonHelper m_itemPrefab;
 
         [SerializeField] private Transform m_itemParent;
 
-        #endregion
-
-        #region Private Fields
-
         private readonly Dictionary<string, ToggleButtonHelper> m_items = new Dictionary<string, ToggleButtonHelper>();
-
-        #endregion
-
-        #region Properties
 
         public event Action<string> OnItemClicked;
 
@@ -40,10 +30,6 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
         {
             set => ShowSelected(value);
         }
-
-        #endregion
-
-        #region Methods
 
         public void SetItems(List<string> items)
         {
@@ -66,7 +52,5 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
                 item.Value.SetToggle(selectedItems.Contains(item.Key));
             }
         }
-
-        #endregion
     }
 }

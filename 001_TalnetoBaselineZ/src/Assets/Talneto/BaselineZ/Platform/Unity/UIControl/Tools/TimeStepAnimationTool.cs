@@ -8,7 +8,6 @@ using Talneto.BaselineZ.Platform.Unity.Inspector;
 using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZPlatform.Systems.Tools;
-using TMPro;
 using UnityEngine;
 using Zenject;
 
@@ -16,13 +15,12 @@ namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
 {
     /// <summary>
     /// The tool that animates properties through their time steps; it takes part in the project
-    /// callbacks. While the tool is on, the active player's item is coloured by the next step of its
-    /// time-step property every StepSeconds, and the tool shows that step's name.
+    /// callbacks. While it is on, the active player's item is coloured by the next step of its
+    /// time-step property every StepSeconds.
     /// </summary>
     public class TimeStepAnimationTool : ToolBase, IProjectHandler
     {
         [SerializeField] private GameObject m_tool;
-        [SerializeField] private TMP_Text m_stepText;
         [SerializeField] private float m_stepSeconds = 1f;
 
         private readonly List<TimeStepPlayer> m_players = new List<TimeStepPlayer>();
@@ -40,8 +38,7 @@ namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
         public TimeStepPlayer ActivePlayer { get; private set; }
 
         /// <summary>
-        /// The container, not the project service: the tool is made before the project service can
-        /// be.
+        /// The container: the tool is made before the project service can be.
         /// </summary>
         [Inject]
         private void Construct(DiContainer container)
@@ -87,7 +84,6 @@ namespace Assets.Talneto.BaselineZ.Platform.Unity.UIControl.Tools
 
             var next = steps[(Array.IndexOf(steps, current) + 1) % steps.Length];
             ViewModelPropertyController.SetValue(viewModel, nameof(IPropertyItemViewModel.SelectedPropertyName), next.Name);
-            m_stepText.text = next.Name;
         }
 
         /// <summary>
