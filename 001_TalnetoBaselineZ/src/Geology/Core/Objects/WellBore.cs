@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Talneto.BaselineZ.Geology.Core.Objects.Interfaces;
 using Talneto.BaselineZ.Platform.Core.Objects;
 
 namespace Talneto.BaselineZ.Geology.Core.Objects
@@ -7,7 +6,7 @@ namespace Talneto.BaselineZ.Geology.Core.Objects
     /// <summary>
     /// A drilled well path.
     /// </summary>
-    public class WellBore : Item, IWellBore
+    public class WellBore : Item
     {
         public WellBore(ItemId id) : base(id) { }
 

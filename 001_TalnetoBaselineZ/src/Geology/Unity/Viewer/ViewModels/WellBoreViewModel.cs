@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Talneto.BaselineZ.Geology.Core.Objects.Interfaces;
 using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Core.CommandSystem;
@@ -31,7 +30,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.ViewModels
         /// </summary>
         public IReadOnlyList<LogViewModel> Logs => GetViewModels<LogViewModel>(item => item is Log && item.Parent?.Parent == Item);
 
-        public IWellBore WellBore => Item;
+        public WellBore WellBore => Item;
 
         /// <summary>
         /// The measured depth the animation has reached.
