@@ -1,7 +1,8 @@
 // What the screen shows: the active objects with their texts, toggle and slider values, images,
-// textures, renderers that draw nothing or fade, materials and meshes.
+// textures, renderers that draw nothing or fade, materials, meshes, and where the grabbable ones are.
 using System.IO;
 using System.Linq;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -53,6 +54,11 @@ namespace Host
                 MeshFilter filter when filter.sharedMesh != null && filter.sharedMesh.vertices.Length > 0 => $"mesh {filter.sharedMesh.vertices.Length} vertices",
                 _ => null
             }).Where(p => p != null).ToList();
+            if (go.GetComponent<IObjectManipulator>() != null)
+            {
+                var t = go.transform;
+                parts.Add($"at {t.position.ToString("F2")}, turned {t.eulerAngles.ToString("F0")}, scale {t.localScale.ToString("F2")}");
+            }
             return parts.Count == 0 ? string.Empty : "  [" + string.Join(", ", parts) + "]";
         }
     }

@@ -5,6 +5,7 @@ using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
 using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Systems.Probe;
+using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using UnityEngine;
 using Zenject;
 
@@ -12,12 +13,14 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
 {
     /// <summary>
     /// Makes the game object of one kind of view model: named after the item, placed at its
-    /// location under the parent, with placeholder geometry, selectable, connected to the view model,
-    /// read by the probe and active when the view model is visible.
+    /// location under the parent, with placeholder geometry (an empty mesh in a 10 cm box to point
+    /// at), selectable, connected to the view model, read by the probe, grabbable where the app
+    /// manipulates objects, and active when the view model is visible.
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
     {
         [Inject] private DiContainer m_container;
+        [InjectOptional] private IManipulationService m_manipulationService;
 
         public Type ViewModelType => typeof(TViewModel);
 
@@ -45,8 +48,14 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
             gameObject.AddComponent<MeshRenderer>();
             gameObject.AddComponent<Selectable>();
             gameObject.AddComponent<ProbeHoverTarget>();
+            gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
             Connect(gameObject, (TViewModel)viewModel);
             m_container.InjectGameObject(gameObject);
+            foreach (var manipulator in m_manipulationService?.PrepareInteractable(gameObject) ?? new IObjectManipulator[0])
+            {
+                manipulator.AllowedManipulations = TransformFlags.Move | TransformFlags.Rotate | TransformFlags.Scale;
+            }
+
             gameObject.SetActive(!(viewModel is IGameObjectViewModel shown) || shown.ActiveSelf);
             return gameObject;
         }

@@ -17,6 +17,14 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
         /// </summary>
         bool TryGetPointerPositionOnObject(out Vector3 position);
 
+        /// <summary>
+        /// Where the pointer's ray meets an object, with the surface normal there; false when it
+        /// meets none.
+        /// </summary>
+        bool TryGetPointerPositionAndNormalOnObject(out Vector3 position, out Vector3 normal);
+
         Vector3 GetRaycastOrigin();
+
+        Vector3 GetDirection();
     }
 }
