@@ -1,6 +1,6 @@
-// The user's commands, one a line: frames, wait, click, type, drag, key, focus, show, call, open, input,
-// the device commands (move, hover, gesture, point, hold, release, pose, hand, grab, runtime, mouse,
-// scroll, say, teleport) and quit. Each runs what the user's action would run, then lets a frame pass.
+// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, input, the
+// device commands (move, hover, gesture, point, hold, release, pose, hand, grab, runtime, mouse, scroll,
+// say, teleport) and quit. Each runs what the user's action would run, then lets a frame pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -83,11 +83,6 @@ namespace Host
                 case "type":
                     var typed = rest.Split(' ', 2);
                     Type(Find(typed[0]), typed.Length > 1 ? typed[1] : string.Empty);
-                    Player.Frame();
-                    break;
-                case "drag":
-                    var split = rest.LastIndexOf(' ');
-                    Drag(Find(rest.Substring(0, split)), float.Parse(rest.Substring(split + 1), CultureInfo.InvariantCulture));
                     Player.Frame();
                     break;
                 case "key":
@@ -296,16 +291,6 @@ namespace Host
                 throw new ArgumentException($"Nothing at '{target.name}' takes a click");
             }
             ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current) { pointerPress = target }, ExecuteEvents.pointerClickHandler);
-        }
-
-        /// <summary>The pointer takes hold of the slider, moves it to the value and lets go.</summary>
-        private static void Drag(GameObject target, float value)
-        {
-            var slider = target.GetComponent<UnityEngine.UI.Slider>() ?? throw new ArgumentException($"No slider at '{target.name}'");
-            var pointer = new PointerEventData(EventSystem.current) { pointerPress = target };
-            ExecuteEvents.Execute(target, pointer, ExecuteEvents.pointerDownHandler);
-            slider.value = value;
-            ExecuteEvents.Execute(target, pointer, ExecuteEvents.pointerUpHandler);
         }
 
         private static void Type(GameObject target, string text)

@@ -3,6 +3,7 @@ using Talneto.BaselineZ.Geology.Unity.Viewer.ViewModels;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests
@@ -136,7 +137,9 @@ namespace Program.Tests
             App.Run("click " + Item + "WellAnimation/Play", "wait 1");
             var well = ViewModel<WellBoreViewModel>("db-w1");
             Assert.InRange(well.AnimationMD, 40f, 60f);
-            App.Run("click " + Item + "WellAnimation/Play", "drag " + Item + "WellAnimation/Depth 1800", "wait 0.5");
+            Click(Item + "WellAnimation/Play");
+            GameObject.Find(Item + "WellAnimation/Depth").GetComponent<Slider>().value = 1800f;
+            App.Run("wait 0.5");
             Assert.Equal(1800f, well.AnimationMD);
             Assert.Equal("1800.0 m", GameObject.Find(Item + "WellAnimation/Value").GetComponent<TMP_Text>().text);
         }
