@@ -1,5 +1,5 @@
 // What the screen shows: the active objects with their texts, toggle and slider values, images,
-// textures, renderers that draw nothing or fade, and where the grabbable ones are.
+// textures, renderers that draw nothing or fade, materials, meshes, and where the grabbable ones are.
 using System.IO;
 using System.Linq;
 using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
@@ -50,6 +50,9 @@ namespace Host
                 Renderer renderer when renderer.material?.GetFloat("_Opacity") > 0f => $"opacity {renderer.material.GetFloat("_Opacity"):0.##}",
                 Renderer renderer when renderer.material?.mainTexture != null => $"texture {renderer.material.mainTexture.name} {renderer.material.mainTexture.width}x{renderer.material.mainTexture.height}",
                 LineRenderer line when line.enabled => $"line {line.GetPosition(0)} to {line.GetPosition(1)}",
+                Renderer renderer when renderer.material?.color.a < 1f => $"material {renderer.material.name} (alpha {renderer.material.color.a:0.##})",
+                Renderer renderer when !string.IsNullOrEmpty(renderer.material?.name) => $"material {renderer.material.name}",
+                MeshFilter filter when filter.sharedMesh != null && filter.sharedMesh.vertices.Length > 0 => $"mesh {filter.sharedMesh.vertices.Length} vertices",
                 _ => null
             }).Where(p => p != null).ToList();
             if (go.GetComponent<IObjectManipulator>() != null)

@@ -97,7 +97,8 @@ namespace Program.Tests
                 App.Start();
                 App.Run("frames 5", "click SignIn/Accounts/List/Ada Berg");
                 App.Until("SignIn/Pincode");
-                App.Run("type SignIn/Pincode/Input 123456", "wait 0.5");
+                App.Run("type SignIn/Pincode/Input 123456");
+                Player.RunUntil(() => TestCloud.Text("SignIn/Pincode/Message") != "");
                 Assert.Equal("The account may not sign in", TestCloud.Text("SignIn/Pincode/Message"));
 
                 App.Run("wait 1.5");

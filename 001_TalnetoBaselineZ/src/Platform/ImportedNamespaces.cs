@@ -77,6 +77,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
 {
 }
 
+namespace Talneto.BaselineZ.Geology.Systems.Viewer
+{
+}
+
 namespace Talneto.BaselineZHead.Scripts.UI
 {
 }

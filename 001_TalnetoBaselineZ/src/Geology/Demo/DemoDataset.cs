@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Objects;
@@ -51,8 +52,8 @@ namespace Talneto.BaselineZ.Geology.Demo
         }
 
         /// <summary>
-        /// New items for the project, each with its parent among the items listed before it; an item
-        /// of an unknown kind is left out and logged.
+        /// New items for the project, each with its parent among the items listed before it and the
+        /// values its Data gives; an item of an unknown kind is left out and logged.
         /// </summary>
         public List<Item> CreateItems()
         {
@@ -76,6 +77,11 @@ namespace Talneto.BaselineZ.Geology.Demo
                     core.EndMD = demoItem.EndMD;
                     demoItem.Images?.ForEach(image => image.ItemId = demoItem.Id);
                     core.Images.AddRange(demoItem.Images ?? new List<CoreImage>());
+                }
+
+                if (demoItem.Data != null)
+                {
+                    JsonConvert.PopulateObject(demoItem.Data.ToString(), item);
                 }
 
                 items.Add(item);

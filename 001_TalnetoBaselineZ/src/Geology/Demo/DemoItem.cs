@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Objects;
 
@@ -7,7 +8,7 @@ namespace Talneto.BaselineZ.Geology.Demo
 {
     /// <summary>
     /// An item of a demo project as the data file gives it: its kind (the item class name), id,
-    /// name and location in project coordinates.
+    /// name and location in project coordinates, and what some kinds add.
     /// </summary>
     [Serializable]
     public class DemoItem
@@ -36,6 +37,12 @@ namespace Talneto.BaselineZ.Geology.Demo
         /// A core's photographs.
         /// </summary>
         public List<CoreImage> Images { get; set; }
+
+        /// <summary>
+        /// Values of the kind's own properties, such as a well's stations, a grid's size or a
+        /// property's classes and cell values.
+        /// </summary>
+        public JObject Data { get; set; }
 
         public static DemoItem FromItem(Item item)
         {

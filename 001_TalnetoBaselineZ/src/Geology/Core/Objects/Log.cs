@@ -3,7 +3,8 @@ using Talneto.BaselineZ.Platform.Core.Objects;
 namespace Talneto.BaselineZ.Geology.Core.Objects
 {
     /// <summary>
-    /// One log curve measured along a well: a value at each measured depth.
+    /// One log curve measured along a well: a value at each measured depth; it belongs to the log
+    /// set it is a child of.
     /// </summary>
     public class Log : Item
     {
@@ -12,5 +13,7 @@ namespace Talneto.BaselineZ.Geology.Core.Objects
         public float[] Depths { get; set; } = new float[0];
 
         public float[] Values { get; set; } = new float[0];
+
+        public ItemId LogSet => Parent?.ItemId;
     }
 }

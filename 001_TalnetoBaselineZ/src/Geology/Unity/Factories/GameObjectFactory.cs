@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using Talneto.BaselineZ.Platform.Unity.Controllers;
 using Talneto.BaselineZ.Platform.Unity.Factories;
 using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Systems.Probe;
 using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
 using Talneto.BaselineZ.Platform.Unity.Selection;
@@ -18,9 +20,15 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
     /// </summary>
     public abstract class GameObjectFactory<TViewModel> : IGameObjectFactory where TViewModel : IItemViewModel
     {
+        [Inject] private DiContainer m_container;
         [InjectOptional] private IManipulationService m_manipulationService;
 
         public Type ViewModelType => typeof(TViewModel);
+
+        /// <summary>
+        /// Whether the object sits under the object of the item's parent, as a log set under its well.
+        /// </summary>
+        protected virtual bool UnderParentObject => false;
 
         public GameObject Create(IItemViewModel viewModel, Transform parent)
         {
@@ -32,12 +40,18 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
                 gameObject.transform.localPosition = placed.Location;
             }
 
+            if (UnderParentObject && m_container.Resolve<IGameObjectConnectionService>().TryGetGameObjects(viewModel.Item.Parent?.ItemId, out var parents))
+            {
+                gameObject.transform.SetParent(parents.First().transform, true);
+            }
+
             gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = viewModel.Item.GetType().Name };
             gameObject.AddComponent<MeshRenderer>();
+            gameObject.AddComponent<Selectable>();
             gameObject.AddComponent<ProbeHoverTarget>();
             gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
-            gameObject.AddComponent<Selectable>();
             Connect(gameObject, (TViewModel)viewModel);
+            m_container.InjectGameObject(gameObject);
             foreach (var manipulator in m_manipulationService?.PrepareInteractable(gameObject) ?? new IObjectManipulator[0])
             {
                 manipulator.AllowedManipulations = TransformFlags.Move | TransformFlags.Rotate | TransformFlags.Scale;

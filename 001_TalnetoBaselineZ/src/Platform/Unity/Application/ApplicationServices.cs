@@ -110,11 +110,6 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
                 ServiceContainer.Instance.GetService<ItemChangeService>().Apply(command);
                 return Task.CompletedTask;
             });
-            commandBus.RegisterHandler<AdminVisibleCommandDto>(command =>
-            {
-                ServiceContainer.Instance.GetService<ProjectService>().SetAdminVisible(command);
-                return Task.CompletedTask;
-            });
             commandBus.RegisterHandler<DataValueCommandDto>(command =>
             {
                 ServiceContainer.Instance.GetService<GenericCommandDataService>().OnGetData(command);

@@ -1,16 +1,28 @@
 using System;
+using System.ComponentModel;
 
 namespace Talneto.BaselineZ.Platform.Unity.Controllers
 {
     /// <summary>
-    /// Groups the view models of one kind, which it shows or hides together.
+    /// The view model of one kind of item view models (all wells, all log sets): its name and
+    /// whether the kind is shown.
     /// </summary>
-    public interface IAdminViewModel
+    public interface IAdminViewModel : INotifyPropertyChanged
     {
         Guid Guid { get; }
 
+        /// <summary>
+        /// The kind's name in the plural, such as "WellBores".
+        /// </summary>
+        string Name { get; }
+
         Type ViewModelType { get; }
 
-        bool ActiveSelf { get; set; }
+        bool ActiveSelf { get; }
+
+        /// <summary>
+        /// Whether the view model is of this kind.
+        /// </summary>
+        bool Check(IItemViewModel itemViewModel);
     }
 }

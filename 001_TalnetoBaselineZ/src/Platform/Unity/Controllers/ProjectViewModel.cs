@@ -10,18 +10,18 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
     /// <summary>
     /// Keeps a view model for each item of the open project: adding an item to the project makes its
     /// view model, removing it drops the view model. Items of a kind without a view model are left
-    /// out. The first view model of a type brings the admin of that type.
+    /// out.
     /// </summary>
-    public class ProjectViewModel : IProjectViewModel, IAdminViewModelContainer
+    public class ProjectViewModel : IProjectViewModel
     {
-        private readonly List<IAdminViewModel> m_adminViewModels = new List<IAdminViewModel>();
         private readonly IItemViewModelFactoryService m_viewModelFactory;
         private readonly Dictionary<string, IItemViewModel> m_viewModels = new Dictionary<string, IItemViewModel>();
 
-        public ProjectViewModel(Talneto.BaselineZ.Platform.Core.Objects.Project project, IItemViewModelFactoryService viewModelFactory)
+        public ProjectViewModel(Talneto.BaselineZ.Platform.Core.Objects.Project project, IItemViewModelFactoryService viewModelFactory, IAdminViewModelContainer adminViewModelContainer)
         {
             Item = project;
             m_viewModelFactory = viewModelFactory;
+            AdminViewModelContainer = adminViewModelContainer;
             Item.ItemAdded += OnItemAdded;
             Item.ItemRemoved += OnItemRemoved;
         }
@@ -34,9 +34,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
 
         public IEnumerable<IItemViewModel> ItemViewModels => m_viewModels.Values;
 
-        public IAdminViewModelContainer AdminViewModelContainer => this;
-
-        public IEnumerable<IAdminViewModel> AdminViewModels => m_adminViewModels;
+        public IAdminViewModelContainer AdminViewModelContainer { get; }
 
         public IItemViewModel GetViewModel(string itemId)
         {
@@ -52,10 +50,6 @@ namespace Talneto.BaselineZ.Platform.Unity.Controllers
             }
 
             m_viewModels[item.ItemId] = viewModel;
-            if (m_adminViewModels.All(admin => admin.ViewModelType != viewModel.GetType()))
-            {
-                m_adminViewModels.Add(new AdminViewModel(viewModel.GetType()));
-            }
             ViewModelAdded?.Invoke(viewModel);
         }
 

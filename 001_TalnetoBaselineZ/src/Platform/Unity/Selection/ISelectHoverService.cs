@@ -11,15 +11,20 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
 
         event Action<HitEventData> OnObjectClicked;
 
-        HitEventData LastObjectClick { get; }
-
-        Selectable CurrentSelection { get; }
-
         /// <summary>
         /// A pointer came to rest on an object.
         /// </summary>
         event Action<HitEventData> OnObjectHoverEnter;
 
+        HitEventData LastObjectClick { get; }
+
+        Selectable CurrentSelection { get; }
+
         void SetSelection(Selectable selectable);
+
+        /// <summary>
+        /// The user clicked an object: it becomes the selection.
+        /// </summary>
+        void ObjectClicked(HitEventData hitEventData);
     }
 }

@@ -1,22 +1,38 @@
 using System;
+using Talneto.BaselineZ.Platform.Systems.ContextMenus;
 
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
     /// <summary>
     /// What the user selected, clicked last and points at; nothing until the first click. A click
-    /// selects what it hit unless a modelling mode takes the clicks.
+    /// selects what it hit unless a modelling mode takes the clicks. The selected object gets its
+    /// context menu until the selection changes; a second click on it deselects it, or opens its menu
+    /// again once that was closed.
     /// </summary>
     public class SelectHoverService : ISelectHoverService
     {
+        private readonly IContextMenuRequestService m_contextMenuRequestService;
+        private ContextMenuBase m_contextMenu;
+
+        public SelectHoverService(IContextMenuRequestService contextMenuRequestService)
+        {
+            m_contextMenuRequestService = contextMenuRequestService;
+        }
+
         public event Action<Selectable> OnSelected;
 
         public event Action<HitEventData> OnObjectClicked;
+
+        public event Action<HitEventData> OnObjectHoverEnter;
 
         public HitEventData LastObjectClick { get; private set; } = new HitEventData();
 
         public Selectable CurrentSelection { get; private set; }
 
-        public event Action<HitEventData> OnObjectHoverEnter;
+        /// <summary>
+        /// Whether a click changes the selection.
+        /// </summary>
+        public bool SelectOnClick { get; set; } = true;
 
         /// <summary>
         /// Called by a pointer that comes to rest on an object.
@@ -26,10 +42,28 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
             OnObjectHoverEnter?.Invoke(hit);
         }
 
-        /// <summary>
-        /// Whether a click changes the selection.
-        /// </summary>
-        public bool SelectOnClick { get; set; } = true;
+        public void ObjectClicked(HitEventData hitEventData)
+        {
+            LastObjectClick = hitEventData;
+            OnObjectClicked?.Invoke(hitEventData);
+            if (!SelectOnClick)
+            {
+                return;
+            }
+
+            var selectable = hitEventData.TargetSelectable;
+            if (selectable != null && selectable == CurrentSelection)
+            {
+                bool menuWasOpen = MenuOpen;
+                SetSelection(null);
+                if (menuWasOpen)
+                {
+                    return;
+                }
+            }
+
+            SetSelection(selectable);
+        }
 
         /// <summary>
         /// Selecting what is already selected changes nothing.
@@ -40,21 +74,21 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
             {
                 return;
             }
+
+            if (MenuOpen)
+            {
+                m_contextMenu.CloseMenu();
+            }
+
+            m_contextMenu = null;
             CurrentSelection = selectable;
             OnSelected?.Invoke(selectable);
-        }
-
-        /// <summary>
-        /// The pointer clicked an object.
-        /// </summary>
-        public void ObjectClicked(HitEventData hit)
-        {
-            LastObjectClick = hit;
-            OnObjectClicked?.Invoke(hit);
-            if (SelectOnClick)
+            if (selectable != null)
             {
-                SetSelection(hit.TargetSelectable);
+                m_contextMenuRequestService.RequestMenu(selectable, selectable.ContextMenuType, menu => m_contextMenu = menu);
             }
         }
+
+        private bool MenuOpen => m_contextMenu != null && m_contextMenu.IsOpen;
     }
 }

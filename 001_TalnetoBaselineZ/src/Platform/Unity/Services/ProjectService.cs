@@ -125,28 +125,6 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             GameObjectAdded?.Invoke(this, new GameObjectSyncEventArgs(viewModel, gameObject));
         }
 
-        /// <summary>
-        /// Shows or hides the admin and every view model of its type, with their game objects.
-        /// </summary>
-        public void SetAdminVisible(AdminVisibleCommandDto command)
-        {
-            var admin = m_projectViewModel?.AdminViewModels.FirstOrDefault(a => a.Guid == command.Guid);
-            if (admin == null)
-            {
-                return;
-            }
-
-            admin.ActiveSelf = command.Visible;
-            foreach (var viewModel in m_projectViewModel.ItemViewModels.Where(v => v.GetType() == admin.ViewModelType).OfType<IGameObjectViewModel>())
-            {
-                viewModel.ActiveSelf = command.Visible;
-                if (m_gameObjects.TryGetValue((IItemViewModel)viewModel, out var gameObject))
-                {
-                    gameObject.SetActive(command.Visible);
-                }
-            }
-        }
-
         private void OnViewModelRemoved(IItemViewModel viewModel)
         {
             ViewModelRemoving?.Invoke(this, new ViewModelEventArgs(viewModel));

@@ -11,6 +11,7 @@ using Talneto.BaselineZ.Platform.Unity.Serialization;
 using Talneto.BaselineZ.Platform.Unity.Services;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces;
+using Talneto.BaselineZ.Platform.Unity.ViewModelAdmin;
 using UnityEngine;
 
 namespace Talneto.BaselineZPlatform.Platform.Unity.Services
@@ -26,6 +27,7 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 
         private readonly ProjectService m_projectService;
         private readonly IItemViewModelFactoryService m_viewModelFactory;
+        private readonly IAdminViewModelContainer m_adminViewModelContainer;
         private readonly IScalingService m_scalingService;
         private readonly ProjectLoadAndCloseEventsService m_projectEvents;
         private readonly IProgressMonitorService m_progressMonitor;
@@ -35,8 +37,9 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 
         public ProjectOpenAndCloseService(ProjectService projectService, IItemViewModelFactoryService viewModelFactory, IScalingService scalingService,
             ProjectLoadAndCloseEventsService projectEvents, IProgressMonitorService progressMonitor, IProjectLoadingService projectLoading,
-            IUserProjectPermissionsService permissions, ISerializationCloudService serializationCloudService)
+            IUserProjectPermissionsService permissions, ISerializationCloudService serializationCloudService, IAdminViewModelContainer adminViewModelContainer)
         {
+            m_adminViewModelContainer = adminViewModelContainer;
             m_projectLoading = projectLoading;
             m_permissions = permissions;
             m_serializationCloudService = serializationCloudService;
@@ -77,7 +80,7 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 
             m_projectService.SelectProject(project);
             var projectItem = new Talneto.BaselineZ.Platform.Core.Objects.Project(project.Id) { Name = project.Name };
-            m_projectService.SetOpenProject(new ProjectViewModel(projectItem, m_viewModelFactory), root.AddComponent<ProjectCollection>(), false);
+            m_projectService.SetOpenProject(new ProjectViewModel(projectItem, m_viewModelFactory, m_adminViewModelContainer), root.AddComponent<ProjectCollection>(), false);
             itemList.ForEach(projectItem.Add);
 
             m_projectEvents.ProjectLoaded();
