@@ -1,4 +1,4 @@
-// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, input, the
+// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, window, input, the
 // device commands (move, hover, gesture, point, pick, hold, release, pose, hand, grab, runtime, mouse,
 // scroll, say, teleport), another player in the room (remote) and quit. Each runs what the user's action
 // would run, then lets a frame pass.
@@ -10,7 +10,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Meta.WitAi.Dictation;
+using Talneto.BaselineZ.Geology.Demo;
 using Talneto.BaselineZ.HEAD.Systems.ControllerInput;
+using Talneto.BaselineZ.Platform.Unity.ARRooms.Room;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels.ProjectsPanel;
 using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Selection;
@@ -194,6 +196,10 @@ namespace Host
                     Pick(rest.Split(' '));
                     Player.Frame();
                     break;
+                case "window":
+                    Window(rest);
+                    Player.Frame();
+                    break;
                 default:
                     throw new ArgumentException($"Unknown command '{parts[0]}'");
             }
@@ -230,6 +236,22 @@ namespace Host
             if (connection.InPhotonRoom) Wait(connection.LeaveRoomAsync());
             Service<INavigationService>().InitializeProject(project);
             Wait(JoinRoom(connection, projects.GetCollabRoomIdentifier(project)));
+        }
+
+        /// <summary>
+        /// window FILE: the content browser opens that file of the open project in a window 1.5 m in
+        /// front of the user, facing away from them as a canvas does, through the window factory.
+        /// </summary>
+        private static void Window(string file)
+        {
+            var projects = Service<IProjectService>();
+            var dataset = DemoDatasets.All.FirstOrDefault(d => d.Id == projects.SelectedProject?.Id);
+            if (projects.ProjectCollection == null || dataset == null || !dataset.Files.Contains(file)) throw new ArgumentException($"No file '{file}' in the open project");
+            var head = Camera.main.transform;
+            var forward = new Vector3(head.forward.x, 0f, head.forward.z).normalized;
+            var parent = projects.ProjectCollection.transform;
+            var rotation = Quaternion.Inverse(parent.rotation) * Quaternion.LookRotation(forward);
+            Wait(new WindowFactory().SpawnWindowNetworkInitializer(Guid.NewGuid().ToString(), parent.InverseTransformPoint(head.position + forward * 1.5f), rotation, new object[] { file }));
         }
 
         private static async Task<bool> JoinRoom(PhotonConnectionService connection, string projectRoom)

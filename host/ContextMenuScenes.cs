@@ -56,6 +56,18 @@ namespace Host
 
             MenuToggle<TimeStepAnimationToolToggle>(grid, "TimeSteps");
             prefabs.Grid3DPrefab = grid;
+            Windows(prefabs);
+        }
+
+        /// <summary>A menu kept as a prefab: on the aura, titled, with its close button.</summary>
+        private static T Menu<T>(string name) where T : ContextMenuHead
+        {
+            var root = Node(s_placeholders, name);
+            var menu = root.AddComponent<T>();
+            Set(menu, "m_selectionNameText", Widget<TextMeshProUGUI>(root, "Title"));
+            Set(menu, "m_closeButton", Widget<Button>(root, "Close"));
+            FillReferences(menu, root.AddComponent<UIAuraMenuConnection>(), root.AddComponent<CanvasGroup>());
+            return menu;
         }
 
         /// <summary>
@@ -64,12 +76,9 @@ namespace Host
         /// </summary>
         private static T GeoModelMenu<T>(string name) where T : ContextMenuHead_GeoModelItem
         {
-            var root = Node(s_placeholders, name);
-            var menu = root.AddComponent<T>();
-            var title = Widget<TextMeshProUGUI>(root, "Title");
-            Set(menu, "m_selectionNameText", title);
-            Set(menu, "m_closeButton", Widget<Button>(root, "Close"));
-            FillReferences(menu, root.AddComponent<UIAuraMenuConnection>(), root.AddComponent<CanvasGroup>());
+            var menu = Menu<T>(name);
+            var root = menu.gameObject;
+            var title = root.transform.Find("Title");
             Set(root.AddComponent<GeoModelItemInfo>(), "m_contextMenu", menu);
 
             MenuToggle<GeoModelItemVisibilityToggle>(menu, "Hide");
@@ -91,7 +100,7 @@ namespace Host
             depth.gameObject.AddComponent<CanvasSliderHelper>();
             Set(bar, "m_clippingSphereButton", ToggleButton(Node(bar.gameObject, "ClippingSphere")));
             Set(bar, "m_speedSlider", Widget<Slider>(bar.gameObject, "Speed"));
-            FillReferences(bar, menu, depth, title.transform, ToggleButton(Node(bar.gameObject, "Play")), Widget<TextMeshProUGUI>(bar.gameObject, "Value"));
+            FillReferences(bar, menu, depth, title, ToggleButton(Node(bar.gameObject, "Play")), Widget<TextMeshProUGUI>(bar.gameObject, "Value"));
             return menu;
         }
 

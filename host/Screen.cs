@@ -1,5 +1,5 @@
-// What the screen shows: the active objects with their texts, toggle and slider values, images,
-// textures, renderers that draw nothing or fade, materials, meshes, and where the grabbable ones are.
+// What the screen shows: the active objects with their texts, toggle and slider values, images and
+// their sizes, videos, textures, renderers that draw nothing or fade, materials, meshes, and where the grabbable ones are.
 using System.IO;
 using System.Linq;
 using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
@@ -7,6 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityEngine.Video;
 
 namespace Host
 {
@@ -45,10 +46,11 @@ namespace Host
                 Toggle toggle => $"toggle {(toggle.isOn ? "on" : "off")}",
                 Slider slider => $"slider {slider.value:0.##}",
                 Button button => button.interactable ? "button" : "button (disabled)",
-                Image image when image.enabled && image.sprite != null => $"image {image.sprite.name}" + (image.material != null ? $", alpha {image.material.color.a:0.##}" : ""),
+                Image image when image.enabled && image.sprite != null => $"image {image.sprite.name} {image.sprite.rect.width}x{image.sprite.rect.height}" + (image.material != null ? $", alpha {image.material.color.a:0.##}" : ""),
                 Renderer renderer when !renderer.enabled => "not drawn",
                 Renderer renderer when renderer.material?.GetFloat("_Opacity") > 0f => $"opacity {renderer.material.GetFloat("_Opacity"):0.##}",
                 Renderer renderer when renderer.material?.mainTexture != null => $"texture {renderer.material.mainTexture.name} {renderer.material.mainTexture.width}x{renderer.material.mainTexture.height}",
+                VideoPlayer video => $"video {video.time:0.0} of {video.length:0.0} s" + (video.isPlaying ? ", playing" : ""),
                 LineRenderer line when line.enabled => $"line {line.GetPosition(0)} to {line.GetPosition(1)}",
                 Renderer renderer when renderer.material?.color.a < 1f => $"material {renderer.material.name} (alpha {renderer.material.color.a:0.##})",
                 Renderer renderer when !string.IsNullOrEmpty(renderer.material?.name) => $"material {renderer.material.name}",

@@ -109,7 +109,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Photon.Services
 {
 }
 
-namespace Talneto.BaselineZ.Platform.Unity.ARRooms.Room
+namespace Talneto.BaselineZPlatform.Platform.Unity.ARRooms.WindowSystem
 {
 }
 

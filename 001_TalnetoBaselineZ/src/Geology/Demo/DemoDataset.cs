@@ -34,6 +34,11 @@ namespace Talneto.BaselineZ.Geology.Demo
         public List<DemoItem> Items { get; set; } = new List<DemoItem>();
 
         /// <summary>
+        /// The names of the project's files, kept in the app's streaming assets.
+        /// </summary>
+        public List<string> Files { get; set; } = new List<string>();
+
+        /// <summary>
         /// The count of items per kind, in the order the kinds first appear.
         /// </summary>
         public List<DemoAsset> Assets => Items.GroupBy(item => item.Kind).Select(group => new DemoAsset(group.Key, group.Count())).ToList();

@@ -47,7 +47,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Factories
 
             gameObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = viewModel.Item.GetType().Name };
             gameObject.AddComponent<MeshRenderer>();
-            gameObject.AddComponent<Selectable>();
+            gameObject.AddComponent<ViewModelSelectable>();
             gameObject.AddComponent<ProbeHoverTarget>();
             gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.1f;
             Connect(gameObject, (TViewModel)viewModel);

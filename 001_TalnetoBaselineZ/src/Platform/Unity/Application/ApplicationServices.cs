@@ -77,6 +77,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             container.BindInterfacesAndSelfTo<CrossSectionUpdateService>().AsSingle();
 
             container.BindInterfacesAndSelfTo<ProjectService>().AsSingle();
+            container.BindInterfacesAndSelfTo<ProjectContentService>().AsSingle();
             container.BindInterfacesAndSelfTo<ProjectOpenAndCloseService>().AsSingle();
             container.BindInterfacesAndSelfTo<SelectHoverService>().AsSingle();
             container.BindInterfacesAndSelfTo<ContextMenuRequestService>().AsSingle();

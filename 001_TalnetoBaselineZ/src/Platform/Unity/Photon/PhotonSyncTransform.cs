@@ -1,4 +1,5 @@
 using Photon.Pun;
+using Talneto.BaselineZ.Platform.Unity.Networking;
 using Talneto.BaselineZ.Platform.Unity.Utils;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
+using UnityEngine;
 
 namespace Talneto.BaselineZ.Platform.Unity.Services
 {
@@ -7,5 +8,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
     /// </summary>
     public class Control3DService : IControl3DService
     {
+        public void SetColliders(Transform root, bool enabled)
+        {
+            foreach (var collider in root.GetComponentsInChildren<Collider>(true))
+            {
+                collider.enabled = enabled;
+            }
+        }
     }
 }

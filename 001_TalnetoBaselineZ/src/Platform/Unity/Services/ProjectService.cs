@@ -35,6 +35,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         public ProjectModel SelectedProject { get; private set; }
 
+        public ImportType ImportType => SelectedProject?.ProjectType == ProjectType.LocalDemo ? ImportType.LocalFile : ImportType.Cloud;
+
         public Talneto.BaselineZ.Platform.Core.Objects.Project Project => m_projectViewModel?.Item;
 
         public IProjectViewModel ProjectViewModel => m_projectViewModel;

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 
 namespace Talneto.BaselineZ.Platform.Unity.Settings
@@ -11,5 +12,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Settings
         /// Shown for a project without an image of its own.
         /// </summary>
         public Sprite DefaultCloudImage;
+
+        /// <summary>
+        /// Seconds a window takes to move to its place.
+        /// </summary>
+        public float AnimationLength = 0.5f;
+
+        public Ease AnimationEase = Ease.OutQuint;
     }
 }

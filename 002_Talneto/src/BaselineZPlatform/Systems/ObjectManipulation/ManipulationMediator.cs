@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Zenject;
 
@@ -29,6 +30,17 @@ namespace Talneto.BaselineZPlatform.Systems.ObjectManipulation
             {
                 manipulator.ObjectManipulationStarted += OnStarted;
                 manipulator.ObjectManipulationEnded += OnEnded;
+            }
+        }
+
+        /// <summary>
+        /// Lets the manipulators that grab by colliders also grab the object by these.
+        /// </summary>
+        public void AddColliders(Collider[] colliders)
+        {
+            foreach (var manipulator in m_manipulators.Where(m => m.Colliders != null))
+            {
+                manipulator.OverrideColliders(manipulator.Colliders.Concat(colliders).ToList());
             }
         }
 

@@ -11,6 +11,7 @@ using Talneto.BaselineZ.Platform.Unity.Networking;
 using Talneto.BaselineZ.Platform.Unity.Extensions;
 using UnityEngine.UI;
 using NaughtyAttributes;
+using Selectable = Talneto.BaselineZ.Platform.Unity.Selection.Selectable;
 
 namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
 {

@@ -21,6 +21,7 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
         private void Awake()
         {
             m_threadHelper = ServiceContainer.Instance.GetService<IUnityThreadHelperService>();
+            m_window = GetComponent<HoloWindow>();
         }
 
         public void Start()
@@ -40,8 +41,7 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
                 return;
             }
 
-            // m_window is set in Start, so the first OnEnable, which comes before Start, never
-            // loads; loading starts only on later enables.
+            // m_window is set in Awake, so a window first enabled with its getter set loads then.
             if (m_window == null)
             {
                 return;

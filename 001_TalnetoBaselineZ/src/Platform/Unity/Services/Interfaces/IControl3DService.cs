@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
     /// </summary>
     public interface IControl3DService
     {
+        /// <summary>
+        /// Turns the colliders of the object and its children on or off.
+        /// </summary>
+        void SetColliders(Transform root, bool enabled);
     }
 }

@@ -11,5 +11,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         /// Writes the image to a new file and returns its path.
         /// </summary>
         Task<string> WriteImageBytesToDisk(byte[] bytes);
+
+        /// <summary>
+        /// Writes the video to a new file and returns its path.
+        /// </summary>
+        Task<string> WriteVideoBytesToDisk(byte[] bytes);
     }
 }

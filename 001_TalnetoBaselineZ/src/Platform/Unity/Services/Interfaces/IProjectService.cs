@@ -28,6 +28,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 
         ProjectModel SelectedProject { get; }
 
+        /// <summary>
+        /// Where the selected project's data comes from.
+        /// </summary>
+        ImportType ImportType { get; }
+
         Talneto.BaselineZ.Platform.Core.Objects.Project Project { get; }
 
         IProjectViewModel ProjectViewModel { get; }

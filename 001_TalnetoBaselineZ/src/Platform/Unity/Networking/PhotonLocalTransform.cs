@@ -1,6 +1,7 @@
+using Talneto.BaselineZ.Platform.Unity.Photon;
 using UnityEngine;
 
-namespace Talneto.BaselineZ.Platform.Unity.Photon
+namespace Talneto.BaselineZ.Platform.Unity.Networking
 {
     /// <summary>
     /// A shared object as the user sees and moves it; the networked PhotonSyncTransform of the same id
