@@ -29,8 +29,8 @@ namespace Program.Tests
             return window;
         }
 
-        /// <summary>As Window, with the PC in XR and the right controller in front of the user.</summary>
-        private static HoloWindow XRWindow(string file) => Window(file, "runtime Oculus", "key LeftShift+H", "pose right 0.2 1.1 0.3");
+        /// <summary>As Window, with the PC in XR, no hand tracked and the right controller in front of the user.</summary>
+        private static HoloWindow XRWindow(string file) => Window(file, "hand left off", "hand right off", "runtime Oculus", "key LeftShift+H", "pose right 0.2 1.1 0.3");
 
         private static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"{actual} is not {expected}");
 
