@@ -2,8 +2,8 @@
 // 127.0.0.1 that serves a data folder (Data/ beside this file). It signs in the data folder's
 // account: its login page redirects at once to the app's callback with a code, and a device code
 // is approved when its verification address is opened. It lists the account's projects with their
-// items and commits, takes new commits and timeline posts (kept in memory until it stops), and
-// refuses every licence.
+// items and commits, takes new commits, timeline posts and presentations (kept in memory until it
+// stops), and refuses every licence.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -176,6 +176,12 @@ namespace Cloud
                     var post = JObject.Parse(body);
                     Console.WriteLine($"Project {project["Name"]}: post \"{post["Message"]}\" with {post["FileName"]} ({Convert.FromBase64String((string)post["Data"]).Length} bytes)");
                     return (200, new { Content = post["Message"] });
+                case "GET presentation":
+                    return project["Presentation"] == null ? (404, "No presentation") : (200, project["Presentation"]);
+                case "POST presentation":
+                    project["Presentation"] = JObject.Parse(body);
+                    Console.WriteLine($"Project {project["Name"]}: presentation with {project["Presentation"]["RoomStates"].Count()} steps");
+                    return (200, project["Presentation"]);
             }
             return (404, "Unknown request");
         }

@@ -304,7 +304,12 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
             => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "Sprite" };
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
+            => Create(texture, rect, pivot, pixelsPerUnit);
     }
+
+    public enum SpriteMeshType { FullRect, Tight }
 
     public enum LightType { Spot, Directional, Point }
 

@@ -76,3 +76,15 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.ThirdParty.Tasks.Extensions
 namespace Talneto.BaselineZ.Platform.Unity.Core.Infrastructure.Extensions
 {
 }
+
+namespace Talneto.BaselineZ.Platform.Core.Extensions
+{
+}
+
+namespace Talneto.BaselineZ.Platform.HEAD.Utils.Extensions
+{
+}
+
+namespace OVRSimpleJSON
+{
+}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
+using Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Utils;
 using UnityEngine;
@@ -30,6 +31,11 @@ namespace Talneto.BaselineZ.Geology.Demo
         public DateTime LastViewedTime { get; set; }
 
         public List<DemoItem> Items { get; set; } = new List<DemoItem>();
+
+        /// <summary>
+        /// The project's presentation, or null.
+        /// </summary>
+        public RoomPresentation Presentation { get; set; }
 
         /// <summary>
         /// The count of items per kind, in the order the kinds first appear.

@@ -13,6 +13,7 @@ using Newtonsoft.Json.Linq;
 using Talneto.BaselineZ.Client.Data.Repository;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
 using Talneto.BaselineZ.Platform.Core.Cloud.Projects;
+using Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation;
 using Talneto.BaselineZ.Platform.Unity.Utils;
 using Talneto.BaselineZPlatform.Platform.Core.Cloud.Infrastructure;
 
@@ -315,6 +316,16 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
             {
                 return m_cloud.Post<PostModel>($"/api/projects/{m_project.Id}/posts",
                     new { FileName = fileName, Message = message, ContentType = contentType, Data = Convert.ToBase64String(bytes) });
+            }
+
+            public Task<RoomPresentation> GetPresentation()
+            {
+                return m_cloud.Get<RoomPresentation>($"/api/projects/{m_project.Id}/presentation");
+            }
+
+            public async Task<bool> SavePresentation(RoomPresentation presentation)
+            {
+                return await m_cloud.Post<RoomPresentation>($"/api/projects/{m_project.Id}/presentation", presentation) != null;
             }
         }
     }

@@ -62,6 +62,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Application
             container.BindInterfacesAndSelfTo<FirstTimeUserService>().AsSingle();
             container.BindInterfacesAndSelfTo<CollaborationService>().AsSingle();
             container.BindInterfacesAndSelfTo<PresentationSetupService>().AsSingle();
+            container.BindInterfacesAndSelfTo<PresentationImageService>().AsSingle();
+            container.BindInterfacesAndSelfTo<PresentationAudioService>().AsSingle();
             container.BindInterfacesAndSelfTo<SerializationCloudService>().AsSingle();
             container.BindInterfacesAndSelfTo<LoadingPermissionService>().AsSingle();
 

@@ -1,5 +1,5 @@
 using System;
-using Talneto.BaselineZ.Platform.Core.Cloud.Projects;
+using Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation;
 using Talneto.BaselineZ.Platform.Core.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service;
 using Talneto.BaselineZ.Platform.Unity.Serialization;
@@ -70,7 +70,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             if (presentation == null) return;
             // Only published presentations switch to presentation setup; other imports leave the
             // progress type as it is.
-            if (presentation.Features.HasFlag(RoomPresentation.PresentationFeatures.Published))
+            if (presentation.Features.HasFlag(PresentationFeatures.Published))
             {
                 ProgressType = ProgressType.SETTINGUP_PRESENTATION;
             }

@@ -11,5 +11,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Settings
         /// Shown for a project without an image of its own.
         /// </summary>
         public Sprite DefaultCloudImage;
+
+        /// <summary>
+        /// Whether a presentation's steps after the ones completed stay closed in its overview.
+        /// </summary>
+        public bool DisableFutureSteps;
     }
 }

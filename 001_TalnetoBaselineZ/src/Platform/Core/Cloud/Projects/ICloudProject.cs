@@ -14,5 +14,15 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Projects
         /// Posts a file with a message on the project's timeline.
         /// </summary>
         Task<PostModel> PostFileWithMessage(string fileName, string message, string contentType, byte[] bytes);
+
+        /// <summary>
+        /// The project's presentation, or null when it has none.
+        /// </summary>
+        Task<RoomPresentation.RoomPresentation> GetPresentation();
+
+        /// <summary>
+        /// Keeps the presentation as the project's; false when the server refuses it.
+        /// </summary>
+        Task<bool> SavePresentation(RoomPresentation.RoomPresentation presentation);
     }
 }

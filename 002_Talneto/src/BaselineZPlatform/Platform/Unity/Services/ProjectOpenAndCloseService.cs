@@ -51,6 +51,8 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 
         public bool CanSaveProject => !m_projectLoading.IsLoading && m_permissions.CanSave();
 
+        public bool IsClosingProject { get; private set; }
+
         public Task SaveProject()
         {
             return m_serializationCloudService.SaveProject();
@@ -87,9 +89,11 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
         {
             if (m_projectService.Project != null)
             {
+                IsClosingProject = true;
                 m_projectEvents.ProjectClosed();
                 UnityEngine.Object.Destroy(m_projectService.ProjectCollection.gameObject);
                 m_projectService.ClearOpenProject();
+                IsClosingProject = false;
             }
 
             onClosed?.Invoke();

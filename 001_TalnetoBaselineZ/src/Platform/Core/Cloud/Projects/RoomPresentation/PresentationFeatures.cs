@@ -8,6 +8,12 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation
     [Flags]
     public enum PresentationFeatures
     {
-        None = 0
+        None = 0,
+        Published = 1,
+
+        /// <summary>
+        /// The audience may use the controls when the presentation ends.
+        /// </summary>
+        AllowAnchorGesture = 2
     }
 }

@@ -9,7 +9,14 @@ namespace Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service
         Individual,
         Presenter,
         Spectator,
-        Editor,
-        Presentation
+        /// <summary>
+        /// The presenter, as the story editor names them.
+        /// </summary>
+        Editor = Presenter,
+
+        /// <summary>
+        /// The spectator, as the story editor names them.
+        /// </summary>
+        Presentation = Spectator
     }
 }

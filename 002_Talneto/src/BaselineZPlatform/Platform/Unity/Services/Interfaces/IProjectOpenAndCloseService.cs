@@ -19,6 +19,11 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces
         bool CanSaveProject { get; }
 
         /// <summary>
+        /// Whether the open project is being closed.
+        /// </summary>
+        bool IsClosingProject { get; }
+
+        /// <summary>
         /// Saves the open project to the cloud.
         /// </summary>
         Task SaveProject();

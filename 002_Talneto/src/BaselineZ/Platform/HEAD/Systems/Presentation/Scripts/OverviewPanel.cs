@@ -180,7 +180,7 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.Scripts
         {
             // Destroy is deferred to frame end, so the old widgets still count as children until
             // then.
-            foreach (OverviewStepWidget stepWidget in StepsParent.GetComponentsInChildren<OverviewStepWidget>())
+            foreach (OverviewStepWidget stepWidget in StepsParent.GetComponentsInChildren<OverviewStepWidget>(true))
             {
                 Destroy(stepWidget.gameObject);
             }
