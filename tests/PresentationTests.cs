@@ -143,12 +143,12 @@ namespace Program.Tests
             App.Run($"click {Creator}Publish", $"click {Creator}Steps/Content/Step(Clone)/Delete");
             Assert.Empty(Presentation.RoomStates);
 
-            Assert.True(App.Get<Talneto.BaselineZ.Platform.Core.Cloud.IBaselineZCloudService>().Projects.ActiveProject != null, "DIAG active project null");
-            Assert.True(GameObject.FindObjectsOfType<Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.PresentationRefreshButton>().Length == 1, "DIAG refresh buttons " + GameObject.FindObjectsOfType<Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.PresentationRefreshButton>().Length);
             var icon = GameObject.Find(Creator + "Refresh/Icon").GetComponent<Image>();
-            GameObject.Find(Creator + "Refresh").GetComponent<Button>().onClick.Invoke();
-            Assert.Equal("BusyIcon", icon.sprite.name);
+            string iconWhileFetched = null;
+            Presentation.RoomStatesInitialized += () => iconWhileFetched = icon.sprite.name;
+            App.Run($"click {Creator}Refresh");
             Assert.True(Player.RunUntil(() => icon.sprite.name == "RefreshIcon"));
+            Assert.Equal("BusyIcon", iconWhileFetched);
             Assert.Single(Presentation.RoomStates);
             Assert.True(Presentation.IsPresentationPublished);
         }

@@ -21,7 +21,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Presentation.Scripts.Service
 
             if (!m_images.TryGetValue(roomState, out var texture))
             {
-                texture = new Texture2D(2, 2);
+                texture = new Texture2D(2, 2) { name = roomState.StepTitle };
                 m_images[roomState] = texture = texture.LoadImage(Convert.FromBase64String(roomState.Image)) ? texture : null;
             }
 
