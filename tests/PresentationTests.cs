@@ -129,18 +129,19 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void Sync_SavesThePresentationToTheCloud_AndRefreshReadsItBack()
+        public void Sync_SavesThePresentationToTheCloud_AndRefreshReadsItBack_WithItsPublishAndControlsChoices()
         {
             using var server = TestCloud.Start(TestCloud.FreePort(), false);
             TestCloud.AddAccount(server.Url, "123456");
-            EditWestRidge($"click {Creator}Steps/Content/AddStep", $"click {Creator}Publish");
+            EditWestRidge($"click {Creator}Steps/Content/AddStep", $"click {Creator}Publish", $"click {Creator}EnableControls");
             Assert.Equal("Published", GameObject.Find(Creator + "Publish/Label").GetComponent<TMP_Text>().text);
             Assert.Equal("Sync", GameObject.Find(Creator + "Sync/Label").GetComponent<TMP_Text>().text);
 
             App.Run($"call {Creator}Sync SyncPresentationButton.OnButtonClicked");
             Player.RunUntil(() => Presentation.SyncState == SyncState.Synced);
             Assert.Equal("Synced", GameObject.Find(Creator + "Sync/Label").GetComponent<TMP_Text>().text);
-            App.Run($"click {Creator}Publish", $"click {Creator}Steps/Content/Step(Clone)/Delete");
+            App.Run($"click {Creator}Publish", $"click {Creator}EnableControls", $"click {Creator}Steps/Content/Step(Clone)/Delete");
+            Assert.False(Presentation.DoEnableControls);
             Assert.Empty(Presentation.RoomStates);
 
             var icon = GameObject.Find(Creator + "Refresh/Icon").GetComponent<Image>();
@@ -151,6 +152,8 @@ namespace Program.Tests
             Assert.Equal("BusyIcon", iconWhileFetched);
             Assert.Single(Presentation.RoomStates);
             Assert.True(Presentation.IsPresentationPublished);
+            Assert.True(Presentation.DoEnableControls);
+            Assert.True(Shown(Creator + "EnableControls/Check"));
         }
 
         [Fact]
