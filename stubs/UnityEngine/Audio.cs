@@ -1,7 +1,11 @@
-// Stand-in for Unity's AudioSource (Unity engine): a component that plays sound; nothing is heard here.
+// Stand-in for Unity's audio (Unity engine): an audio source on a machine without sound output;
+// playing it sounds nothing.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
+        public void Play()
+        {
+        }
     }
 }

@@ -315,6 +315,9 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
             => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "Sprite" };
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
+            => Create(texture, rect, pivot, pixelsPerUnit);
     }
 
     /// <summary>The scene's sky and ambient light.</summary>
@@ -323,6 +326,7 @@ namespace UnityEngine
         public static Material skybox { get; set; }
         public static Color ambientLight { get; set; }
     }
+    public enum SpriteMeshType { FullRect, Tight }
 
     public enum LightType { Spot, Directional, Point }
 

@@ -56,6 +56,8 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
 
         public bool CanSaveProject => !m_projectLoading.IsLoading && m_permissions.CanSave();
 
+        public bool IsClosingProject { get; private set; }
+
         public Task SaveProject()
         {
             return m_serializationCloudService.SaveProject();
@@ -93,9 +95,11 @@ namespace Talneto.BaselineZPlatform.Platform.Unity.Services
             if (m_projectService.Project != null)
             {
                 OnStartProjectClosing?.Invoke();
+                IsClosingProject = true;
                 m_projectEvents.ProjectClosed();
                 UnityEngine.Object.Destroy(m_projectService.ProjectCollection.gameObject);
                 m_projectService.ClearOpenProject();
+                IsClosingProject = false;
             }
 
             onClosed?.Invoke();
