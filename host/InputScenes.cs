@@ -2,7 +2,6 @@
 // input fields that ask for them, dictation and the speaker, and the AI assistant's panel.
 using Meta.WitAi.Dictation;
 using Meta.WitAi.TTS.Utilities;
-using Talneto.BaselineZ.Platform.Core.Services;
 using Talneto.BaselineZHead.Systems.InputSystems.Numerical;
 using Talneto.BaselineZHead.Systems.Modeling.ModelingMenu;
 using Talneto.BaselineZPlatform.Systems.AIIntegration;
@@ -31,20 +30,26 @@ namespace Host
             Key<NumericalPanelBackspaceButton>(keypad, "Backspace");
             Set(keypad.GetComponentInParent<LetterInputPanel>(), "m_doneButton", Widget<Button>(keypad, "Done"));
 
-            // The modeling panel (issue 11) holds such fields. The numeric keypad's requester is not
-            // among the files: the field asks for the keypad on select, as the letter requester does.
             var fields = new GameObject("InputFields", typeof(RectTransform));
             fields.transform.position = new Vector3(0f, 1.2f, 0.8f);
-            var depth = Widget<TMP_InputField>(fields, "Depth");
-            Set(depth.gameObject.AddComponent<ModelingInputField>(), "m_inputField", depth);
-            depth.onSelect.AddListener(_ => ServiceContainer.Instance.GetService<IInputService>()
-                .RequestFloatingPanel(FloatingPanelType.PanelNumeric, (RectTransform)depth.transform, null, InputPanelPosition.Right));
+            ModelingField(Widget<TMP_InputField>(fields, "Depth"));
             var name = Widget<TMP_InputField>(fields, "Name");
             var requester = name.gameObject.AddComponent<LetterInputPanelRequester>();
             Set(requester, "m_inputfield", name);
             Set(requester, "m_inputPanelPosition", InputPanelPosition.Below);
 
             BuildAIAssistant();
+        }
+
+        /// <summary>A modelling input field that asks for the numeric keypad at its right.</summary>
+        private static ModelingInputField ModelingField(TMP_InputField input)
+        {
+            var field = input.gameObject.AddComponent<ModelingInputField>();
+            Set(field, "m_inputField", input);
+            var requester = input.gameObject.AddComponent<NumericalInputPanelRequester>();
+            Set(requester, "m_inputField", input);
+            Set(requester, "m_inputPanelPosition", InputPanelPosition.Right);
+            return field;
         }
 
         /// <summary>A keypad: its keys, one a character, under Panel, shown while it is open.</summary>

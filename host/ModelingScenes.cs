@@ -118,10 +118,7 @@ namespace Host
             var menu = Node(panel.gameObject, name).AddComponent<T>();
             foreach (var size in sizes)
             {
-                var input = Widget<TMP_InputField>(menu.gameObject, size);
-                var field = input.gameObject.AddComponent<ModelingInputField>();
-                Set(field, "m_inputField", input);
-                Set(menu, "m_" + char.ToLowerInvariant(size[0]) + size.Substring(1), field);
+                Set(menu, "m_" + char.ToLowerInvariant(size[0]) + size.Substring(1), ModelingField(Widget<TMP_InputField>(menu.gameObject, size)));
             }
             return menu;
         }
