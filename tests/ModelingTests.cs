@@ -114,6 +114,7 @@ namespace Program.Tests
         public void DlsLog_OfTheSelectedWell_ShowsTheBuildRateAlongItsCurve()
         {
             Open(Well.Append("click " + P + "Logs/DLS").ToArray());
+            UnityEngine.StandIn.Player.RunUntil(() => Item<Log>("Planned well 1 DLS") != null);
             var log = Item<Log>("Planned well 1 DLS");
             Assert.Equal(Item<WellBore>("Planned well 1").Stations.Select(s => s.MD), log.Depths);
             Assert.Equal(new[] { 0f, 0f, 3f }, new[] { log.Values[0], log.Values[1], log.Values.Max() }.Select(v => (float)System.Math.Round(v, 1)));
