@@ -1,7 +1,7 @@
-// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, input, the
-// device commands (move, hover, gesture, point, pick, hold, release, pose, hand, grab, runtime, mouse,
-// scroll, say, teleport), another player in the room (remote) and quit. Each runs what the user's action
-// would run, then lets a frame pass.
+// The user's commands, one a line: frames, wait, click, type, key, focus, show, call, open, the
+// settings panel's input and colocation, the device commands (move, hover, gesture, point, pick, hold,
+// release, pose, hand, grab, runtime, mouse, scroll, say, teleport), another player in the room
+// (remote) and quit. Each runs what the user's action would run, then lets a frame pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -157,6 +157,10 @@ namespace Host
                     break;
                 case "input":
                     Service<IDeviceSettingsService>().Settings.ControllerTypeSetting.Value = int.Parse(rest);
+                    Player.Frame();
+                    break;
+                case "colocation":
+                    Service<IDeviceSettingsService>().Settings.ColocationActive.Value = rest == "on";
                     Player.Frame();
                     break;
                 case "pose":
