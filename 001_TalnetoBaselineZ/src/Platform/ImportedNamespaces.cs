@@ -140,3 +140,15 @@ namespace Talneto.BaselineZ.Platform.Unity.UIControl.TopMenu.Generic
 namespace Talneto.BaselineZHead.Systems.BuildingArea
 {
 }
+
+namespace Talneto.BaselineZ.Platform.Core.Extensions
+{
+}
+
+namespace Talneto.BaselineZ.Platform.HEAD.Utils.Extensions
+{
+}
+
+namespace OVRSimpleJSON
+{
+}

@@ -4,6 +4,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Cloud.Api.Models;
+using Talneto.BaselineZ.Platform.Core.Cloud.Projects.RoomPresentation;
 using Talneto.BaselineZ.Platform.Core.Objects;
 using Talneto.BaselineZ.Platform.Core.Utils;
 using UnityEngine;
@@ -37,6 +38,11 @@ namespace Talneto.BaselineZ.Geology.Demo
         /// The names of the project's files, kept in the app's streaming assets.
         /// </summary>
         public List<string> Files { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The project's presentation, or null.
+        /// </summary>
+        public RoomPresentation Presentation { get; set; }
 
         /// <summary>
         /// The count of items per kind, in the order the kinds first appear.

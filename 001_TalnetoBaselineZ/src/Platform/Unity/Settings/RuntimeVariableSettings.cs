@@ -19,5 +19,10 @@ namespace Talneto.BaselineZ.Platform.Unity.Settings
         public float AnimationLength = 0.5f;
 
         public Ease AnimationEase = Ease.OutQuint;
+
+        /// <summary>
+        /// Whether a presentation's steps after the ones completed stay closed in its overview.
+        /// </summary>
+        public bool DisableFutureSteps;
     }
 }
