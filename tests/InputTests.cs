@@ -146,7 +146,7 @@ namespace Program.Tests
             Assert.Equal(new[] { "You:", "where is WR-1" }, BoxTexts());
 
             App.Run("click AIAssistant/Record");
-            Player.RunUntil(() => BoxTexts().Length == 4, 10f);
+            Player.RunUntil(() => BoxTexts().Length == 4 && BoxTexts()[3].Length > 0, 10f);
             Assert.Equal(new[] { "You:", "where is WR-1", "Assistant Assistant:", "You asked: where is WR-1. This is the assistant west-ridge-geology." }, BoxTexts());
             App.Run("frames 2");
             Assert.True(Speaking);
