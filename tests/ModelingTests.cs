@@ -4,6 +4,7 @@ using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Geology.Core.Services;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Core.Objects;
+using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using TMPro;
 using UnityEngine;
@@ -17,16 +18,23 @@ namespace Program.Tests
         private const string P = "ModelingPanel/Content/";
         private const string Field = "Space3D/North Field/";
         private const string Toggle = "call HandMenu/Panel/Right/Modeling ModelingToolsButton.OnToggleClick";
-        private static readonly string[] Well = { "click " + P + "Wells/Create/New", "pick " + Field + "NF 3D Survey/Inline 0.1 -0.2 0.1", "wait 0.3" };
-        private static readonly string[] Target = { "click " + P + "Tabs/GeoTargets", "click " + P + "GeoTargets/Create/New", "pick " + Field + "Top Reservoir", "wait 0.3" };
+        private static readonly string[] Well = { "click " + P + "Wells/Create/New", "pick " + Field + "NF 3D Survey/Inline 0.1 -0.2 0.1", Selected };
+        private static readonly string[] Target = { "click " + P + "Tabs/GeoTargets", "click " + P + "GeoTargets/Create/New", "pick " + Field + "Top Reservoir", Selected };
+
+        /// <summary>Not a host command: frames pass until a modelled item is selected, as the panel does once the item it made has its object.</summary>
+        private const string Selected = "selected";
 
         /// <summary>Signs in, opens North Field and, behind the licence check, the modelling panel.</summary>
         private static void Open(params string[] commands)
         {
             App.SignIn();
-            App.Run("open North Field", "gesture right PalmUp on", "wait 1", Toggle);
+            App.Run("open North Field", "gesture right PalmUp on", "wait 1", Toggle, "wait 1");
             App.Until(P + "Wells");
-            App.Run(commands);
+            foreach (var command in commands)
+            {
+                if (command != Selected) App.Run(command);
+                else UnityEngine.StandIn.Player.RunUntil(() => App.Get<ISelectHoverService>().CurrentSelection is { } selected && Item<Item>(selected.name)?.IsModelled == true);
+            }
         }
 
         /// <summary>Opens the dropdown at the path and clicks its option, as the user does.</summary>
