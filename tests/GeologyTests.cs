@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Talneto.BaselineZ.Apps.GeologyApp.AR.Scripts;
 using Talneto.BaselineZ.Apps.GeologyApp.AR.UI;
 using Talneto.BaselineZ.Geology.Core.Objects;
@@ -74,6 +77,16 @@ namespace Program.Tests
             Assert.Equal(new[] { "North Field", "Delta Basin", "Coastal Survey" }, App.Get<ProjectListService>().GetProjects().Select(p => p.Name));
         }
 
+        /// <summary>Every well of the demo projects and of the cloud stand-in's projects has a path for its menu's well animation to span.</summary>
+        [Fact]
+        public void Wells_OfTheDemoAndCloudProjects_HaveAPath()
+        {
+            App.Start(true);
+            var cloud = Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Data", "projects")).Select(file => JObject.Parse(File.ReadAllText(file))["Commits"].Last["Items"].ToObject<List<DemoItem>>());
+            var wells = DemoDatasets.All.Select(dataset => dataset.Items).Concat(cloud).SelectMany(items => new DemoDataset { Items = items }.CreateItems()).OfType<WellBore>();
+            Assert.All(wells, well => Assert.NotEmpty(well.Stations));
+        }
+
         [Fact]
         public void ViewModelFactory_UsesTheNearestMappedItemType()
         {
@@ -85,18 +98,18 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void GameObjectFactories_HideItemsHiddenByDefault_AndSkipKindsWithoutAFactory()
+        public void GameObjectFactories_ShowAMadeAntiCollisionPlane_AndSkipKindsWithoutAFactory()
         {
             App.Start(true);
             var viewModel = (AntiCollisionPlaneViewModel)App.Get<IItemViewModelFactoryService>().Create(new AntiCollisionPlane("acp") { Name = "Plane" });
-            Assert.False(viewModel.ActiveSelf);
+            Assert.True(viewModel.ActiveSelf);
             Assert.Equal("Distance", viewModel.SelectedPropertyName);
 
             var factories = App.Get<IGameObjectFactoryService>();
             var parent = new GameObject("Parent").transform;
             var plane = factories.Create(viewModel, parent);
             Assert.Equal("Plane", plane.name);
-            Assert.False(plane.activeSelf);
+            Assert.True(plane.activeSelf);
             Assert.Same(parent, plane.transform.parent);
             Assert.Null(factories.Create(App.Get<IItemViewModelFactoryService>().Create(new Top("top")), parent));
         }

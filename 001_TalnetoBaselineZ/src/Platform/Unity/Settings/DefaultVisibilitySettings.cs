@@ -11,6 +11,6 @@ namespace Talneto.BaselineZ.Platform.Unity.Settings
 
         public Visibility Boundary = Visibility.Visible;
 
-        public Visibility AntiCollisionPlane = Visibility.Hidden;
+        public Visibility AntiCollisionPlane = Visibility.Visible;
     }
 }
