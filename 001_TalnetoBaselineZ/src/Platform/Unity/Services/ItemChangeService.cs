@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using Talneto.BaselineZ.Platform.Core.CommandSystem;
 using Talneto.BaselineZ.Platform.Core.Objects;
@@ -94,7 +95,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 return;
             }
 
-            foreach (var change in command.Changes)
+            // Items whose parent the step also makes come after it (an undo makes them in reverse).
+            var ids = command.Changes.Select(change => change.ItemId).ToList();
+            foreach (var change in command.Changes.OrderBy(change => change.After != null && ids.Contains((string)JObject.Parse(change.After)["Parent"])))
             {
                 var existing = Find(change.ItemId);
                 if (change.After == null && existing != null)
