@@ -249,7 +249,7 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
             m_dropdown.Hide();
             if (e.ItemViewModel.GetType() == typeof(T) && e.ItemViewModel.Item.IsModelled)
             {
-                AddDropdownItem(e.ItemViewModel.Name, onlyRed: true);
+                AddDropdownItem(e.ItemViewModel.Name, onlyRed: false);
             }
             ValidateButtons();
         }
