@@ -83,6 +83,15 @@ namespace Program.Tests
             Assert.True((well.Stations.Last().Location - picked).magnitude > 5f);
         }
 
+        /// <summary>A made well is the chosen one also once there are wells, so a method acts on it.</summary>
+        [Fact]
+        public void Wells_AWellMadeAfterAnother_IsChosen()
+        {
+            Open(Well.Concat(new[] { "click " + P + "Wells/CreateTab", Well[0], "pick " + Field + "NF 3D Survey/Inline 0.15 -0.2 0.1", "wait 1" }).ToArray());
+            Choose(P + "Wells/Method", "Tangential");
+            Assert.Equal(TANGENTIAL, Item<WellBore>("Planned well 2").TrajectoryAlgorithm);
+        }
+
         [Fact]
         public void Surfaces_APickCreatesAHorizonOrFault_LaterPicksAddToIt()
         {
@@ -135,6 +144,14 @@ namespace Program.Tests
             Assert.NotNull(Item<WellBore>("NF-1"));
             Assert.Null(Item<WellBore>("Planned well 1") ?? (Item)Item<Log>("Planned well 1 DLS"));
             Assert.Null(GameObject.Find(Field + "Planned well 1"));
+        }
+
+        /// <summary>Undoing a delete makes the well again before its log, so the log is under its well.</summary>
+        [Fact]
+        public void Undo_OfADelete_PutsTheLogBackUnderItsWell()
+        {
+            Open(Well.Concat(new[] { "click " + P + "Logs/DLS", "click " + P + "Delete", "pick " + Field + "Planned well 1", "click " + P + "Undo" }).ToArray());
+            Assert.NotNull(GameObject.Find(Field + "Planned well 1/Planned well 1 DLS"));
         }
 
         [Fact]
