@@ -52,6 +52,8 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.Scripts
 
         public void SetRoomState(PresentationRoomState roomState)
         {
+            // A widget made under an inactive panel has not had its Awake yet.
+            m_presentationService ??= ServiceContainer.Instance.GetService<IPresentationSetupService>();
             m_roomState = roomState;
             IsSelected = roomState == m_presentationService.SelectedRoomState;
             SetTitle();
