@@ -156,6 +156,15 @@ namespace Program.Tests
             Assert.True(Shown(Creator + "EnableControls/Check"));
         }
 
+        /// <summary>Steps made for the closed step editor, whose widgets have not woken, still show to the spectator.</summary>
+        [Fact]
+        public void Spectator_AfterTheStepEditorWasClosed_SeesTheFirstStep()
+        {
+            App.SignIn();
+            EditWestRidge($"click {Creator}Close", "wait 0.5", "open Coastal Survey");
+            Assert.NotNull(App.Until(Panels + "Spectator/Chapter"));
+        }
+
         [Fact]
         public void Finish_ClosesTheProjectOfAUserWhoMayNotEdit_AndExitClosesItToo()
         {
