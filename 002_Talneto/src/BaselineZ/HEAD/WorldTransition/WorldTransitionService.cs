@@ -25,6 +25,11 @@ namespace Talneto.BaselineZ.HEAD.WorldTransition
         private bool m_isGridActive;
         private Sequence m_transition;
 
+        /// <summary>
+        /// The world the last transition goes to; CurrentWorld changes only at its middle.
+        /// </summary>
+        private WorldContainer m_targetWorld;
+
         public event Action<TransitionParameters> OnMiddleTransition;
         public event Action<bool> PassthroughModeToggled;
         public event Action<bool> GridToggled;
@@ -59,7 +64,7 @@ namespace Talneto.BaselineZ.HEAD.WorldTransition
             m_worldContainers.Add(worldContainer);
             if (worldContainer.IsVisibleAtStart)
             {
-                CurrentWorld = worldContainer;
+                CurrentWorld = m_targetWorld = worldContainer;
                 m_displayService.SetValue("RoomName", worldContainer.WorldName);
             }
         }
@@ -72,8 +77,9 @@ namespace Talneto.BaselineZ.HEAD.WorldTransition
         private void OnDisplayPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             var world = m_worldContainers.FirstOrDefault(x => x.WorldName == m_displayService.RoomName);
-            if (e.PropertyName == "RoomName" && world != null && world != CurrentWorld)
+            if (e.PropertyName == "RoomName" && world != null && world != m_targetWorld)
             {
+                m_targetWorld = world;
                 Transition(new TransitionParameters { ContainerFrom = CurrentWorld, ContainerTo = world });
             }
         }
