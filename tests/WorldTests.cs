@@ -63,6 +63,19 @@ namespace Program.Tests
             Assert.Equal(0f, camera.GetComponentInChildren<MeshRenderer>(true).material.GetFloat("_Transition"));
         }
 
+        /// <summary>A world picked while a transition runs is the one shown at its end.</summary>
+        [Fact]
+        public void Transition_AWorldPickedDuringIt_IsShownAtItsEnd()
+        {
+            App.SignIn();
+            Enter("Space");
+            App.Run("wait 0.2");
+            Enter("GeoHouse");
+            App.Run("wait 1.1");
+            Assert.NotNull(GameObject.Find("GeoHouse"));
+            Assert.Null(GameObject.Find("Space"));
+        }
+
         [Fact]
         public void EnvironmentDropdown_ListsTheSelectableWorldsByTheirUINames_AndPickingOneSetsRoomName()
         {
