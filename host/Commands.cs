@@ -41,6 +41,14 @@ namespace Host
         private static GameObject s_remoteUser;
         private static IProjectService s_explorerProjects;
 
+        /// <summary>What a command takes, said when it is given too few arguments, a word for a number or a name it doesn't know.</summary>
+        private static readonly string[] s_usages =
+        {
+            "frames N", "wait S", "key K[+K…]", "call PATH Component.Method [args]", "move X Y Z [YAW [PITCH]]", "gesture left|right NAME on|off", "point left|right [PATH]",
+            "teleport X Y Z", "input N", "pose left|right X Y Z [YAW [PITCH]]", "hand left|right on|off", "grab left|right PATH",
+            "mouse PATH | DX DY", "scroll N", "remote join NAME | move X Y Z [YAW] | leave"
+        };
+
         private readonly TextWriter m_out;
 
         public Commands(TextWriter output)
@@ -64,7 +72,9 @@ namespace Host
                 }
                 catch (Exception e)
                 {
-                    m_out.WriteLine($"Error: {(e is TargetInvocationException t ? t.InnerException : e).Message}");
+                    var wrong = e is FormatException || e is IndexOutOfRangeException || e is ArgumentException && e.Source == "System.Private.CoreLib";
+                    var usage = wrong ? s_usages.FirstOrDefault(u => u.StartsWith(line.Split(' ')[0] + " ")) : null;
+                    m_out.WriteLine($"Error: {(usage != null ? "usage: " + usage : (e is TargetInvocationException t ? t.InnerException : e).Message)}");
                 }
                 if (Application.QuitRequested) break;
             }
@@ -116,7 +126,7 @@ namespace Host
                 case "move":
                     var values = Numbers(rest);
                     Camera.main.transform.localPosition = new Vector3(values[0], values[1], values[2]);
-                    if (values.Length > 3) Camera.main.transform.localEulerAngles = new Vector3(0f, values[3], 0f);
+                    if (values.Length > 3) Camera.main.transform.localEulerAngles = new Vector3(values.Length > 4 ? values[4] : 0f, values[3], 0f);
                     Player.Frame();
                     break;
                 case "hover":
@@ -137,15 +147,19 @@ namespace Host
                 case "hold":
                 case "release":
                     var held = rest.Split(' ');
-                    if (held.Length == 1)
+                    if (Enum.TryParse<KeyCode>(rest, true, out var heldKey))
                     {
-                        if (parts[0] == "hold") Input.Hold(Enum.Parse<KeyCode>(rest, true));
-                        else Input.Release(Enum.Parse<KeyCode>(rest, true));
-                        Player.Frame();
-                        break;
+                        if (parts[0] == "hold") Input.Hold(heldKey);
+                        else Input.Release(heldKey);
                     }
-                    var usage = (InputFeatureUsage<bool>)typeof(CommonUsages).GetField(held[1] + "Button").GetValue(null);
-                    Controller(Enum.Parse<Handedness>(held[0], true)).Set(usage, parts[0] == "hold");
+                    else if (held.Length == 2 && Enum.TryParse<Handedness>(held[0], true, out var side))
+                    {
+                        var button = typeof(CommonUsages).GetField(held[1] + "Button") ?? throw new ArgumentException($"usage: {parts[0]} left|right primary|secondary|menu|grip|trigger");
+                        var usage = (InputFeatureUsage<bool>)button.GetValue(null);
+                        Controller(side).Set(usage, parts[0] == "hold");
+                    }
+                    else if (parts[0] == "hold") Press(Find(rest), ExecuteEvents.pointerDownHandler);
+                    else Press(Find(rest), ExecuteEvents.pointerUpHandler);
                     Player.Frame();
                     break;
                 case "say":
@@ -277,6 +291,7 @@ namespace Host
         /// </summary>
         private static void Remote(string[] args)
         {
+            if (args[0] != "join" && RemotePlayer == null) throw new ArgumentException("No other player in the room: remote join NAME first");
             switch (args[0])
             {
                 case "join":
@@ -327,12 +342,12 @@ namespace Host
             return hands;
         }
 
-        /// <summary>pose HAND X Y Z [YAW]: the hand's controller, and the hand, move to X Y Z in the rig, turned YAW degrees.</summary>
+        /// <summary>pose HAND X Y Z [YAW [PITCH]]: the hand's controller, and the hand, move to X Y Z in the rig, turned YAW degrees and pitched PITCH down.</summary>
         private static void Pose(string[] args)
         {
             var handedness = Enum.Parse<Handedness>(args[0], true);
             var values = args.Skip(1).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-            var pose = new Pose(new Vector3(values[0], values[1], values[2]), Quaternion.Euler(0f, values.Length > 3 ? values[3] : 0f, 0f));
+            var pose = new Pose(new Vector3(values[0], values[1], values[2]), Quaternion.Euler(values.Length > 4 ? values[4] : 0f, values.Length > 3 ? values[3] : 0f, 0f));
             Controller(handedness).Set(CommonUsages.devicePosition, pose.position).Set(CommonUsages.deviceRotation, pose.rotation);
             SetHandPose(handedness, pose);
         }
@@ -400,7 +415,15 @@ namespace Host
             {
                 throw new ArgumentException($"Nothing at '{target.name}' takes a click");
             }
-            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current) { pointerPress = target }, ExecuteEvents.pointerClickHandler);
+            Press(target, ExecuteEvents.pointerDownHandler);
+            Press(target, ExecuteEvents.pointerUpHandler);
+            Press(target, ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>Sends the pointer's event (down, up or click) to the handler of the element at target or above it.</summary>
+        private static void Press<T>(GameObject target, ExecuteEvents.EventFunction<T> function) where T : IEventSystemHandler
+        {
+            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current) { pointerPress = target }, function);
         }
 
         private static void Type(GameObject target, string text)
@@ -411,20 +434,22 @@ namespace Host
         }
 
         /// <summary>
-        /// Invokes Component.Method with the arguments converted to its parameter types, as an
-        /// inspector button would; a returned task runs to its end.
+        /// Invokes Component.Method at PATH (in double quotes if it has a space) with the arguments
+        /// converted to its parameter types, as an inspector button would; a returned task runs to its end.
         /// </summary>
         private void Call(string rest)
         {
-            var parts = rest.Split(' ');
-            var target = Find(parts[0]);
-            var names = parts[1].Split('.');
+            var quoted = rest.StartsWith("\"");
+            var path = quoted ? rest.Substring(1, rest.IndexOf('"', 1) - 1) : rest.Split(' ')[0];
+            var parts = rest.Substring(path.Length + (quoted ? 2 : 0)).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var target = Find(path);
+            var names = parts[0].Split('.');
             var component = target.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == names[0])
-                ?? throw new ArgumentException($"No {names[0]} at '{parts[0]}'");
-            var args = parts.Skip(2).ToArray();
+                ?? throw new ArgumentException($"No {names[0]} at '{path}'");
+            var args = parts.Skip(1).ToArray();
             var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == args.Length)
-                ?? throw new ArgumentException($"No {parts[1]} taking {args.Length} arguments");
+                ?? throw new ArgumentException($"No {parts[0]} taking {args.Length} arguments");
             var values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
             var result = method.Invoke(component, values);
             if (result is Task task)

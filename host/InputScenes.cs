@@ -1,5 +1,5 @@
-// The room's input objects, as its scene and prefabs hold them: the numeric and letter keypads, two
-// input fields that ask for them, dictation and the speaker, and the AI assistant's panel.
+// The room's input objects, as its scene and prefabs hold them: the numeric and letter keypads, an
+// input field that asks for the letter keypad, dictation and the speaker, and the AI assistant's panel.
 using Meta.WitAi.Dictation;
 using Meta.WitAi.TTS.Utilities;
 using Talneto.BaselineZHead.Systems.InputSystems.Numerical;
@@ -32,7 +32,6 @@ namespace Host
 
             var fields = new GameObject("InputFields", typeof(RectTransform));
             fields.transform.position = new Vector3(0f, 1.2f, 0.8f);
-            ModelingField(Widget<TMP_InputField>(fields, "Depth"));
             var name = Widget<TMP_InputField>(fields, "Name");
             var requester = name.gameObject.AddComponent<LetterInputPanelRequester>();
             Set(requester, "m_inputfield", name);

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using Assets.Talneto.BaselineZ.Platform.Unity.ARRooms.Avatar;
 using Photon.Pun;
@@ -179,8 +180,7 @@ namespace Program.Tests
             var settings = App.Get<IDeviceSettingsService>().Settings;
             try
             {
-                App.Run("move 0 1.6 0");
-                Camera.main.transform.localEulerAngles = new Vector3(30f, 0f, 0f);
+                App.Run("move 0 1.6 0 0 30");
                 settings.ColocationActive.Value = true;
                 Assert.NotNull(App.Until(Pages + "NotFound/Message"));
                 App.Run("click " + Pages + "NotFound/Host", "frames 1");
@@ -194,10 +194,11 @@ namespace Program.Tests
                 Assert.NotNull(App.Until(Pages + "Found/Finish"));
                 Assert.Equal(marker, GameObject.Find("ColocationMarker").transform.position);
 
-                var saved = settings.SavedSpatialAnchorID.Value;
-                App.SignIn();
-                Player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<OVRSpatialAnchor>().Any(a => a.Uuid == saved), 5f);
-                Assert.Equal(marker, UnityEngine.Object.FindObjectsOfType<OVRSpatialAnchor>().First(a => a.Uuid == saved).transform.position);
+                // The next start: the host as a new process on this device.
+                var next = Process.Start(new ProcessStartInfo("dotnet", typeof(Host.Program).Assembly.Location) { RedirectStandardInput = true, RedirectStandardOutput = true });
+                next.StandardInput.Write("frames 10\nclick SignIn/Accounts/List/Ada Berg\nwait 2\ntype SignIn/Pincode/Input 123456\nwait 6\ncall ColocationAnchor Transform.get_position\nquit\n");
+                next.StandardInput.Close();
+                Assert.Contains($"> call ColocationAnchor Transform.get_position\n{marker}\n", next.StandardOutput.ReadToEnd());
             }
             finally
             {

@@ -19,8 +19,19 @@ namespace Program.Tests
     {
         private const string Numeric = "click NumericKeypad/Panel/";
         private const string Boxes = "AIAssistant/Boxes";
+        private const string Radius = "ModelingPanel/Content/GeoTargets/Circular/Radius";
 
-        private static string Field(string name) => GameObject.Find("InputFields/" + name).GetComponent<TMP_InputField>().text;
+        private static string Field(string path) => GameObject.Find(path).GetComponent<TMP_InputField>().text;
+
+        /// <summary>Signs in, opens North Field and, behind the licence check, the modelling panel at a circular geo target's sizes.</summary>
+        private static void OpenCircularTarget()
+        {
+            App.SignIn();
+            App.Run("open North Field", "gesture right PalmUp on", "wait 1", "call HandMenu/Panel/Right/Modeling ModelingToolsButton.OnToggleClick");
+            App.Until("ModelingPanel/Content/Tabs");
+            App.Run("click ModelingPanel/Content/Tabs/GeoTargets", "click ModelingPanel/Content/GeoTargets/Shape",
+                "click ModelingPanel/Content/GeoTargets/Shape/Dropdown List/Item 2: Circular");
+        }
 
         private static string[] BoxTexts() => GameObject.Find(Boxes).GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToArray();
 
@@ -30,31 +41,28 @@ namespace Program.Tests
         public void NumericKeypad_OpensBesideAModelingField_TypesANegativeDecimal_AndDoneHandsItBack()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            App.SignIn();
-            var field = GameObject.Find("InputFields/Depth").GetComponent<ModelingInputField>();
-            bool ended = false;
-            field.Initialize(0f, "Depth", () => ended = true);
+            OpenCircularTarget();
+            var field = GameObject.Find(Radius).GetComponent<ModelingInputField>();
 
-            App.Run("click InputFields/Depth");
+            App.Run("click " + Radius);
             Assert.Equal(field.transform.position + Vector3.right * 0.3f, GameObject.Find("NumericKeypad").transform.position);
-            Assert.Equal(string.Empty, Field("Depth"));
+            Assert.Equal(string.Empty, Field(Radius));
             App.Run(Numeric + "Minus", Numeric + "1", Numeric + "2", Numeric + "Dot", Numeric + "5", Numeric + "Dot");
-            Assert.Equal("-12.5", Field("Depth"));
+            Assert.Equal("-12.5", Field(Radius));
 
             App.Run(Numeric + "Done");
             Assert.Equal(-12.5f, field.GetSIValue());
-            Assert.True(ended);
             Assert.Null(GameObject.Find("NumericKeypad/Panel"));
         }
 
         [Fact]
         public void NumericKeypad_MinusTogglesTheLeadingSign_BackspaceRemovesTheLastCharacter()
         {
-            App.SignIn();
-            App.Run("click InputFields/Depth", Numeric + "Backspace", Numeric + "4", Numeric + "Minus");
-            Assert.Equal("-4", Field("Depth"));
+            OpenCircularTarget();
+            App.Run("click " + Radius, Numeric + "Backspace", Numeric + "4", Numeric + "Minus");
+            Assert.Equal("-4", Field(Radius));
             App.Run(Numeric + "Minus", Numeric + "7", Numeric + "Backspace");
-            Assert.Equal("4", Field("Depth"));
+            Assert.Equal("4", Field(Radius));
         }
 
         [Fact]
@@ -65,8 +73,17 @@ namespace Program.Tests
             Assert.Equal(GameObject.Find("InputFields/Name").transform.position + Vector3.down * 0.3f, GameObject.Find("LetterKeypad").transform.position);
             App.Run("click LetterKeypad/Panel/N", "click LetterKeypad/Panel/F", "click LetterKeypad/Panel/Space", "click LetterKeypad/Panel/X",
                 "click LetterKeypad/Panel/Backspace", "click LetterKeypad/Panel/B", "click LetterKeypad/Panel/Done");
-            Assert.Equal("NF B", Field("Name"));
+            Assert.Equal("NF B", Field("InputFields/Name"));
             Assert.Null(GameObject.Find("LetterKeypad/Panel"));
+        }
+
+        [Fact]
+        public void LetterKeypad_OpensAgain_WhenItsFieldIsClickedAfterDone()
+        {
+            App.SignIn();
+            App.Run("click InputFields/Name", "click LetterKeypad/Panel/N", "click LetterKeypad/Panel/Done",
+                "click InputFields/Name", "click LetterKeypad/Panel/B", "click LetterKeypad/Panel/Done");
+            Assert.Equal("B", Field("InputFields/Name"));
         }
 
         /// <summary>A name field whose requester asks for the keypad only on Igloo, in the room of the app type.</summary>
@@ -161,11 +178,12 @@ namespace Program.Tests
         {
             App.SignIn();
             var types = GameObject.Find("AIAssistant/Type").GetComponent<TMP_Dropdown>();
-            App.Run("open West Ridge", "wait 1", "click AIAssistant/Record", "say hello", "frames 3");
+            App.Run("open West Ridge", "wait 1", "call AIAssistant/Type TMP_Dropdown.set_value 1", "click AIAssistant/Record", "say hello", "frames 3");
             Assert.Equal(new[] { "Default", "Assistant" }, types.options.Select(o => o.text));
 
             App.Run("open North Field", "wait 1");
             Assert.Equal(new[] { "Default" }, types.options.Select(o => o.text));
+            Assert.Equal("Default", types.captionText.text);
             Assert.Empty(BoxTexts());
         }
     }

@@ -94,6 +94,14 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Clear_HeldDown_DeletesEveryStep()
+        {
+            App.SignIn();
+            EditWestRidge($"click {Creator}Steps/Content/AddStep", "wait 0.5", $"hold {Creator}Clear", "wait 1.6", $"release {Creator}Clear");
+            Assert.Empty(Presentation.RoomStates);
+        }
+
+        [Fact]
         public void Overview_ListsTheSteps_AStepButtonRestoresItsRoomState_AndCompletedStepsAreMarked()
         {
             OpenCoastalSurvey();

@@ -1,9 +1,12 @@
 // Stand-in for Meta's spatial anchors (Meta XR Core SDK): an anchor is a pose the headset keeps, saved
-// on the device by its id or shared with a group; both are kept while this process runs.
+// on the device by its id (in a file under Application.persistentDataPath, kept after the process
+// ends) or shared with a group (kept while this process runs).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>The answer of an operation: whether it succeeded, and its value.</summary>
@@ -25,22 +28,32 @@ public readonly struct OVRResult<TValue>
 /// <summary>An anchor in the room: its object's pose is the anchor's.</summary>
 public class OVRSpatialAnchor : MonoBehaviour
 {
-    private static readonly Dictionary<Guid, UnboundAnchor> s_saved = new Dictionary<Guid, UnboundAnchor>();
     private static readonly Dictionary<Guid, List<UnboundAnchor>> s_shared = new Dictionary<Guid, List<UnboundAnchor>>();
 
     public Guid Uuid { get; private set; } = Guid.NewGuid();
 
+    private static string SavedPath => Path.Combine(Application.persistentDataPath, "SpatialAnchors.json");
+
+    /// <summary>The anchors saved on this device: each id's position and rotation.</summary>
+    private static Dictionary<Guid, float[]> Saved()
+        => File.Exists(SavedPath) ? JsonConvert.DeserializeObject<Dictionary<Guid, float[]>>(File.ReadAllText(SavedPath)) : new Dictionary<Guid, float[]>();
+
     /// <summary>Keeps the anchor on this device, where LoadUnboundAnchorsAsync finds it by its id.</summary>
     public Task<OVRResult<Guid>> SaveAnchorAsync()
     {
-        s_saved[Uuid] = new UnboundAnchor(Uuid, transform.position, transform.rotation);
+        var saved = Saved();
+        var (p, r) = (transform.position, transform.rotation);
+        saved[Uuid] = new[] { p.x, p.y, p.z, r.x, r.y, r.z, r.w };
+        File.WriteAllText(SavedPath, JsonConvert.SerializeObject(saved));
         return Task.FromResult(new OVRResult<Guid>(true, Uuid));
     }
 
     /// <summary>The anchors of these ids saved on this device.</summary>
     public static Task<OVRResult<List<UnboundAnchor>>> LoadUnboundAnchorsAsync(IEnumerable<Guid> uuids, List<UnboundAnchor> unboundAnchors)
     {
-        unboundAnchors.AddRange(uuids.Where(s_saved.ContainsKey).Select(id => s_saved[id]));
+        var saved = Saved();
+        unboundAnchors.AddRange(uuids.Where(saved.ContainsKey).Select(id => new UnboundAnchor(id, new Vector3(saved[id][0], saved[id][1], saved[id][2]),
+            new Quaternion(saved[id][3], saved[id][4], saved[id][5], saved[id][6]))));
         return Task.FromResult(new OVRResult<List<UnboundAnchor>>(true, unboundAnchors));
     }
 

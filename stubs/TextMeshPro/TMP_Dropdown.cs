@@ -90,7 +90,7 @@ namespace TMPro
         public void RefreshShownValue()
         {
             if (m_CaptionText == null) return;
-            m_CaptionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? string.Empty : string.Empty;
+            m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text ?? string.Empty : string.Empty;
         }
 
         public virtual void OnPointerClick(PointerEventData eventData) => Show();

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI (Unity engine UI): graphics hold what they show; Button, Toggle and
-// Slider raise their events when the host clicks or sets them; layout rebuilds have nothing to lay out.
+// Slider raise their events when the host clicks or sets them; a press selects an interactable
+// element; layout rebuilds have nothing to lay out.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,7 +62,13 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerEnter(PointerEventData eventData) { }
         public virtual void OnPointerExit(PointerEventData eventData) { }
-        public virtual void OnPointerDown(PointerEventData eventData) { }
+
+        /// <summary>A press on an interactable element selects it, deselecting the one selected before.</summary>
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (IsInteractable()) Select();
+        }
+
         public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 
