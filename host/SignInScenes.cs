@@ -90,9 +90,14 @@ namespace Host
             Set(list, "m_avatarSelectionScreen", screen);
             Set(list, "m_serverNameText", Widget<TextMeshProUGUI>(accounts, "ServerName"));
             Set(list, "m_accountButtonsParent", Node(accounts, "List").transform);
+            Set(list, "m_serverSelectionDropdown", servers);
             var template = Widget<Button>(s_placeholders, "Account");
             Widget<TextMeshProUGUI>(template.gameObject, "Name");
             Set(list, "m_accountButtonTemplate", template);
+            foreach (var page in new[] { addServer, webView, deviceCode })
+            {
+                Widget<Button>(page, "Back").onClick.AddListener(stack.PopMenuPage);
+            }
         }
 
         /// <summary>

@@ -42,6 +42,14 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ItemsMenu_ClosesWhenItsProjectCloses()
+        {
+            Select("DB-1");
+            App.Run("open North Field", "wait 0.5");
+            Assert.False(Shown("UIAura/Menus/GeoModelItemMenu(Clone)"));
+        }
+
+        [Fact]
         public void VisibilityAndTransparency_ChangeTheViewModel_AndTheObjectFollows()
         {
             Select("DB-1");

@@ -80,6 +80,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void CoreTable_IsClearedAndTurnedOff_WhenTheProjectCloses()
+        {
+            Room($"click {Right}CoreTable/Content", "wait 0.5", $"click {Right}Exit/Content", "open Coastal Survey", "wait 1");
+            Assert.Equal(0, GameObject.Find("Tools").transform.childCount);
+            Assert.NotNull(GameObject.Find(Right + "CoreTable/Content"));
+            Assert.Null(GameObject.Find(Right + "CoreTable/Content/On"));
+        }
+
+        [Fact]
         public void Probe_ShowsTheDepthUnderThePointer_PinsAfterAHold_AndUnpinsWhenTheProjectCloses()
         {
             Room($"click {Right}Probe/Content", $"point right {Project}Core 3", "wait 0.5");

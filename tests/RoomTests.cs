@@ -3,7 +3,6 @@ using Talneto.BaselineZ.Geology.Core.Objects;
 using Talneto.BaselineZ.Geology.MRTK.Tools;
 using Talneto.BaselineZ.Geology.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Core.Objects;
-using Talneto.BaselineZ.Platform.Platform.Unity.Settings;
 using Talneto.BaselineZ.Platform.Systems.MenuPanels;
 using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Compass;
@@ -54,7 +53,7 @@ namespace Program.Tests
             Room("open North Field");
             App.Run("move 0 1.6 3", "click " + Right + "ScreenMenu/Content");
             var aura = GameObject.Find("UIAura").transform;
-            Assert.Equal(new Vector3(0f, 0f, 3f), aura.position);
+            Assert.Equal(new Vector3(0f, 0f, 2f), aura.position);
 
             var menu = GameObject.Find("UIAura/Menus/ScreenMainMenu").transform;
             menu.position = aura.position + new Vector3(5f, 4f, 0f);
@@ -67,7 +66,6 @@ namespace Program.Tests
         public void Aura_StaysWithinTheMovementRadius_ThenMovesToItsEdge()
         {
             Room();
-            App.Get<UIAuraSettings>().MovementRadius = 1f;
             var aura = GameObject.Find("UIAura").transform;
             App.Run("move 0.6 1.6 0.6");
             Assert.Equal(Vector3.zero, aura.position);

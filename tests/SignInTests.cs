@@ -86,6 +86,53 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Pincode_ShownAgainAfterCancel_CountsAWrongPincodeOnce()
+        {
+            TestCloud.AddAccount(TestCloud.Url, "123456");
+            App.Start();
+            App.Run("frames 5", "click SignIn/Accounts/List/Ada Berg");
+            App.Until("SignIn/Pincode");
+            App.Run("click SignIn/Pincode/Cancel", "click SignIn/Accounts/List/Ada Berg");
+            App.Until("SignIn/Pincode");
+            App.Run("type SignIn/Pincode/Input 000000", "wait 0.5");
+            Assert.Equal(1, App.Get<ISignInService>().GetDistinctDeviceSignInHistory(TestCloud.Url, 5).Single().FailedPincodeAttempts);
+        }
+
+        [Fact]
+        public void AccountList_ListsTheServersAccountsAgain_AfterCancelOnThePincodePage()
+        {
+            TestCloud.AddAccount(TestCloud.Url, "123456");
+            App.Start();
+            App.Run("frames 5", "click SignIn/Accounts/List/Ada Berg");
+            App.Until("SignIn/Pincode");
+            App.Run("click SignIn/Pincode/Cancel");
+            Assert.NotNull(GameObject.Find("SignIn/Accounts/List/Ada Berg"));
+        }
+
+        [Fact]
+        public void Pincode_OfOtherThanSixDigits_IsNotTaken_AndTheRequestShowsAgain()
+        {
+            TestCloud.NewDevice(TestCloud.Url);
+            App.Start();
+            App.Run("frames 5", "click SignIn/Accounts/AddAccount");
+            App.Until("SignIn/Pincode/Input");
+            App.Run("type SignIn/Pincode/Input", "wait 2");
+            Assert.Equal("Please choose a 6-digit pincode", TestCloud.Text("SignIn/Pincode/Message"));
+            Assert.Empty(App.Get<ISignInService>().GetDistinctDeviceSignInHistory(TestCloud.Url, 5));
+        }
+
+        [Fact]
+        public void Back_OnTheWebViewPage_ReturnsToTheAccounts()
+        {
+            TestCloud.NewDevice(TestCloud.Url);
+            App.Start();
+            App.Run("frames 5", "click SignIn/Accounts/AddAccount");
+            App.Until("SignIn/Pincode/Cancel");
+            App.Run("click SignIn/Pincode/Cancel", "click SignIn/WebView/Back");
+            Assert.NotNull(GameObject.Find("SignIn/Accounts/AddAccount"));
+        }
+
+        [Fact]
         public void Pincode_OfASessionTheServerNoLongerKnows_IsRefused_AndTheDeviceForgetsIt()
         {
             var port = TestCloud.FreePort();
@@ -152,6 +199,18 @@ namespace Program.Tests
             Assert.NotNull(App.Until("SignIn/Pincode"));
             Assert.False(App.Get<IBaselineZCloudService>().Connected);
             Assert.Equal("Ada Berg", TestCloud.Text("SignIn/Pincode/Account"));
+        }
+
+        [Fact]
+        public void SignOut_WithAProjectOpen_LogsNoException()
+        {
+            TestCloud.AddAccount(TestCloud.Url, "123456");
+            var exceptions = 0;
+            Application.LogCallback count = (text, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
+            Application.logMessageReceived += count;
+            App.Run("open North Field", "call Support SignOutAfterApplicationPause.CloseAndSignOut", "wait 1");
+            Application.logMessageReceived -= count;
+            Assert.Equal(0, exceptions);
         }
 
         [Fact]

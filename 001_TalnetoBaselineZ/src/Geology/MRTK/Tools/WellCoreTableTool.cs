@@ -13,13 +13,15 @@ namespace Talneto.BaselineZ.Geology.MRTK.Tools
     /// The tool that shows the cores of the project in a table: turned on, it lays out a model of
     /// each core in a row, from the shallowest; turned off, it clears the table.
     /// </summary>
-    public class WellCoreTableTool : ToolBase
+    public class WellCoreTableTool : ToolBase, IProjectCloseHandler
     {
         [SerializeField] private float m_spacing = 0.15f;
 
         private IToolService m_toolService;
         private IProjectService m_projectService;
         private WellCoreItemFactory m_wellCoreItemFactory;
+
+        public int ProjectCloseCallbackIndex => 0;
 
         [Inject]
         private void Construct(IToolService toolService, IProjectService projectService, WellCoreItemFactory wellCoreItemFactory)
@@ -34,6 +36,14 @@ namespace Talneto.BaselineZ.Geology.MRTK.Tools
         {
             base.OnDestroy();
             m_toolService.ToolChanged -= OnToolChanged;
+        }
+
+        /// <summary>
+        /// A closing project's table is cleared and the tool turned off.
+        /// </summary>
+        public void OnProjectClose()
+        {
+            m_toolService.ToggleTool<WellCoreTableTool>(false);
         }
 
         private void OnToolChanged(object sender, ToolEventArgs e)

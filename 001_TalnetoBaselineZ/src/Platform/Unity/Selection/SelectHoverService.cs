@@ -1,5 +1,6 @@
 using System;
 using Talneto.BaselineZ.Platform.Systems.ContextMenus;
+using Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces;
 
 namespace Talneto.BaselineZ.Platform.Unity.Selection
 {
@@ -14,9 +15,13 @@ namespace Talneto.BaselineZ.Platform.Unity.Selection
         private readonly IContextMenuRequestService m_contextMenuRequestService;
         private ContextMenuBase m_contextMenu;
 
-        public SelectHoverService(IContextMenuRequestService contextMenuRequestService)
+        /// <summary>
+        /// The selection, and its menu, go when a project starts closing.
+        /// </summary>
+        public SelectHoverService(IContextMenuRequestService contextMenuRequestService, IProjectOpenAndCloseService projectOpenAndCloseService)
         {
             m_contextMenuRequestService = contextMenuRequestService;
+            projectOpenAndCloseService.OnStartProjectClosing += () => SetSelection(null);
         }
 
         public event Action<Selectable> OnSelected;

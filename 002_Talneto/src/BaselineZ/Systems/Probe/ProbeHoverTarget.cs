@@ -25,16 +25,23 @@ namespace Talneto.BaselineZ.Systems.Probe
         /// </summary>
         public event Action HoverTargetUpdated;
 
+        private IUnitSystemService m_unitSystemService;
+
         private static T Service<T>() => ServiceContainer.Instance.GetService<T>();
 
         private void OnEnable()
         {
-            Service<IUnitSystemService>().UnitSystemChanged += OnUnitSystemChanged;
+            m_unitSystemService = Service<IUnitSystemService>();
+            m_unitSystemService.UnitSystemChanged += OnUnitSystemChanged;
         }
 
+        /// <summary>
+        /// Unsubscribes from the instance subscribed to: at a sign-out the services are reset
+        /// before this object goes.
+        /// </summary>
         private void OnDisable()
         {
-            Service<IUnitSystemService>().UnitSystemChanged -= OnUnitSystemChanged;
+            m_unitSystemService.UnitSystemChanged -= OnUnitSystemChanged;
         }
 
         private void OnUnitSystemChanged(object sender, UnitSystemEventArgs e)

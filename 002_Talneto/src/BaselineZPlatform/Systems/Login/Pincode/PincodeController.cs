@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Assets.Talneto.BaselineZ.Platform.Unity.Services.Models;
 using Assets.Talneto.BaselineZPlatform.Platform.Unity.Settings;
 using Talneto.BaselineZPlatform.Platform.Unity.UIControl.Menus;
@@ -19,6 +20,7 @@ namespace Talneto.BaselineZPlatform.Systems.Login.Pincode
         [SerializeField] private TMP_Text m_messageText;
         [SerializeField] private Button m_cancelButton;
         [SerializeField] private MenuStackController m_menuStackController;
+        [SerializeField] private string m_sixDigitsText = "Please choose a 6-digit pincode";
 
         public event Action<string> OnPincodeTyped;
 
@@ -28,6 +30,16 @@ namespace Talneto.BaselineZPlatform.Systems.Login.Pincode
         {
             m_pincodeField.onSubmit.AddListener(OnSubmit);
             m_cancelButton.onClick.AddListener(OnCancel);
+        }
+
+        /// <summary>
+        /// The page lets go of its handlers once it hides, so a page shown again answers one PIN
+        /// once.
+        /// </summary>
+        private void OnDisable()
+        {
+            OnPincodeTyped = null;
+            OnPincodeCancelled = null;
         }
 
         public void ShowAccountInfo(SignInRecord signInRecord)
@@ -50,6 +62,12 @@ namespace Talneto.BaselineZPlatform.Systems.Login.Pincode
         private void OnSubmit(string pincode)
         {
             m_pincodeField.text = string.Empty;
+            if (!Regex.IsMatch(pincode, "^[0-9]{6}$"))
+            {
+                ShowText(m_sixDigitsText);
+                return;
+            }
+
             OnPincodeTyped?.Invoke(pincode);
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Talneto.BaselineZ.Platform.Unity.Services.Models;
 using Talneto.BaselineZPlatform.Platform.Unity.Services.Interfaces;
+using Talneto.BaselineZPlatform.Systems.ServerSelection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,6 +20,7 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
         [SerializeField] private Button m_accountButtonTemplate;
         [SerializeField] private Transform m_accountButtonsParent;
         [SerializeField] private TMP_Text m_serverNameText;
+        [SerializeField] private ServerSelectionDropdown m_serverSelectionDropdown;
 
         private readonly List<Button> m_buttons = new List<Button>();
         private IStartUpService m_startUpService;
@@ -32,6 +34,18 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
         private void Awake()
         {
             m_avatarSelectionScreen.OnValidAccountsChanged += ShowAccounts;
+        }
+
+        /// <summary>
+        /// The page lists the chosen server's accounts whenever it shows: choosing the server
+        /// again fills the list.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (m_serverSelectionDropdown.SelectedServer != null)
+            {
+                m_serverSelectionDropdown.SelectedServer = m_serverSelectionDropdown.SelectedServer;
+            }
         }
 
         private void Start()
