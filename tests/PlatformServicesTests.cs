@@ -30,6 +30,7 @@ namespace Program.Tests
             System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             var units = new UnitSystemService(UnityThreadHelperService.Instance);
             Assert.Equal("2.0 m", units.ToDisplayString(2f, "Depth"));
+            App.Frames(1); // the starting system's change, queued when this is not the player's thread
 
             var changes = new List<string>();
             units.UnitSystemChanged += (_, e) => changes.Add(e.UnitSystemName);
