@@ -208,7 +208,9 @@ namespace Program.Tests
             var exceptions = 0;
             Application.LogCallback count = (text, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
             Application.logMessageReceived += count;
-            App.Run("open North Field", "call Support SignOutAfterApplicationPause.CloseAndSignOut", "wait 1");
+            App.Run("open North Field", "call Support SignOutAfterApplicationPause.CloseAndSignOut");
+            Assert.NotNull(App.Until("SignIn/Accounts/List/Ada Berg"));
+            App.Run("wait 1");
             Application.logMessageReceived -= count;
             Assert.Equal(0, exceptions);
         }
