@@ -80,9 +80,8 @@ namespace Program.Tests
             App.Run("type SignIn/Pincode/Input 000000", "wait 0.5", "type SignIn/Pincode/Input 000000", "wait 0.5", "type SignIn/Pincode/Input 000000", "wait 0.5");
             Assert.Equal("Too many wrong pincodes: sign in with the account again", TestCloud.Text("SignIn/Pincode/Message"));
 
-            App.Run("wait 1.5");
+            Assert.NotNull(App.Until("SignIn/Accounts"));
             Assert.Empty(App.Get<ISignInService>().GetDistinctDeviceSignInHistory(TestCloud.Url, 5));
-            Assert.NotNull(GameObject.Find("SignIn/Accounts"));
         }
 
         [Fact]

@@ -35,7 +35,7 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>Holds the top-level tweens and steps them from a hidden object's Update.</summary>
+    /// <summary>Holds the top-level tweens and steps them from a hidden object's Update; a tween may be made or killed on any thread.</summary>
     internal static class TweenManager
     {
         private static readonly List<Tween> s_tweens = new List<Tween>();
@@ -43,16 +43,22 @@ namespace DG.Tweening
 
         internal static void Add(Tween t)
         {
-            s_tweens.Add(t);
+            lock (s_tweens) s_tweens.Add(t);
             if (s_runner != null) return;
             s_runner = new GameObject("[DOTween]");
             s_runner.AddComponent<DOTweenComponent>();
             UnityEngine.Object.DontDestroyOnLoad(s_runner);
         }
 
-        internal static void Remove(Tween t) => s_tweens.Remove(t);
+        internal static void Remove(Tween t)
+        {
+            lock (s_tweens) s_tweens.Remove(t);
+        }
 
-        internal static IEnumerable<Tween> Running() => s_tweens.Where(t => t.IsActive() && t.m_sequence == null).ToList();
+        internal static IEnumerable<Tween> Running()
+        {
+            lock (s_tweens) return s_tweens.Where(t => t.IsActive() && t.m_sequence == null).ToList();
+        }
 
         internal static void Update(float deltaTime)
         {

@@ -259,7 +259,7 @@ namespace UnityEngine.StandIn
             foreach (var d in due) DestroyNow(d.target);
 
             var rest = 1.0 / FrameRate - (RealTime - frameStart);
-            if (rest > 0) Thread.Sleep(TimeSpan.FromSeconds(rest));
+            if (rest > 0) Thread.Sleep((int)Math.Ceiling(rest * 1000));
             Context.RunPending();
         }
 
