@@ -59,7 +59,7 @@ namespace Program.Tests
             PhotonNetwork.NetworkingClient.SimulateConnectionLoss(true);
             App.Frames(2);
             Assert.Null(Own());
-            Player.RunUntil(() => Own() != null, 20f);
+            Player.RunUntil(() => Own() != null, 6f);
             Assert.Equal(room, PhotonNetwork.CurrentRoom.Name);
         }
 
@@ -77,9 +77,12 @@ namespace Program.Tests
             var view = synced.GetComponent<PhotonView>().ViewID;
             Assert.Equal(new Vector3(1f, 2f, 3f), remote.State(view)[0]);
 
+            // Two values within 200 ms: one RPC, with the last.
+            synced.GetComponent<PhotonViewRPCManager>().SendValueRPC("Opacity", 0.25f, true);
             synced.GetComponent<PhotonViewRPCManager>().SendValueRPC("Opacity", 0.5f, true);
             Player.RunUntil(() => remote.Rpcs.Any(r => r.viewId == view), 2f);
-            Assert.Equal(new object[] { "Opacity", 0.5f }, remote.Rpcs.Last().args);
+            App.Run("wait 0.5");
+            Assert.Equal(new object[] { "Opacity", 0.5f }, remote.Rpcs.Single(r => r.viewId == view).args);
         }
 
         [Fact]

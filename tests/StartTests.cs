@@ -129,10 +129,17 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void PhotonConnection_JoinsTheLobby()
+        public void PhotonConnection_JoinsTheLobby_AndALostConnectFailsForEveryCaller()
         {
             App.Start();
-            Assert.True(App.Wait(App.Get<IPhotonConnectionService>().EnsureConnectedToLobby()));
+            var photon = App.Get<IPhotonConnectionService>();
+            var first = photon.EnsureConnectedToLobby();
+            var second = photon.EnsureConnectedToLobby();
+            PhotonNetwork.NetworkingClient.SimulateConnectionLoss(true);
+            Assert.False(App.Wait(first));
+            Assert.False(App.Wait(second));
+
+            Assert.True(App.Wait(photon.EnsureConnectedToLobby()));
             Assert.True(PhotonNetwork.InLobby);
         }
 

@@ -33,7 +33,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Networking
             unchecked
             {
                 int hash = 17;
-                hash = hash * 23 + userID.GetHashCode();
+                hash = hash * 23 + (userID?.GetHashCode() ?? 0);
                 hash = hash * 23 + location.GetHashCode();
                 return hash;
             }
@@ -46,7 +46,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Networking
         
         public bool Equals(SpectatorModeLocation other)
         {
-            return userID.Equals(other.userID) && location.Equals(other.location);
+            return string.Equals(userID, other.userID) && location.Equals(other.location);
         }
         
         public static byte[] serialize(object spectatorModeLocation)

@@ -93,7 +93,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         private bool FinishAttempt(PhotonConnectionAttempt attempt, bool success)
         {
-            attempt.Finish(true);
+            attempt.Finish(success);
             OnConnectionChange?.Invoke(attempt);
             return true;
         }
@@ -143,7 +143,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             attempt = SetNewActiveAttempt(new PhotonConnectionAttempt(AttemptType.Connect, DescriptiveConnectionState.AttemptRoomConnection));
 
             var success = await JoinOrCreateRoom(attempt, roomName, roomOptions, lobby, users);
-            var state = success ? DescriptiveConnectionState.RoomJoined : DescriptiveConnectionState.RoomCreated;
+            var state = success ? DescriptiveConnectionState.RoomJoined : DescriptiveConnectionState.Fail;
             SetAttemptState(attempt, state);
             FinishAttempt(attempt, success);
 
@@ -190,7 +190,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             });
 
             var connect = await DoReconnect(attempt);
-            SetAttemptState(attempt, DescriptiveConnectionState.RoomJoined);
+            SetAttemptState(attempt, connect ? DescriptiveConnectionState.RoomJoined : DescriptiveConnectionState.Fail);
             FinishAttempt(attempt, connect);
             return connect;
         }
@@ -612,6 +612,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 if (!loggedIn.succeed && !SetAttemptState(attempt, DescriptiveConnectionState.Fail, loggedIn.error))
                 {
                     return false;
+                }
+
+                if (loggedIn.succeed)
+                {
+                    break;
                 }
 
                 if (!SetAttemptState(attempt, DescriptiveConnectionState.ReconnectingServices, timeOut: m_networkSettings.JoinRoomTimeout))

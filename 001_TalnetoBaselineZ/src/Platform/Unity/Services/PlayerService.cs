@@ -150,8 +150,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             {
                 //Wait until Space3D exists before parenting another user's player to it
                 await UnityThreadHelperService.WaitUntil(IsInitialized, UpdatesPerSecond: 20, TimeoutSeconds: 30);
-                // If the wait times out, Space3D can still be null here.
-                player.transform.SetParent(m_projectService.Space3D.transform, false);
+                // If the wait times out, Space3D can still be null here; the player then stays at
+                // the scene root.
+                player.transform.SetParent(IsInitialized() ? m_projectService.Space3D.transform : null, false);
             }
 
 
@@ -274,9 +275,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         public async Task<AvatarModel> UpdatePlayerAvatarData()
         {
-            // Awaiting a null task throws, so a missing cloud service or account throws here
-            // instead of returning null.
-            var avatarData = await m_cloudService?.Account?.GetAvatar();
+            // A missing cloud service or account gives no avatar (null) rather than a null task.
+            var avatarData = await (m_cloudService?.Account?.GetAvatar() ?? Task.FromResult<AvatarModel>(null));
 
             if (avatarData != null)
             {

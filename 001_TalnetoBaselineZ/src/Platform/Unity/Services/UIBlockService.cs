@@ -135,10 +135,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         private void OnRemotePlayerLeft(PlayerModel remotePlayer)
         {
-            // Releases every lock held by the departed actor. ApplyBlockForThisUser defers the
-            // removal to the main thread, which keeps this enumeration from failing when called on
-            // the main thread.
-            foreach (var block in m_blockedUI.Where((x) => { return x.Value.ActorNumber == remotePlayer.ActorNumber; }))
+            // Releases every lock held by the departed actor. The locks are copied first, since on
+            // the main thread ApplyBlockForThisUser removes them at once.
+            foreach (var block in m_blockedUI.Where((x) => { return x.Value.ActorNumber == remotePlayer.ActorNumber; }).ToList())
             {
                 block.Value.Interactable = true;
                 ApplyBlockForThisUser(block.Value);
@@ -154,11 +153,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
         public void OnProjectClose()
         {
-            // Interactable is set to false on locks that already exist, so the state check in
-            // ApplyBlockForThisUser skips them and no event is raised.
-            foreach (var block in m_blockedUI)
+            // Releases every lock, so none is left for the next project. The locks are copied
+            // first, since on the main thread ApplyBlockForThisUser removes them at once.
+            foreach (var block in m_blockedUI.ToList())
             {
-                block.Value.Interactable = false;
+                block.Value.Interactable = true;
                 ApplyBlockForThisUser(block.Value);
             }
         }

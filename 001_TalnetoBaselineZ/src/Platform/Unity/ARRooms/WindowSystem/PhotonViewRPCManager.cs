@@ -29,6 +29,9 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
         /// <summary> this dictionary contains the methods that are currently in a busy state. </summary>
         private Dictionary<string, bool> m_busyRPCs = new Dictionary<string, bool>();
 
+        /// <summary> this dictionary contains the last value given for each method, which its pending RPC sends. </summary>
+        private Dictionary<string, object> m_rpcValues = new Dictionary<string, object>();
+
         public void Awake()
         {
             m_photonView = GetComponent<PhotonView>();
@@ -56,13 +59,10 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
         /// <param name="value">the value that will be set in the seleced method.</param>
         public async void SendValueRPC(string methodName, object value, bool serialize)
         {
-            if (m_busyRPCs.ContainsKey(methodName))
-            {
-                // The busy flag for the key is reset here, so a call made during a pending delay
-                // starts another send. Both sends carry their own value.
-                m_busyRPCs[methodName] = false;
-            }
-            else
+            // A call made during a pending delay starts no send of its own; the pending send
+            // carries its value, the last one given.
+            m_rpcValues[methodName] = value;
+            if (!m_busyRPCs.ContainsKey(methodName))
             {
                 m_busyRPCs.Add(methodName, false);
             }
@@ -93,7 +93,7 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
                 await Task.Delay(1000 / m_maxRPCsPerSecond);
 
                 var rpcMethodName = serialize ? nameof(SendValue) : nameof(SendValueNonSerialized);
-                m_photonView.RPC(rpcMethodName, RpcTarget.Others, methodName, value);
+                m_photonView.RPC(rpcMethodName, RpcTarget.Others, methodName, m_rpcValues[methodName]);
 
                 m_busyRPCs[methodName] = false;
             }

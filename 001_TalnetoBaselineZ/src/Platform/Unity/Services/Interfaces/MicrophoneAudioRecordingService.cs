@@ -184,9 +184,11 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
             var beginRecordingResult = await m_writer.StartRecording();
 
             // On failure, IsRecording stays false and no recording is active, so another start may
-            // be tried.
+            // be tried; the recorder gets its stored settings back.
             if (beginRecordingResult.Started == false)
             {
+                recorder.InterestGroup = m_storedInterestGroup;
+                recorder.TransmitEnabled = m_storedTransmitEnabled;
                 result.Failed = true;
                 return result;
             }
