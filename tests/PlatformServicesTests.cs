@@ -150,6 +150,15 @@ namespace Program.Tests
 
             App.Get<IResetService>().ResetViewModel(viewModel);
             Assert.True(horizon.ActiveSelf);
+
+            // An information point has no defaults: its reset is skipped, not failed.
+            var point = App.Wait(App.Get<InformationPointService>().SpawnInformationPoint("point-r", "nf-w1", Vector3.up, 0f));
+            var errors = new List<string>();
+            Application.LogCallback onLog = (message, _, type) => { if (type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += onLog;
+            App.Get<IResetService>().ResetViewModel(App.Get<IProjectService>().ProjectViewModel.GetViewModel(point.ItemId));
+            Application.logMessageReceived -= onLog;
+            Assert.Empty(errors);
         }
 
         [Fact]
@@ -213,6 +222,16 @@ namespace Program.Tests
             Assert.Equal((3, 2), (texture.width, texture.height));
             Assert.Equal("texture-test", texture.name);
             Assert.Null(App.Wait(TextureService.LoadTextureAsyncRetry(path + ".missing", 0)));
+        }
+
+        [Fact]
+        public void TextureService_ClearDestroysEveryTexture_AndBytesThatAreNoImageGiveNull()
+        {
+            App.Start();
+            var textures = new[] { TextureService.CreateTexture2D(1, 1), TextureService.CreateTexture2D(1, 1), TextureService.CreateTexture2D(1, 1) };
+            TextureService.Clear();
+            Assert.All(textures, texture => Assert.True(texture == null));
+            Assert.Null(App.Wait(TextureService.AsyncImageLoaderLoad(new byte[] { 1, 2, 3 })));
         }
 
         [Fact]

@@ -123,8 +123,7 @@ namespace Talneto.BaselineZ.Platform.Core.Services
 
         public void RemoveListeners()
         {
-            // Only the GameObjectAdded handler is removed, so OnViewModelAdded keeps firing after
-            // this call.
+            m_projectService.ViewModelAdded -= OnViewModelAdded;
             m_projectService.GameObjectAdded -= OnGameObjectAdded;
 
         }

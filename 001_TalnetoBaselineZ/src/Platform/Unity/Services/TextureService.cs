@@ -59,12 +59,12 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         }
 
         /// <summary>
-        /// Destroy also removes from TempObjects, so entries are destroyed by index while the list
-        /// shrinks; the final Clear drops whatever remains.
+        /// Destroy also removes from TempObjects, so entries are destroyed from the end of the list
+        /// as it shrinks; the final Clear drops whatever remains.
         /// </summary>
         public static void Clear()
         {
-            for (var i = 0; i < TempObjects.Count; i++)
+            for (var i = TempObjects.Count - 1; i >= 0; i--)
             {
                 if (TempObjects[i] != null)
                 {
@@ -234,6 +234,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 try
                 {
                     texture.SetPixels32(colors);
+                    texture.Apply();
                 }
                 catch (Exception e)
                 {
@@ -285,6 +286,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 catch (Exception e)
                 {
                     DebugTools.LogError(e);
+                    result = texture;
                 }
 
                 if (waitForReady)
@@ -295,9 +297,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 return result;
             };
 
-            // Waits frame by frame until the texture has a size. A 0×0 result, which includes the
-            // initial placeholder, keeps this loop running without end.
-            while(result.width == 0 && result.height == 0)
+            // Waits frame by frame until the texture has a size. A failed load gives the texture
+            // passed in, or null, which ends the wait and is returned.
+            while(result != null && result.width == 0 && result.height == 0)
             {
                 await UnityThreadHelperService.Instance.WaitForNextFrame();
             }

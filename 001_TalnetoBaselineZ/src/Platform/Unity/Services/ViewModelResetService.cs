@@ -65,7 +65,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         /// </summary>
         private void ResetViewModel(string id)
         {
-            ((IDefaultable)m_projectService.ProjectViewModel.GetViewModel(id))?.ResetToDefaults();
+            (m_projectService.ProjectViewModel.GetViewModel(id) as IDefaultable)?.ResetToDefaults();
         }
 
         #endregion
