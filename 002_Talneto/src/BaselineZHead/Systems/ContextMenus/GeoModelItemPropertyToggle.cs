@@ -107,6 +107,7 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
 
             m_propertySelectionPanel.SetItems(properties);
             m_propertySelectionPanel.SingleSelectedItem = GetPropertyName(ViewModel.SelectedPropertyName);
+            m_propertySelectionPanel.OnItemClicked -= PropertyClicked;
             m_propertySelectionPanel.OnItemClicked += PropertyClicked;
 
             SetToggle(!NoPropertySelected);
@@ -132,10 +133,11 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
         /// <summary>
         /// A name with a bracket other than "[U]" becomes the base name plus the count of
         /// properties sharing that base, e.g. "Poro[2]" with three "Poro[" entries gives "Poro[3]".
+        /// A null or empty name, no property, is returned as it is.
         /// </summary>
         private string GetPropertyName(string propertyName)
         {
-            if (propertyName.Replace("[U]", string.Empty).Contains('['))
+            if (!string.IsNullOrEmpty(propertyName) && propertyName.Replace("[U]", string.Empty).Contains('['))
             {
                 var newPropertyName = propertyName.Split("[")[0];
                 var duplicates = ViewModel.Properties.Where(x => x.Name.Contains(newPropertyName + "[")).Count();

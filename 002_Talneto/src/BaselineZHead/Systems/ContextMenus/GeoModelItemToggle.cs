@@ -69,9 +69,12 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
                 isButtonSuitable = typeof(T).IsAssignableFrom(viewModel.GetType());
                 if (isButtonSuitable)
                 {
+                    // The previous view model is unsubscribed here, the last one in OnDestroy.
+                    if (ViewModel != null)
+                    {
+                        ViewModel.PropertyChanged -= OnPropertyChanged;
+                    }
                     ViewModel = (T)viewModel;
-                    // Unsubscribed only in OnDestroy, so every suitable target set adds another
-                    // subscription.
                     ViewModel.PropertyChanged += OnPropertyChanged;
                 }
             }

@@ -103,8 +103,12 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
                 return;
             }
 
-            // Log sets are appended and subscribed on each target set, and the list is never
-            // cleared, so a later target adds to earlier entries.
+            // The previous target's log sets are unsubscribed and replaced by this target's.
+            foreach (var logSet in m_availableLogSets)
+            {
+                logSet.PropertyChanged -= OnLogPropertyChanged;
+            }
+            m_availableLogSets.Clear();
             foreach (var log in WellBoreViewModel.Logs)
             {
                 var logSet = (LogSetViewModel)m_projectViewModel.GetViewModel(log.Item.LogSet);
@@ -120,11 +124,13 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
             }
 
             // Assumes the loop ran at least once, which the log count check above guarantees.
+            m_logAdminViewModel.PropertyChanged -= OnLogAdminPropertyChanged;
             m_logAdminViewModel.PropertyChanged += OnLogAdminPropertyChanged;
 
             m_propertySelectionPanel.SetItems(m_availableLogSets.Select(logSet => logSet.Name).ToList());
             // The multi-selection reflects which log sets are visible, not what was clicked.
             m_propertySelectionPanel.MultiSelectedItems = m_activeLogSets.Select(logSet => logSet.Name).ToList();
+            m_propertySelectionPanel.OnItemClicked -= LogClicked;
             m_propertySelectionPanel.OnItemClicked += LogClicked;
 
             SetToggle(m_logAdminViewModel.ActiveSelf);

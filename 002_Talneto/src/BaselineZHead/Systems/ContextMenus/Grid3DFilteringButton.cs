@@ -86,11 +86,18 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
             // Filtering applies only to discrete properties, so grids without one hide the button.
             m_parent.SetActive(m_contextMenu.GridViewModel.Properties.Any(x => x.Property.IsDiscrete));
 
+            // The filtering menu still holds the previous target's view model, which stops updating
+            // this toggle.
+            if (m_filteringMenu.GridViewModel != null)
+            {
+                m_filteringMenu.GridViewModel.PropertyChanged -= OnPropertyChanged;
+            }
+
             m_filteringMenu.SetFilters(m_contextMenu.GridViewModel, m_contextMenu.TargetSelectable.GetComponentInParent<Grid3DViewModelConnection>());
 
             // A null GridFilter counts as inactive.
             SetToggle(m_contextMenu.GridViewModel.GridFilter != null && m_contextMenu.GridViewModel.GridFilter.IsGridFilterActive);
-            // Subscribed on every target set and removed only once in OnDestroy.
+            // Subscribed on every target set; the last one is removed in OnDestroy.
             m_contextMenu.GridViewModel.PropertyChanged += OnPropertyChanged;
         }
 

@@ -89,6 +89,10 @@ public class Grid3DFilteringMenu : MonoBehaviour {
   public void SetFilters(Grid3DViewModel gridViewModel, Grid3DViewModelConnection grid3DViewModelConnection) {
     GridViewModel = gridViewModel;
     Grid3DViewModelConnection = grid3DViewModelConnection;
+    // A new target replaces the items, picks and class list of the previous one.
+    m_propertyList.DestroyChildren();
+    m_propertyButtons.Clear();
+    SetClasses(false, null);
     // Only discrete properties have classes to filter by; continuous ones get no item.
     var properties = GridViewModel.Properties.Where(x => x.Property.IsDiscrete);
     
@@ -181,9 +185,9 @@ public class Grid3DFilteringMenu : MonoBehaviour {
     m_loadingIcon.SetActive(true);
 
     // The current filter sets are kept and only the active flag flips; the toggle has not switched
-    // yet, so its state is negated.
+    // yet, so its state is negated. A view model with no filter yet starts from empty sets.
     m_gridViewModel.GridFilter = new GridFilter() {
-      IsGridFilterActive = !m_enableFilterToggle.IsToggledOn, GridFilters = m_gridViewModel.GridFilter.GridFilters
+      IsGridFilterActive = !m_enableFilterToggle.IsToggledOn, GridFilters = (m_gridViewModel.GridFilter ?? new GridFilter()).GridFilters
     };
     ViewModelPropertyController.SetValue(m_gridViewModel, nameof(Grid3DViewModel.GridFilterString),
       m_gridViewModel.GridFilterString);
@@ -200,8 +204,8 @@ public class Grid3DFilteringMenu : MonoBehaviour {
     };
 
     // An unchanged filter returns before the loading icon is shown, since no slice update would
-    // follow to hide it.
-    if (m_gridViewModel.GridFilter.Equals(newFilter))
+    // follow to hide it. A view model with no filter yet always takes the new one.
+    if (newFilter.Equals(m_gridViewModel.GridFilter))
       return;
 
     m_loadingIcon.SetActive(true);

@@ -81,6 +81,10 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
         {
             if (m_contextMenu.ViewModel is WellBoreViewModel wellBoreViewModel)
             {
+                if (m_connectedViewmodel != null)
+                {
+                    m_connectedViewmodel.PropertyChanged -= OnPropertyChanged;
+                }
                 m_connectedViewmodel = wellBoreViewModel;
                 m_connectedViewmodel.PropertyChanged += OnPropertyChanged;
                 // The slider range spans the first to the last station's measured depth, so the

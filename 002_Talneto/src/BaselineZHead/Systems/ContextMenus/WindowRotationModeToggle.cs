@@ -84,12 +84,12 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
                 if (RotationMode == WindowRotationMode.Horizontal)
                 {
                     Tooltip.Text = SetFreeRotateText;
-                    VerticalIcon.SetActive(true);
+                    FreeRotateIcon.SetActive(true);
                 }
                 else
                 {
-                    Tooltip.Text = SetVerticalText;
-                    FreeRotateIcon.SetActive(true);
+                    Tooltip.Text = SetHorizontalText;
+                    HorizontalIcon.SetActive(true);
                 }
             }
             else
