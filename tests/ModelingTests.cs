@@ -112,6 +112,28 @@ namespace Program.Tests
             Assert.Equal(52.5f, (plane.FirstWellBore.GetNearestStation(plane.Location).Location - plane.Location).magnitude, 0);
         }
 
+        /// <summary>A well picked before the panel was left is not kept: the next plane takes two new picks.</summary>
+        [Fact]
+        public void AntiCollisionPlane_AWellPickedBeforeThePanelWasLeft_IsDropped()
+        {
+            Open("click " + P + "Tabs/AntiCollisionPlane", "click " + P + "AntiCollisionPlane/Create/New", "pick " + Field + "NF-1", Toggle, "wait 1", Toggle, "wait 1",
+                "click " + P + "AntiCollisionPlane/Create/New", "pick " + Field + "NF-2", "wait 1");
+            Assert.Null(Item<AntiCollisionPlane>("Anti-collision plane 1"));
+            Assert.Equal("NF-2", Text("AntiCollisionPlane/WellBore1"));
+        }
+
+        /// <summary>The create tab clicked while a made well still waits for its object ends the wait quietly.</summary>
+        [Fact]
+        public void Wells_CreateTabClickedRightAfterThePick_LogsNoException()
+        {
+            var exceptions = 0;
+            Application.LogCallback count = (text, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
+            Application.logMessageReceived += count;
+            Open(Well[0], Well[1], "click " + P + "Wells/CreateTab", "wait 2");
+            Application.logMessageReceived -= count;
+            Assert.Equal(0, exceptions);
+        }
+
         [Fact]
         public void GeoTarget_TakesEachShapeAndItsSizes()
         {

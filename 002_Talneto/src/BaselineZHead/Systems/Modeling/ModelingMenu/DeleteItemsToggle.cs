@@ -42,6 +42,8 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
         private void OnDestroy()
         {
             m_toggleButtonHelper.OnClick -= OnButtonToggled;
+            m_selectHoverService.OnObjectClicked -= OnObjectClicked;
+            m_conceptModelingService.ModelingModeSwitched -= OnModelingModeSwitched;
         }
 
         /// <summary>

@@ -71,6 +71,8 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
 
         protected override void ShowTemplate()
         {
+            m_wellBore1 = null;
+            m_wellBore2 = null;
             m_wellBore1Name.text = m_noWellBoreText;
             m_wellBore2Name.text = m_noWellBoreText;
         }

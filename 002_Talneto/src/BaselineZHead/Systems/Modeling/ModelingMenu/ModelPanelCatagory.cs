@@ -357,8 +357,12 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
         {
             m_selectedViewModel = (T)m_projectService.ProjectViewModel.ItemViewModels.Where((BaselineZ.Platform.Unity.Controllers.IItemViewModel x) => x.GetType() == typeof(T)).First((BaselineZ.Platform.Unity.Controllers.IItemViewModel x) => x.Name == name);
             // The scene object may not be connected yet right after creation, so this waits before
-            // selecting it.
+            // selecting it; the create tab may drop the view model meanwhile, which ends the wait.
             await UnityThreadHelperService.WaitUntil(IsReady, 20, 30f);
+            if (m_selectedViewModel == null)
+            {
+                return;
+            }
             // Skipped for redirects, and while the panel is inactive, so the scene selection is
             // not changed from here.
             if (!isRedirected && m_selectedViewModel.TryGetViewModelConnection<IViewModelConnection>(out var connection) && gameObject.activeInHierarchy)
@@ -370,7 +374,7 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
 
         private bool IsReady()
         {
-            return m_selectedViewModel.TryGetViewModelConnection<IViewModelConnection>(out var _);
+            return m_selectedViewModel == null || m_selectedViewModel.TryGetViewModelConnection<IViewModelConnection>(out var _);
         }
     }
 }

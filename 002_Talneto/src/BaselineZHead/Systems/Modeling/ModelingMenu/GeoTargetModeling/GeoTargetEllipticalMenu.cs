@@ -47,7 +47,7 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu.GeoTargetModeling
 
         public override void ResetToDefault()
         {
-            // Unlike the circular and rectangular menus, the base reset is not called here.
+            base.ResetToDefault();
             m_semiMajor.ResetToDefault();
             m_semiMinor.ResetToDefault();
             m_thickness.ResetToDefault();

@@ -8,8 +8,8 @@ using Zenject;
 namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu.GeoTargetModeling
 {
     /// <summary>
-    /// A point target has no size fields, so every hook is empty and a new shape has default
-    /// values.
+    /// A point target has no size fields, so every hook but the base reset is empty and a new
+    /// shape has default values.
     /// </summary>
     public class GeoTargetPointMenu : GeoTargetShapeProvider<GeoTargetPoint>
     {
@@ -25,6 +25,7 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu.GeoTargetModeling
 
         public override void ResetToDefault()
         {
+            base.ResetToDefault();
         }
 
         protected override void SetGeoTargetShapeBase(GeoTargetPoint geoTargetShape)
