@@ -53,6 +53,12 @@ namespace Talneto.BaselineZHead.Systems.UIAura
             TogglePointer(true);
         }
 
+        private void OnDestroy()
+        {
+            if (m_targetMonoBehaviourMessages != null)
+                m_targetMonoBehaviourMessages._OnDestroy -= OnTargetDestroyed;
+        }
+
         private void OnTargetDestroyed()
         {
             m_targetMonoBehaviourMessages._OnDestroy -= OnTargetDestroyed;

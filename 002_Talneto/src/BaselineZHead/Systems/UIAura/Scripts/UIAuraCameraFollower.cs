@@ -45,8 +45,8 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts
 
         private void LateUpdate()
         {
-            TranslateAura();
             UIPositionNeedsUpdate = false;
+            TranslateAura();
             
             var captureDevice = InputDevices.GetDeviceAtXRNode(XRNode.RightHand);
             if (m_applicationType != ApplicationType.Editor && captureDevice.TryGetFeatureValue(CommonUsages.primaryButton, out var clicked))

@@ -232,8 +232,9 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts
             m_setDefaultPosition = true;
             m_flipRotation = flipRotation;
             m_defaultPosition = defaultPosition;
-            // Calls Awake again, which also adds the manipulation handlers and the room-placed
-            // handler a second time.
+            // Calls Awake again, which adds the manipulation handlers and the room-placed handler
+            // anew, so OnDestroy removes the ones it added before.
+            OnDestroy();
             Awake();
         }
 
@@ -335,11 +336,12 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts
                     transform.position = new Vector3(outerPosition.x, y, outerPosition.y);
                 }
 
-                // Uses hit even when the raycast misses, in which case hit holds default values.
+                // A miss leaves hit with default values, so the panel then keeps its facing.
                 Vector3 lookAt =
                     new Vector3(hit.point.x + hit.normal.x, transform.position.y, hit.point.z + hit.normal.z);
 
-                transform.LookAt(lookAt, Vector3.up);
+                if (hit.collider != null)
+                    transform.LookAt(lookAt, Vector3.up);
             }
 
 

@@ -55,9 +55,9 @@ namespace Talneto.BaselineZHead.Systems.WorldTransition.Scripts {
         }
         
         private void ToggleGrid(bool isOn, WorldContainer worldContainer) {
-            // Turning the grid on is ignored over floored worlds and in passthrough, but turning
-            // it off always fades it out.
-            if (isOn && (worldContainer.HasFloor || m_worldTransitionService.IsInPassthroughMode)) {
+            // Turning the grid on is ignored without a world, over floored worlds and in
+            // passthrough, but turning it off always fades it out.
+            if (isOn && (worldContainer == null || worldContainer.HasFloor || m_worldTransitionService.IsInPassthroughMode)) {
                 return;
             }
 

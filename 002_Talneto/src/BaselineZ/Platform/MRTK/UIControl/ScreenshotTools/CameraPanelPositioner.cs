@@ -189,10 +189,10 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.ScreenshotTools
                             // plane, at full scale and detached.
                             if (m_mainMenuHandController.TryGetHandPositionAndRotation(m_handedness, out var position, out var rotation) == false)
                             {
-                                // The look direction is built from transform.position before the
-                                // new position is applied, so it uses the panel's previous
-                                // location.
-                                transform.SetPositionAndRotation(m_camera.transform.position + m_camera.transform.forward * m_spawnDistance, Quaternion.LookRotation(new Vector3(transform.position.x, 0, transform.position.z) - new Vector3(m_camera.transform.position.x, 0, m_camera.transform.position.z)));
+                                // The look direction is built from the new position, so the
+                                // panel faces along the camera's horizontal forward.
+                                transform.position = m_camera.transform.position + m_camera.transform.forward * m_spawnDistance;
+                                transform.rotation = Quaternion.LookRotation(new Vector3(transform.position.x, 0, transform.position.z) - new Vector3(m_camera.transform.position.x, 0, m_camera.transform.position.z));
                                 m_canvasGroup.transform.localPosition = Vector3.zero;
                                 m_parent.localScale = Vector3.one;
                                 m_connectedToHand = false;

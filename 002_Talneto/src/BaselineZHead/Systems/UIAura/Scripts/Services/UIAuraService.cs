@@ -29,8 +29,7 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts.Services
             m_placementSettings = placementSettings;
             m_applicationType = applicationType;
             m_placementService = placementService;
-            // Never unsubscribed, not even in Dispose, so the static scene event keeps this
-            // service alive.
+            // Unsubscribed in Dispose, so the static scene event does not keep this service alive.
             SceneManager.sceneUnloaded += OnSceneUnloaded;
 
             if (m_applicationType == ApplicationType.VR)
@@ -109,6 +108,7 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts.Services
         public void Dispose()
         {
             m_placementService.OnRoomPlaced -= OnRoomPlacementChanged;
+            SceneManager.sceneUnloaded -= OnSceneUnloaded;
         }
     }
 }
