@@ -122,6 +122,13 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Probe_TurnedOff_EndsItsHover_WhenThePointerMovesOffTheCores()
+        {
+            Room($"click {Right}Probe/Content", $"point right {Project}Core 3", "wait 0.5", $"click {Right}Probe/Content", "point right UIAura/UIHandle");
+            Assert.False(GameObject.Find("PointerProbe").GetComponent<Talneto.BaselineZ.Systems.Probe.ProbeOnPointerPinnable>().IsHovering);
+        }
+
+        [Fact]
         public void InformationPoints_ShowOnTheirItems_AndACreatedOneIsSpawnedThroughTheCommandBus()
         {
             Room();

@@ -324,6 +324,11 @@ namespace Talneto.BaselineZ.Systems.Probe
                 }
             }
 
+            // A tooltip hidden meanwhile (by another tooltip, an unpin or the probe turned off)
+            // ends the hover, which a probe target below starts again.
+            if (!m_tooltip.IsShowing)
+                IsHovering = false;
+
             if (!m_probeService.ProbeEnabled)
                 return;
 

@@ -50,10 +50,11 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
 
         public async void EnterSelection(float distance, Vector3 pointToObjectCenter, Vector3 grabPosition, float panFactor = 1f, float rotateFactor = 1f, float scaleFactor = 1f)
         {
-            // Reset before the await so input is ignored while the request is pending or if it is
-            // refused. Everything after the await runs even on refusal.
+            // Reset before the request so input is ignored while it is pending or if it is
+            // refused. The grab is set up and started at once, even on refusal; only the flag
+            // waits for the request, at the end.
             m_isOwner = false;
-            m_isOwner = await Singleton<GenericNetworkManager>.Instance.RequestOwnership(gameObject, 5);
+            var ownership = Singleton<GenericNetworkManager>.Instance.RequestOwnership(gameObject, 5);
 
             foreach (var transformer in Transformers)
             {
@@ -74,6 +75,7 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
             m_startRotationObject = transform.rotation;
 
             ObjectManipulationStarted?.Invoke();
+            m_isOwner = await ownership;
         }
 
         public void ProcessInteractable(

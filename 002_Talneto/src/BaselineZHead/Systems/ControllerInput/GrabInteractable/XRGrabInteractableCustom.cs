@@ -115,7 +115,7 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
 
         public void ToggleInteraction(bool doEnable)
         {
-            var parentInteractables = transform.parent.GetComponentsInParent<IXRInteractable>(true);
+            var parentInteractables = transform.parent != null ? transform.parent.GetComponentsInParent<IXRInteractable>(true) : new IXRInteractable[0];
             if (parentInteractables.Length > 0)
             {
                 // Parent interactables are unregistered first and registered again afterwards, so
@@ -174,8 +174,9 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
         public override Transform GetAttachTransform(IXRInteractor interactor)
         {
             Transform attachPoint = transform;
-            if (m_dynamicTransforms.TryGetValue(interactor, out attachPoint))
+            if (m_dynamicTransforms.TryGetValue(interactor, out var pivot))
             {
+                attachPoint = pivot;
                 var interactorAttachTransform = interactor.GetAttachTransform(this);
                 attachPoint.SetPositionAndRotation(interactorAttachTransform.position, interactorAttachTransform.rotation);
             }
@@ -186,9 +187,9 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
         {
             m_isOwner = false;
             // The flag is cleared before the ownership request, so ProcessInteractable skips every
-            // update until the request succeeds. The lines after the await run only once the
-            // request has finished.
-            m_isOwner = await Talneto.BaselineZ.Platform.Unity.Utils.Singleton<Talneto.BaselineZ.Platform.Unity.Networking.GenericNetworkManager>.Instance.RequestOwnership(gameObject, 5);
+            // update until the request succeeds. The selection is set up at once, before the
+            // toolkit's OnSelectEntered; only the flag waits for the request, at the end.
+            var ownership = Talneto.BaselineZ.Platform.Unity.Utils.Singleton<Talneto.BaselineZ.Platform.Unity.Networking.GenericNetworkManager>.Instance.RequestOwnership(gameObject, 5);
 
             // The pivot is created only if this interactor has none, so grabbing again never adds
             // a duplicate key.
@@ -228,6 +229,7 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
             }
 
             base.OnSelectEntering(args);
+            m_isOwner = await ownership;
         }
 
         protected override void OnSelectEntered(SelectEnterEventArgs args)

@@ -156,14 +156,15 @@ namespace Talneto.BaselineZHead.Systems.XR.Scripts
 
 			//WorkAround because sometimes when disabling XR the camera position get slightly off from the initial position or the position on the headset.
 			
-			while (m_mainCamera.transform.position != m_defaultPCCameraPosition)
+			// XR started again meanwhile takes the camera over, and ends the workaround.
+			while (m_mainCamera.transform.position != m_defaultPCCameraPosition && !m_xrManager.isInitializationComplete)
 			{
 				m_mainCamera.transform.position = m_defaultPCCameraPosition;
 				m_mainCamera.transform.eulerAngles = m_defaultPCCameraRotation;
 				await Task.Delay(50);	
 			}
 			
-			if (m_controllerHandManager != null)
+			if (m_controllerHandManager != null && !m_xrManager.isInitializationComplete)
 			{
 				m_controllerHandManager.ShowControllersOrHands = false;
 			}
