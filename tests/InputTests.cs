@@ -142,7 +142,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TextToSpeech_SpeaksTheSentences_UntilCancelled()
+        public void TextToSpeech_SpeaksTheSentences_UntilCancelled_AndATextAskedWhileSpeakingAfterThem()
         {
             App.SignIn();
             var input = App.Get<IInputService>();
@@ -152,6 +152,17 @@ namespace Program.Tests
             input.RequestTextToSpeechCancel();
             App.Run("frames 1");
             Assert.False(Speaking);
+
+            // A text asked for while the speaker talks is spoken after it.
+            var said = new List<string>();
+            Application.LogCallback log = (text, stack, type) => said.Add(text);
+            Application.logMessageReceived += log;
+            input.RequestTextToSpeech("Deep.");
+            App.Run("frames 2");
+            input.RequestTextToSpeech("Dry.");
+            App.Run("wait 1");
+            Application.logMessageReceived -= log;
+            Assert.Contains(said, text => text.StartsWith("Speaker says \"Dry\""));
         }
 
         [Fact]
@@ -171,6 +182,17 @@ namespace Program.Tests
             App.Run("click AIAssistant/Record", "say never mind", "frames 3", "click AIAssistant/Cancel", "frames 1");
             Assert.Equal(4, BoxTexts().Length);
             Assert.False(Speaking);
+        }
+
+        [Fact]
+        public void AIAssistant_RecordsAgain_AfterTheServerFailedToAnswer()
+        {
+            var server = TestCloud.Start(TestCloud.FreePort(), false);
+            TestCloud.AddAccount(server.Url, "123456");
+            App.Run("open West Ridge", "wait 1", "click AIAssistant/Record", "say hello", "frames 3");
+            server.Dispose();
+            App.Run("click AIAssistant/Record", "wait 1", "click AIAssistant/Record", "say again", "frames 3");
+            Assert.Equal("again", BoxTexts().Last());
         }
 
         [Fact]

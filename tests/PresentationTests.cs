@@ -197,6 +197,12 @@ namespace Program.Tests
             ClickRow(0, "Chapter/Collapse");
             Assert.False(rows.GetChild(1).gameObject.activeSelf);
             Assert.True(rows.GetChild(3).gameObject.activeSelf);
+
+            // The list made again while a chapter is collapsed holds each step once.
+            App.Run("open North Field", "open Coastal Survey");
+            App.Until(Panels + "Spectator");
+            App.Run($"click {Panels}Spectator/Overview", "wait 0.5");
+            Assert.Equal(5, GameObject.Find(Overview).transform.childCount);
         }
     }
 }

@@ -101,8 +101,8 @@ namespace Talneto.BaselineZPlatform.Systems.InputSystem.SpeechToText
 			}
 			else
 			{
-				// Blocks a new recording while the answer is awaited; it is enabled again only
-				// once the await returns without throwing.
+				// Blocks a new recording while the answer is awaited; it is enabled again once the
+				// await returns, or throws.
 				m_recordButton.Interactable = false;
 				m_inputService.StopSpeechToText();
 
@@ -111,18 +111,23 @@ namespace Talneto.BaselineZPlatform.Systems.InputSystem.SpeechToText
 				// The dropdown index is cast to AssistantType, so option order must follow the
 				// enum order: Default at 0, Assistant at 1.
 				textbox.SetSource($"{(AssistantType)m_aiTypeDropdown.value} Assistant:");
-				var response = await m_aiConnection.GetResponse(m_currentTextBox.ContentText, (AssistantType)m_aiTypeDropdown.value, m_assistantID);
-				textbox.SetContent(response.Message);
-				// After the await, the answer box becomes the current box, so a cancel now
-				// destroys the answer, not the question.
-				m_currentTextBox = textbox;
-
-				if (m_useVoiceToggle.IsToggledOn)
+				try
 				{
-					m_inputService.RequestTextToSpeech(textbox.ContentText);
-				}
+					var response = await m_aiConnection.GetResponse(m_currentTextBox.ContentText, (AssistantType)m_aiTypeDropdown.value, m_assistantID);
+					textbox.SetContent(response.Message);
+					// After the await, the answer box becomes the current box, so a cancel now
+					// destroys the answer, not the question.
+					m_currentTextBox = textbox;
 
-				m_recordButton.Interactable = true;
+					if (m_useVoiceToggle.IsToggledOn)
+					{
+						m_inputService.RequestTextToSpeech(textbox.ContentText);
+					}
+				}
+				finally
+				{
+					m_recordButton.Interactable = true;
+				}
 			}
 		}
 
@@ -184,6 +189,7 @@ namespace Talneto.BaselineZPlatform.Systems.InputSystem.SpeechToText
 		public void OnProjectClose()
 		{
 			m_inputService.StopSpeechToText();
+			m_recordButton.SetToggle(false);
 			m_textBoxParent.DestroyChildren();
 			// Clears children and the key so answers from one project do not carry into the next.
 			m_assistantID = string.Empty;

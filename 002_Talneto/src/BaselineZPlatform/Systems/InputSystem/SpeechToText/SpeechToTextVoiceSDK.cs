@@ -55,6 +55,12 @@ namespace Talneto.BaselineZPlatform.Systems.InputSystem.SpeechToText
             }
         }
 
+        private void OnDestroy()
+        {
+            m_inputService.SpeechToTextRequested -= OnSpeechToTextRequested;
+            m_inputService.SpeechToTextStopped -= OnSpeechToTextStopped;
+        }
+
         private void OnSpeechToTextRequested(Action<string> action)
         {
             m_inputTextAction = action;

@@ -37,6 +37,15 @@ namespace Talneto.BaselineZPlatform.Systems.InputSystem.SpeechToText
 			m_inputService.TextToSpeechCancelRequested -= OnTextToSpeechCancelRequested;
 		}
 
+		private void Update()
+		{
+			if (m_textQueue.Count > 0 && !m_ttsSpeaker.IsSpeaking)
+			{
+				m_ttsSpeaker.SpeakQueuedTask(m_textQueue.ToArray());
+				m_textQueue.Clear();
+			}
+		}
+
 		//--------------------------------------------
 
 		private void OnTextToSpeechRequested(string text)
@@ -49,8 +58,7 @@ namespace Talneto.BaselineZPlatform.Systems.InputSystem.SpeechToText
 				m_textQueue.Enqueue(item);
 			}
 
-			// While speaking, text only waits in the queue and is sent with the next request that
-			// finds the speaker idle.
+			// While speaking, text waits in the queue and is sent once the speaker is idle (Update).
 			if (!m_ttsSpeaker.IsSpeaking)
 			{
 				// Just start speaking here

@@ -62,7 +62,10 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation
 
         private void UpdateButtonVisuals(bool isRefreshing)
         {
-            Debug.LogError(RotatorScript == null, this.gameObject);
+            if (RotatorScript == null)
+            {
+                Debug.LogError("RotatorScript is not assigned", this.gameObject);
+            }
             RotatorScript.enabled = isRefreshing;
             // Rotation is reset so the static icon does not stay at whatever angle the rotator
             // left it.

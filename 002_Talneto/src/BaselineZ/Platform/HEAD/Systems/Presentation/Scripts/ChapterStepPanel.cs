@@ -17,6 +17,7 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.Scripts
         public Image ChapterImage;
         
         private IPresentationImageService m_imageService;
+        private Sprite m_sprite;
 
         protected override void Awake()
         {
@@ -41,9 +42,10 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.Scripts
             {
                 ImageArea.gameObject.SetActive(true);
                 // The sprite spans the whole texture with a centred pivot. A new sprite is created
-                // each time the step is validated.
-                Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 16, 0, SpriteMeshType.FullRect);
-                ChapterImage.sprite = sprite;
+                // each time the step is validated, and the one made before is destroyed.
+                Destroy(m_sprite);
+                m_sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 16, 0, SpriteMeshType.FullRect);
+                ChapterImage.sprite = m_sprite;
                 ChapterImage.preserveAspect = true;
                 ChapterImage.DOFade(1, 0.5f).From(0);
             }
