@@ -71,6 +71,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void DetailView_ShowsTheHistoryAgainOnReopening_AndHidesItsLoadingIconWhenTheFetchFails()
+        {
+            const string layout = "ARCanvas/ProjectDetail/Portrait";
+            var server = TestCloud.Start(TestCloud.FreePort(), false);
+            TestCloud.NewDevice(server.Url);
+            App.Start(true);
+            App.Run("frames 5", "click ARCanvas/ProjectList/SignIn");
+            App.Until("ARCanvas/ProjectList/Rows/West Ridge");
+            App.Run("click ARCanvas/ProjectList/Rows/West Ridge/Open", "wait 0.5", $"click {layout}/Tabs/HistoryTab", "wait 1");
+            App.Run($"click {layout}/Back", "click ARCanvas/ProjectList/Rows/West Ridge/Open", "wait 1");
+            Assert.Contains("Added the appraisal wells", Text($"{layout}/History/Text"));
+
+            server.Dispose();
+            App.Run($"click {layout}/Back", "click ARCanvas/ProjectList/Rows/West Ridge/Open", "wait 1");
+            Assert.Null(GameObject.Find($"{layout}/History/Loading"));
+        }
+
+        [Fact]
         public void ProjectList_ShowsTheMostRecentlyViewedFirst()
         {
             App.Start(true);

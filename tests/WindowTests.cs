@@ -59,6 +59,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void Showing_AWindowWhoseFileFailsToLoad_EndsTheLoading_AndTheNextShowLoadsItAgain()
+        {
+            var window = Window("nf-map.png");
+            var image = ((Image2DContainer)window.ContentContainer).MainImage;
+            var file = Path.Combine(Application.streamingAssetsPath, "nf-map.png");
+            File.Move(file, file + ".away");
+            try
+            {
+                App.Run("click " + Project + "nf-map.png", "click " + Menu + "Hide");
+                window.Toggle();
+                Assert.True(Player.RunUntil(() => !window.IsLoading, 5f));
+            }
+            finally
+            {
+                File.Move(file + ".away", file);
+            }
+            var sprite = image.sprite;
+            window.Toggle();
+            window.Toggle();
+            Assert.True(Player.RunUntil(() => image.sprite != sprite, 5f));
+        }
+
+        [Fact]
         public void Video_PlaysTheFileWrittenToDisk_OnUnitysPlayerForADemo_ForItsLength()
         {
             var player = Window("nf-survey.mp4").GetComponentInChildren<VideoPlayer>();

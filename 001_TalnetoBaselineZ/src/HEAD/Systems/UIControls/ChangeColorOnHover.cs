@@ -26,6 +26,8 @@ namespace Talneto.BaselineZ.HEAD.Systems.UIControls
         [SerializeField]
         private Color m_pressedColor;
 
+        private bool m_isHovered;
+
         /// <summary>
         /// Sets the normal colour at once so the first tween starts from a known value.
         /// </summary>
@@ -39,6 +41,7 @@ namespace Talneto.BaselineZ.HEAD.Systems.UIControls
 
         public override void OnHoverEnter(PointerEventData eventData)
         {
+            m_isHovered = true;
             foreach (var image in m_images)
             {
                 // Each call starts a new tween while earlier ones keep running, so rapid hover
@@ -49,6 +52,7 @@ namespace Talneto.BaselineZ.HEAD.Systems.UIControls
 
         public override void OnHoverExit(PointerEventData eventData)
         {
+            m_isHovered = false;
             foreach (var image in m_images)
             {
                 image.DOColor(m_normalColor, m_animationTime);
@@ -67,9 +71,9 @@ namespace Talneto.BaselineZ.HEAD.Systems.UIControls
         {
             foreach (var image in m_images)
             {
-                // Releasing returns to the hover colour rather than the normal one, on the
-                // assumption that the pointer is still over the element.
-                image.DOColor(m_hoverColor, m_animationTime);
+                // Releasing returns to the hover colour while the pointer is still over the
+                // element, else to the normal one.
+                image.DOColor(m_isHovered ? m_hoverColor : m_normalColor, m_animationTime);
             }
         }
     }

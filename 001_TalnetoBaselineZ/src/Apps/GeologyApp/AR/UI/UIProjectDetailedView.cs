@@ -352,7 +352,7 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
             var text = activeProject.Description;
             if ( IsLocalDemo ){
                 // For local demos the description comes from the demo data and not from the model.
-                text = m_demoService.GetProjectData(activeProject.Name).Description;
+                text = m_demoService.GetProjectData(activeProject.Name)?.Description;
             }
             if ( string.IsNullOrEmpty(text) ){
                 text = NoDescription;
@@ -386,6 +386,8 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
             m_activeContent.ForEach(x => {Destroy(x.gameObject);});
             m_activeContent.Clear();
             txtHistory.text = "";
+            // The history text is gone, so the history tab loads it again.
+            m_activeProjectHistory = null;
             txtProjectDesc.text = "";
         }
 
@@ -398,8 +400,8 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
             m_loadingHistory = true;
             var commitString = "";
             txtHistory.text = commitString;
-            var commit = await m_repositoryService.GetHeadCommit(project.Id, token);    
             try{
+                var commit = await m_repositoryService.GetHeadCommit(project.Id, token);    
                 while ( commit != null  ){
                     var date = commit.DateTime;
                     // Commits dated 1990 or earlier are skipped; the walk still goes on to their
@@ -413,6 +415,8 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
                 }
             }
             catch ( Exception e ){
+                // Not marked as shown, so selecting the history tab again fetches it again.
+                m_activeProjectHistory = null;
                 Debug.LogError(e.ToString());
             }
 

@@ -35,10 +35,15 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Label
 
         private async void OnButtonClick(bool buttonState)
         {
-            // Awaits 50 ms between labels so they open or close one after another. The list must
-            // not change during this loop, or the enumeration throws.
-            foreach (GameObject label in LabelCollection)
+            // Awaits 50 ms between labels so they open or close one after another. The loop runs
+            // over a copy of the list, so a label added meanwhile does not break it; a label
+            // destroyed meanwhile is skipped.
+            foreach (GameObject label in LabelCollection.ToArray())
             {
+                if (label == null)
+                {
+                    continue;
+                }
                 label.GetComponent<WellCoreLabelInfoHelper>().ToggleLabel(buttonState);
                 await Task.Delay(50);
             }

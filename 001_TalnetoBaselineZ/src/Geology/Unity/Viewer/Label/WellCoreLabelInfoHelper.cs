@@ -127,6 +127,8 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Label
 
         public void ReturnLabel()
         {
+            // A running open or close tween would otherwise overwrite the pose restored below.
+            m_sequence?.Kill();
             // Passing false keeps local values, so the pose set below applies relative to the
             // original parent.
             transform.SetParent(m_originalParent, false);

@@ -373,8 +373,8 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
 
             // Calculate scale & transform
             float scale = AttachHandler.AttachParent.transform.localScale.x;
-            var tempPos = (transform.localPosition +
-                ((AttachHandler.AttachParent).transform.localPosition)) * scale;
+            var tempPos = (transform.localPosition * scale) +
+                ((AttachHandler.AttachParent).transform.localPosition);
             var tempScale = transform.localScale / (1 / scale);
             var tempPos2 = tempPos;
             var tempRotation = transform.localRotation;

@@ -60,15 +60,20 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
             m_busy = true;
 
             m_window.IsLoading = true;
-            if (m_GetContent != null)
+            try
             {
-                // If the getter throws, IsLoading and m_busy stay true and later reloads are
-                // skipped.
-                await m_threadHelper.QueueHeavyOperationsAwaitable(m_GetContent);
+                if (m_GetContent != null)
+                {
+                    // If the getter throws, IsLoading and m_busy are still reset, so the next
+                    // enable loads again.
+                    await m_threadHelper.QueueHeavyOperationsAwaitable(m_GetContent);
+                }
             }
-
-            m_window.IsLoading = false;
-            m_busy = false;
+            finally
+            {
+                m_window.IsLoading = false;
+                m_busy = false;
+            }
         }
     }
 }
