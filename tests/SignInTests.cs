@@ -226,5 +226,23 @@ namespace Program.Tests
             Assert.Contains("Added the appraisal wells", TestCloud.Text("ARCanvas/ProjectDetail/Portrait/History/Text"));
             Assert.Null(GameObject.Find("ARCanvas/ProjectDetail/Portrait/ViewInAR"));
         }
+
+        [Fact]
+        public void ARDeviceCodeSignIn_AfterTheSessionEnds_ShowsANewCode()
+        {
+            TestCloud.NewDevice(TestCloud.DeviceCodeUrl);
+            App.Start(true);
+            App.Run("frames 5", "click ARCanvas/ProjectList/SignIn");
+            Player.RunUntil(() => App.Until("ARCanvas/DeviceCode/Code").GetComponent<TMPro.TMP_Text>().text.Contains("user_code"));
+            var first = TestCloud.Text("ARCanvas/DeviceCode/Code");
+            App.Wait(new HttpClient().GetStringAsync(Regex.Match(first, @"http\S+user_code=\w+").Value));
+            Player.RunUntil(() => GameObject.Find("ARCanvas/DeviceCode") == null);
+
+            // The page was hidden at the sign-in; once the session ends, the list offers sign-in again.
+            App.Get<IBaselineZCloudService>().SignOut();
+            App.Run("click ARCanvas/ProjectList/Rows/North Field/Open", "click ARCanvas/ProjectDetail/Portrait/Back", "click ARCanvas/ProjectList/SignIn");
+            Player.RunUntil(() => App.Until("ARCanvas/DeviceCode/Code").GetComponent<TMPro.TMP_Text>().text.Contains("user_code") && TestCloud.Text("ARCanvas/DeviceCode/Code") != first, 5f);
+            Assert.NotEqual(first, TestCloud.Text("ARCanvas/DeviceCode/Code"));
+        }
     }
 }

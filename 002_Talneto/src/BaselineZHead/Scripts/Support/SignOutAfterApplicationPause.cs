@@ -28,8 +28,8 @@ namespace Talneto.BaselineZHead.Scripts.Support
         private IStartUpService m_startupService;
         private ApplicationType m_applicationType;
         /// <summary>
-        /// Set at construction, so a resume event with no prior pause measures from when this
-        /// component was created.
+        /// Set at construction and at each resume, so a resume event with no pause before it
+        /// measures from when this component was created or last resumed.
         /// </summary>
         private DateTime m_pausedTime = DateTime.Now;
         /// <summary>
@@ -92,6 +92,7 @@ namespace Talneto.BaselineZHead.Scripts.Support
             var currentTime = DateTime.Now;
 
             var pausedTimeSpan = currentTime - m_pausedTime;
+            m_pausedTime = currentTime;
 
             // Strictly greater than, so a pause of exactly the limit does not sign out.
             if (pausedTimeSpan > m_signOutAfterTimespan)

@@ -51,8 +51,8 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.SignIn
 
             m_pincodeController.ShowAccountInfo(signInRecord);
 
-            // Handlers are added on every call and never removed, so each extra call adds another
-            // handler that runs per event.
+            // Handlers are added on every call; the pincode page drops them when it hides, so only
+            // this call's pair runs.
             m_pincodeController.OnPincodeCancelled += () => 
             {
                 // Cancelling drops the login at index 0 of the last-logins list; an empty list

@@ -69,8 +69,9 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.SignIn
             // A new source per attempt; the URL handler completes it with the "code" query value.
             m_codeSource = new TaskCompletionSource<string>();
 
-            // The same handler is added again inside the login callback, so it can be attached
-            // twice; it removes one subscription when it fires.
+            // The handler is removed before each add, here and in the login callback, so it is
+            // attached once however many attempts ran; it removes itself when it fires.
+            m_canvasWebViewPrefab.WebView.UrlChanged -= OnWebViewOnUrlChanged;
             m_canvasWebViewPrefab.WebView.UrlChanged += OnWebViewOnUrlChanged;
 
             m_webViewChild.SetActive(true);
@@ -83,6 +84,7 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.SignIn
                 if ((await m_baselineZCloudService.AuthorizationCodeLogin((uri) =>
                 {
                     m_canvasWebViewPrefab.WebView.LoadUrl(uri.ToString());
+                    m_canvasWebViewPrefab.WebView.UrlChanged -= OnWebViewOnUrlChanged;
                     m_canvasWebViewPrefab.WebView.UrlChanged += OnWebViewOnUrlChanged;
                     return m_codeSource.Task;
                 }, isDesktopBrowserFlow)).Equals(SignInResult.Success))

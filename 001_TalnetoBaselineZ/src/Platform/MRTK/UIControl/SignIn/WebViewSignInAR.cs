@@ -44,7 +44,7 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.SignIn
             m_codeSource = new TaskCompletionSource<string>();
 
             // Subscribed before connecting so an early redirect is not missed; it is removed on
-            // redirect or when the view closes.
+            // redirect, when the view closes or when the server can't be reached.
             m_webViewService.OnURLChanged += OnWebViewOnUrlChanged;
 
             if ((await m_cloud.ConnectToBaselineZ(server)) == ConnectResult.Success)
@@ -70,6 +70,10 @@ namespace Talneto.BaselineZ.Platform.MRTK.UIControl.SignIn
                     // left it.
                     m_webViewService.DisableWebView(true, m_openScreenWebView);
                 }
+            }
+            else
+            {
+                m_webViewService.OnURLChanged -= OnWebViewOnUrlChanged;
             }
         }
 

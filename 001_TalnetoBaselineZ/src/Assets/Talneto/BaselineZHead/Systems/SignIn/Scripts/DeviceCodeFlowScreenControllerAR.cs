@@ -49,6 +49,7 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
         {
             m_cancellationToken?.Cancel();
             m_cancellationToken?.Dispose();
+            m_cancellationToken = null;
         }
 
         public async void TryStartLogin(BaselineZServer server, Action onLogin)
@@ -72,8 +73,19 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
 
         private async void WaitForLogin(BaselineZServer server, Action onLogin, CancellationToken token)
         {
-            if (await m_baselineZCloudService.ConnectToBaselineZ(server) != ConnectResult.Success || token.IsCancellationRequested)
+            ConnectResult connectResult = await m_baselineZCloudService.ConnectToBaselineZ(server);
+            if (connectResult != ConnectResult.Success || token.IsCancellationRequested)
             {
+                // A server that can't be reached ends the attempt with its message, as a failed
+                // login does.
+                if (!token.IsCancellationRequested)
+                {
+                    m_loadingIndicator.SetActive(false);
+                    m_codeText.gameObject.SetActive(true);
+                    m_codeText.text = m_loginSettings.GetServerConnectionMessage(connectResult).Message;
+                    m_cancellationToken.Cancel();
+                }
+
                 return;
             }
 
@@ -115,11 +127,17 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
                 // token is cancelled.
                 while (!m_baselineZCloudService.TryGetDeviceCodeFlowMessage(out text) && !token.IsCancellationRequested)
                 {
-                    await Task.Delay(500, token);
+                    await Task.Delay(500);
                 }
 
                 return text;
             });
+
+            // A cancelled attempt leaves the page to the error or the attempt that replaced it.
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
 
             // This continues on the starting context, so the UI writes stay on Unity's main
             // thread.

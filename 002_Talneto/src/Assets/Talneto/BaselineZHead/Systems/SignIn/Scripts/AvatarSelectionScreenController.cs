@@ -191,8 +191,8 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
             if (connectResult == ConnectResult.Success && m_selectedAccount != null)
             {
                 m_pincodeController.ShowAccountInfo(m_selectedAccount);
-                // These handlers are added on every selection and never removed, so choosing an
-                // account again adds another pair.
+                // These handlers are added on every selection; the PIN page drops them when it
+                // hides, so choosing an account again leaves only this pair.
                 m_pincodeController.OnPincodeCancelled += () => m_baselineZCloudService.SignOut();
                 m_pincodeController.OnPincodeTyped += pincode => CheckPincode(pincode, signIn.AccountName);
                 m_menuController.PushMenuPage(m_pincodeControllerRectTransfom);

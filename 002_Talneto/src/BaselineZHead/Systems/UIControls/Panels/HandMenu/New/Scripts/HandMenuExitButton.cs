@@ -67,6 +67,7 @@ namespace Talneto.BaselineZHead.Systems.UIControls.Panels.HandMenu.New.Scripts
         private void OnDestroy()
         {
             m_button.onClick.RemoveListener(OnButtonClick);
+            m_projectService.ProjectViewModelChanged -= OnProjectViewModelChanged;
         }
 
         #endregion
