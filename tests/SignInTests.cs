@@ -49,6 +49,10 @@ namespace Program.Tests
             App.Start();
             App.Run("frames 5", "click SignIn/Accounts/AddAccount");
             Player.RunUntil(() => App.Until("SignIn/DeviceCode/Code").GetComponent<TMPro.TMP_Text>().text.Contains("user_code"));
+            // Back and AddAccount again: the page shows the new attempt's code, not the dropped one's.
+            var first = TestCloud.Text("SignIn/DeviceCode/Code");
+            App.Run("click SignIn/DeviceCode/Back", "click SignIn/Accounts/AddAccount");
+            Player.RunUntil(() => GameObject.Find("SignIn/DeviceCode/Code")?.GetComponent<TMPro.TMP_Text>().text is { } text && text.Contains("user_code") && text != first);
             var address = Regex.Match(TestCloud.Text("SignIn/DeviceCode/Code"), @"http\S+user_code=\w+").Value;
 
             App.Wait(new HttpClient().GetStringAsync(address));

@@ -58,6 +58,8 @@ namespace Talneto.BaselineZ.Platform.Core.Cloud
 
         public async Task<ConnectResult> ConnectToBaselineZ(BaselineZServer server)
         {
+            // A new attempt starts here, so the device-code pages no longer read an earlier code.
+            m_deviceCodeFlowMessage = null;
             try
             {
                 var (status, body) = await Send(HttpMethod.Get, server.Url.TrimEnd('/') + "/api/info");
