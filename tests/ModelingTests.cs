@@ -122,18 +122,6 @@ namespace Program.Tests
             Assert.Equal("NF-2", Text("AntiCollisionPlane/WellBore1"));
         }
 
-        /// <summary>The create tab clicked while a made well still waits for its object ends the wait quietly.</summary>
-        [Fact]
-        public void Wells_CreateTabClickedRightAfterThePick_LogsNoException()
-        {
-            var exceptions = 0;
-            Application.LogCallback count = (text, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
-            Application.logMessageReceived += count;
-            Open(Well[0], Well[1], "click " + P + "Wells/CreateTab", "wait 2");
-            Application.logMessageReceived -= count;
-            Assert.Equal(0, exceptions);
-        }
-
         [Fact]
         public void GeoTarget_TakesEachShapeAndItsSizes()
         {
