@@ -43,7 +43,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                     return;
                 }
 
-                TrySetMetricSystem(value);
+                TrySetUnitSystem(value);
 
                 m_threadHelperService.EnsureMainThread(InvokeUpdate);
             }
@@ -58,7 +58,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         /// Only "Field", "Field/UTM", "Metric" and "SI" are accepted; any other name is ignored
         /// without error.
         /// </summary>
-        private void TrySetMetricSystem(string unitSystemName)
+        private void TrySetUnitSystem(string unitSystemName)
         {
             bool succeeded = true;
 
@@ -207,9 +207,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 return value.ToString("F1");
             }
 
-            var btu = m_unitSystem.GetUnit(quantityInfo);
+            var unit = m_unitSystem.GetUnit(quantityInfo);
             var siBase = quantityInfo.BaseUnitInfo.Value;
-            var siBaseValue = UnitsNet.Quantity.From(value, btu).As(siBase);
+            var siBaseValue = UnitsNet.Quantity.From(value, unit).As(siBase);
             int sig = m_unitSignificances.GetSignificance(quantityInfo, siBase);
             sig = Math.Max(0, sig);
             return UnitsNet.Quantity.From(siBaseValue, siBase).ToUnit(siBase).
@@ -239,9 +239,9 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
                 return value;
             }
 
-            var btu = unitSystem.GetUnit(quantityInfo);
+            var unit = unitSystem.GetUnit(quantityInfo);
             var siBase = quantityInfo.BaseUnitInfo.Value;
-            return UnitsNet.Quantity.From(value, btu).As(siBase);
+            return UnitsNet.Quantity.From(value, unit).As(siBase);
         }
 
         public void Reset()
