@@ -34,7 +34,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
         private IDeviceSettingsService m_deviceSettingsService;
         private string m_lastRoomName;
         private RoomOptions m_lastRoomOptions;
-        private TypedLobby m_lastTyped;
+        private TypedLobby m_lastLobby;
         private float m_lastUpdateTime;
         private bool m_inRoom;
         private int m_tickInterval = 300;
@@ -373,7 +373,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             // later.
             m_lastRoomName = roomName;
             m_lastRoomOptions = roomOptions;
-            m_lastTyped = lobby;
+            m_lastLobby = lobby;
 
             if (!SetAttemptState(attempt, DescriptiveConnectionState.AttemptRoomConnection))
             {
@@ -722,7 +722,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
 
             OnBeforeRejoin?.Invoke();
             // The rejoin passes no expected users.
-            var joinRoom = await JoinOrCreateRoom(attempt, m_lastRoomName, m_lastRoomOptions, m_lastTyped, new string[0]);
+            var joinRoom = await JoinOrCreateRoom(attempt, m_lastRoomName, m_lastRoomOptions, m_lastLobby, new string[0]);
             // OnAfterRejoin also fires if the client ended up in a room even though the join
             // reported failure.
             if (joinRoom || PhotonNetwork.InRoom)
