@@ -224,7 +224,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
 
                 // Needs an active project. Errors here and in the file read are caught below and
                 // logged.
-                model = await m_cloudService.Projects.ActiveProject.PostFileWithMessage(filename, description, (string)Audio.Wav, bytes);
+                model = await m_cloudService.Projects.ActiveProject.PostFileWithMessage(filename, description, Audio.Wav, bytes);
                 DebugTools.Log("posted: " + filename + " | " + model.Content);
             }
             catch (Exception ex)
