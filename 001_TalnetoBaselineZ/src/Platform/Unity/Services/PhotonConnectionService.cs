@@ -143,8 +143,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             attempt = SetNewActiveAttempt(new PhotonConnectionAttempt(AttemptType.Connect, DescriptiveConnectionState.AttemptRoomConnection));
 
             var success = await JoinOrCreateRoom(attempt, roomName, roomOptions, lobby, users);
-            var state = success ? DescriptiveConnectionState.RoomJoined : DescriptiveConnectionState.Fail;
-            SetAttemptState(attempt, state);
+            SetAttemptState(attempt, success ? DescriptiveConnectionState.RoomJoined : DescriptiveConnectionState.Fail);
             FinishAttempt(attempt, success);
 
             return success;

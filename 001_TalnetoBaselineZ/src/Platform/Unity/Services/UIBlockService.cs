@@ -100,8 +100,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services
             // before sending.
             if (actorNumber != PhotonNetwork.LocalPlayer.ActorNumber)
             {
-                var block = new UIBlockConfiguration() { ActorNumber = actorNumber, ID = uiID, Interactable = interactable };
-                ApplyBlockForThisUser(block);
+                ApplyBlockForThisUser(new UIBlockConfiguration() { ActorNumber = actorNumber, ID = uiID, Interactable = interactable });
             }
         }
 

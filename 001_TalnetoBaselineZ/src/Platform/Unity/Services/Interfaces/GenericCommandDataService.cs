@@ -93,9 +93,7 @@ namespace Talneto.BaselineZ.Platform.Unity.Services.Interfaces
         /// </summary>
         public void SendData(string id, params object[] @params)
         {
-            var data = new DataValueCommandDto { Id = id, Value = @params };
-
-            m_commandBusWithSync.DispatchAsync(data);
+            m_commandBusWithSync.DispatchAsync(new DataValueCommandDto { Id = id, Value = @params });
         }
 
         public void OnGetData(DataValueCommandDto data)
