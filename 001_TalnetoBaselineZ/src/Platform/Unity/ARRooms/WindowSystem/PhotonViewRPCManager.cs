@@ -36,11 +36,11 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
         {
             m_photonView = GetComponent<PhotonView>();
 
-            if (TryGetComponent<SendValuePlaceholder>(out var temp))
+            if (TryGetComponent<SendValuePlaceholder>(out var placeholder))
             {
                 // The placeholder carries a SendValue RPC of its own and is removed so it cannot
                 // clash with this component's SendValue.
-                Destroy(temp);
+                Destroy(placeholder);
             }
         }
 
