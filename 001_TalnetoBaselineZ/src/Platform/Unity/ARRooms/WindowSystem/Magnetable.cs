@@ -77,19 +77,19 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
                 return;
 
             // check if it has a linkedOwnershipHandler.
-            LinkedOwnerShipHandler l = go.GetComponent<LinkedOwnerShipHandler>();
+            LinkedOwnerShipHandler linkedHandler = go.GetComponent<LinkedOwnerShipHandler>();
 
-            if (l == null)
+            if (linkedHandler == null)
                 return;
 
             // get the linked objects ownership handler
-            OwnershipHandler o = l.linkedObject;
+            OwnershipHandler linkedObject = linkedHandler.linkedObject;
 
-            if (o == null)
+            if (linkedObject == null)
                 return;
 
             // take ownership of it
-            await o.TakeOwnerShipAsync();
+            await linkedObject.TakeOwnerShipAsync();
         }
     }
 }
