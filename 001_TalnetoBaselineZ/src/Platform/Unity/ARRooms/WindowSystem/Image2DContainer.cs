@@ -41,13 +41,13 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
 
             if (imageRatio < backGroundSizeRatio)
             {
-                var newYSize = BackgroundMeshes.localScale.y * imageRatio;
-                BackgroundMeshes.SetScaleX(newYSize);
+                var newXSize = BackgroundMeshes.localScale.y * imageRatio;
+                BackgroundMeshes.SetScaleX(newXSize);
             }
             else
             {
-                var newXSize = BackgroundMeshes.localScale.x / imageRatio;
-                BackgroundMeshes.SetScaleY(newXSize);
+                var newYSize = BackgroundMeshes.localScale.x / imageRatio;
+                BackgroundMeshes.SetScaleY(newYSize);
             }
 
 
