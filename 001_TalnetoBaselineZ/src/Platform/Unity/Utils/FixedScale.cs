@@ -17,8 +17,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Utils
 
         private void LateUpdate()
         {
-            var parent = transform.parent != null ? transform.parent.lossyScale : Vector3.one;
-            transform.localScale = new Vector3(m_worldScale.x / parent.x, m_worldScale.y / parent.y, m_worldScale.z / parent.z);
+            var parentScale = transform.parent != null ? transform.parent.lossyScale : Vector3.one;
+            transform.localScale = new Vector3(m_worldScale.x / parentScale.x, m_worldScale.y / parentScale.y, m_worldScale.z / parentScale.z);
         }
     }
 }
