@@ -376,14 +376,13 @@ namespace Talneto.BaselineZ.Platform.Unity.ARRooms.WindowSystem
             var tempPos = (transform.localPosition * scale) +
                 ((AttachHandler.AttachParent).transform.localPosition);
             var tempScale = transform.localScale / (1 / scale);
-            var tempPos2 = tempPos;
             var tempRotation = transform.localRotation;
 
 
-            // The first call is overwritten at once by the second; only tempPos2 and tempRotation
+            // The first call is overwritten at once by the second; only tempPos and tempRotation
             // remain.
             transform.SetLocalPositionAndRotation(localPosition, localRotation);
-            transform.SetLocalPositionAndRotation(tempPos2, tempRotation);
+            transform.SetLocalPositionAndRotation(tempPos, tempRotation);
             transform.localScale = tempScale;
 
         }
