@@ -339,9 +339,8 @@ namespace Talneto.BaselineZ.Platform.Unity.Networking
             }
 
             OnSpawned?.Invoke(SyncedGameObject);
-            int viewID = view.ViewID;
             
-            PhotonNetwork.InstantiateRoomObject("Photon/Prefabs/SyncObject", Vector3.zero, Quaternion.identity, 0, new object[] {viewID, id });
+            PhotonNetwork.InstantiateRoomObject("Photon/Prefabs/SyncObject", Vector3.zero, Quaternion.identity, 0, new object[] {view.ViewID, id });
             return true;
         }
 
