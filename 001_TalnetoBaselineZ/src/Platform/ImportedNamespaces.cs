@@ -1,4 +1,4 @@
-// Namespaces that first-commit files import although none of their types is used by any file
+// Namespaces that files import although none of their types is used by any file
 // here; the declarations let those imports resolve.
 
 namespace Talneto.BaselineZ.Platform.Core.ExecutableCommands.Data
