@@ -422,11 +422,11 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
 
             m_loadingHistory = false;
             txtHistory.text = commitString;
-            var go = txtHistory.GetActive().GetComponentInParent<VerticalLayoutGroup>();
+            var layoutGroup = txtHistory.GetActive().GetComponentInParent<VerticalLayoutGroup>();
             // The layout group is turned off and back on after 0.3 s so it lays itself out again
             // around the new history text.
-            go.enabled = false;
-            this.InvokeAfterTime(0.3f, () => {go.enabled = true;});
+            layoutGroup.enabled = false;
+            this.InvokeAfterTime(0.3f, () => {layoutGroup.enabled = true;});
         }
 
         bool IsLocalDemo => m_projectService.SelectedProject?.ProjectType == ProjectType.LocalDemo;
@@ -448,7 +448,7 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
                 return;
             }
 
-            var _id = m_projectService.GetCollabRoomIdentifier(project);
+            var roomId = m_projectService.GetCollabRoomIdentifier(project);
             
             // Grey while the room is being looked up; red in offline mode, green when the room is
             // found, grey when it is not.
@@ -456,7 +456,7 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
 
             await m_connectionService.EnsureConnectedToLobby();
         
-            RoomInfo info = await m_connectionService.GetRoomInfo(_id);
+            RoomInfo info = await m_connectionService.GetRoomInfo(roomId);
 
             if ( PhotonNetwork.OfflineMode ){
                 imgRoomOnline.SetOnBoth(x => {x.color = Color.red;}, false);
