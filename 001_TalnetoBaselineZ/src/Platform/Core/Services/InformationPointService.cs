@@ -92,10 +92,9 @@ namespace Talneto.BaselineZ.Platform.Core.Services
 
         private void OnReadPointFromDisk(InformationPoint point)
         {
-            var strName = point.Name;
             // Only points whose name parses as a Guid are queued. Any other name is treated as a
             // repository point and skipped.
-            if (!Guid.TryParse(strName, out var newGuid))
+            if (!Guid.TryParse(point.Name, out var newGuid))
             {
                 Debug.Log("Not a valid guid -- must be repo: " + point.Name);
                 return;
@@ -293,8 +292,7 @@ namespace Talneto.BaselineZ.Platform.Core.Services
         /// </summary>
         private async void OnViewModelAdded(object sender, ViewModelEventArgs e)
         {
-            var viewModel = e.ItemViewModel;
-            var infoPointViewModel = viewModel as InformationPointViewModel;
+            var infoPointViewModel = e.ItemViewModel as InformationPointViewModel;
             if (infoPointViewModel == null) return;
 
             // IsUserGenerated is assigned after this event fires. Reading it without the 100 ms

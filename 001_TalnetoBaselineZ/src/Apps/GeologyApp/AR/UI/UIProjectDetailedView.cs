@@ -248,12 +248,11 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
             if ( LoadingIcon == null ){
                 return;
             }     
-            var val     = isLoading ? 1 : 0;
             if ( isLoading ){
                 LoadingIcon.gameObject.SetActive(true);
             }
             LoadingIcon.DOKill();
-            LoadingIcon.DOFade(val, 1).OnComplete(() => {
+            LoadingIcon.DOFade(isLoading ? 1 : 0, 1).OnComplete(() => {
                 if ( !isLoading ){
                     LoadingIcon.gameObject.SetActive(false);
                 }

@@ -63,14 +63,13 @@ namespace Talneto.BaselineZ.Apps.GeologyApp.AR.UI
             if ( LoadingIcon == null ){
                 return;
             }   
-            var val = isLoading ? 1 : 0;
             if ( isLoading ){
                 LoadingIcon.gameObject.SetActive(true);
             }
             // Kill any running fade so a show and a hide requested quickly after each other do not
             // compete.
             LoadingIcon.DOKill();
-            LoadingIcon.DOFade(val, 1).OnComplete(() => {
+            LoadingIcon.DOFade(isLoading ? 1 : 0, 1).OnComplete(() => {
                 if ( !isLoading ){
                     LoadingIcon.gameObject.SetActive(false);
                 }
