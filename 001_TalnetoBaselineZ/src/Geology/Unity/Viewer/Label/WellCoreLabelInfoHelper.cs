@@ -67,9 +67,9 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Label
             m_toggle.OnClick -= OnButtonClick;
         }
 
-        internal void ToggleLabel(bool m_toggle)
+        internal void ToggleLabel(bool toggle)
         {
-            if (m_toggle)
+            if (toggle)
             {
                 ActivateLabel();
             }
