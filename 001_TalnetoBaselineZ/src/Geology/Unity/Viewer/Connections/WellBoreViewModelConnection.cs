@@ -20,7 +20,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Connections
                 return;
             }
 
-            var end = (float)viewModel.WellBore.Stations[^1].MD;
+            var end = viewModel.WellBore.Stations[^1].MD;
             viewModel.AnimationMD = Mathf.Min(viewModel.AnimationMD + viewModel.AnimationSpeed * Time.deltaTime, end);
             viewModel.ShowAnimation = viewModel.AnimationMD < end;
         }
