@@ -6,7 +6,6 @@ using Talneto.BaselineZ.Platform.Unity.GameObjectComponents;
 using Talneto.BaselineZ.Platform.Unity.Selection;
 using Talneto.BaselineZ.Systems.Probe;
 using Talneto.BaselineZPlatform.Systems.ObjectManipulation;
-using Talneto.BaselineZ.Platform.Unity.Selection;
 using UnityEngine;
 using Zenject;
 
