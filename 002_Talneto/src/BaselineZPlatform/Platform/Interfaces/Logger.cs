@@ -1,7 +1,7 @@
 namespace Talneto.BaselineZPlatform.Platform.Interfaces
 {
     /// <summary>
-    /// The platform's logger; a first-commit file names it, and the code here logs through DebugTools.
+    /// The platform's logger; the code here logs through DebugTools.
     /// </summary>
     public static class Logger
     {
