@@ -206,9 +206,9 @@ namespace Assets.Talneto.BaselineZHead.Systems.SignIn.Scripts
         /// <summary>
         /// Every connection attempt updates the status text, whatever the result.
         /// </summary>
-        private async Task<ConnectResult> ConnectToServer(BaselineZServer serverName)
+        private async Task<ConnectResult> ConnectToServer(BaselineZServer server)
         {
-            ConnectResult connectResult = await m_baselineZCloudService.ConnectToBaselineZ(serverName);
+            ConnectResult connectResult = await m_baselineZCloudService.ConnectToBaselineZ(server);
             var connectionCase = m_loginSettings.GetServerConnectionMessage(connectResult);
             m_serverInfoText.SetText(connectionCase.Message, connectionCase.MessageColor);
             return connectResult;
