@@ -19,7 +19,7 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.Scripts
         public GameObject CheckIcon;
         public TMP_Text text;
         
-        private IPresentationSetupService m_trainingSetup;
+        private IPresentationSetupService m_presentationService;
 
         [HideInInspector]
         public Button EnableButton;
@@ -28,16 +28,16 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.Scripts
         {
             EnableButton = GetComponent<Button>();
 
-            m_trainingSetup = ServiceContainer.Instance.GetService<IPresentationSetupService>();
-            m_trainingSetup.OnFeaturesUpdated += OnFeaturesUpdated;
+            m_presentationService = ServiceContainer.Instance.GetService<IPresentationSetupService>();
+            m_presentationService.OnFeaturesUpdated += OnFeaturesUpdated;
             EnableButton.onClick.AddListener(ToggleControlsEnabled);
             // Writes the current service value back, only to sync the visuals on start.
-            SetEnableControlsOnEnd(m_trainingSetup.DoEnableControls);
+            SetEnableControlsOnEnd(m_presentationService.DoEnableControls);
         }
 
         private void OnDestroy()
         {
-            m_trainingSetup.OnFeaturesUpdated -= OnFeaturesUpdated;
+            m_presentationService.OnFeaturesUpdated -= OnFeaturesUpdated;
             EnableButton.onClick.RemoveListener(ToggleControlsEnabled);
         }
 
@@ -52,12 +52,12 @@ namespace Talneto.BaselineZ.Platform.HEAD.Systems.Presentation.Scripts
         {
             // Flips the flag stored in the service, not a local copy, so other readers see the
             // change.
-            SetEnableControlsOnEnd(m_trainingSetup.DoEnableControls == false);
+            SetEnableControlsOnEnd(m_presentationService.DoEnableControls == false);
         }
 
         private void SetEnableControlsOnEnd(bool state)
         {
-            m_trainingSetup.DoEnableControls = state;
+            m_presentationService.DoEnableControls = state;
             selectionOutline.SetActive(state);
             CheckIcon.SetActive(state);
         }
