@@ -81,7 +81,7 @@ namespace Talneto.BaselineZ.HEAD.WorldTransition
         /// </summary>
         public TransitionType GetNext(TransitionType value)
         {
-            return ( TransitionType )
+            return
                 Enum.GetValues(typeof(TransitionType))
                     .Cast<TransitionType>()
                     .Where( val => val > value)
