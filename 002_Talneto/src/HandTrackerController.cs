@@ -68,7 +68,7 @@ public class HandTrackerController : MonoBehaviour
 
         var handTrackingOffsetSettings = m_avatarSettings.GetAvatarHandTrackingOffsetSettings(m_applicationType);
 
-        IHandProvider handProvider = m_applicationType switch
+        return m_applicationType switch
         {
             ApplicationType.HoloLens => new HoloLensAvatarHandTrackingProvider(characteristic, handTrackingOffsetSettings),
             ApplicationType.Android => new OpenXRHandTrackingProvider(characteristic, handTrackingOffsetSettings),
@@ -81,7 +81,5 @@ public class HandTrackerController : MonoBehaviour
             ApplicationType.WebGL => null,
             _ => throw new ArgumentOutOfRangeException(nameof(m_applicationType))
         };
-        
-        return handProvider;
     }
 }
