@@ -49,7 +49,7 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
             informationItems.Add(new InformationItemUnitValue("Depth", 0f - location.y, JewelPropertyTemplate.Depth.Name));
             if (viewModel is WellBoreViewModel wellBore && wellBore.WellBore.Stations.Count > 0)
             {
-                informationItems.Add(new InformationItemUnitValue("Total depth", (float)wellBore.WellBore.Stations[^1].MD, JewelPropertyTemplate.Depth.Name));
+                informationItems.Add(new InformationItemUnitValue("Total depth", wellBore.WellBore.Stations[^1].MD, JewelPropertyTemplate.Depth.Name));
             }
 
             return true;

@@ -89,8 +89,8 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
                 m_connectedViewmodel.PropertyChanged += OnPropertyChanged;
                 // The slider range spans the first to the last station's measured depth, so the
                 // well must have at least one station.
-                m_playbackSlider.maxValue = (float)m_connectedViewmodel.Item.Stations[^1].MD;
-                m_playbackSlider.minValue = (float)m_connectedViewmodel.Item.Stations[0].MD;
+                m_playbackSlider.maxValue = m_connectedViewmodel.Item.Stations[^1].MD;
+                m_playbackSlider.minValue = m_connectedViewmodel.Item.Stations[0].MD;
                 // Values are set without notify so that filling the UI does not write back into
                 // the view model.
                 m_playbackSlider.SetValueWithoutNotify(m_connectedViewmodel.AnimationMD);
@@ -141,7 +141,7 @@ namespace Talneto.BaselineZHead.Systems.ContextMenus
                 // Only the label uses the clamped depth. For stations 100 to 900 and a value of
                 // 950, the label shows 900 while the slider gets 950, which the slider limits to
                 // its own range.
-                var mdValue = Mathf.Clamp(value, (float)m_connectedViewmodel.WellBore.Stations[0].MD, (float)m_connectedViewmodel.WellBore.Stations[^1].MD);
+                var mdValue = Mathf.Clamp(value, m_connectedViewmodel.WellBore.Stations[0].MD, m_connectedViewmodel.WellBore.Stations[^1].MD);
                 m_playbackSlider.SetValueWithoutNotify(value);
                 // 1000 is passed through to the unit service for formatting the depth label.
                 m_sliderValueText.text = m_unitSystemService.ToDisplayString(mdValue, JewelPropertyTemplate.Depth.Name, 1000);
