@@ -7,7 +7,7 @@ using Zenject;
 namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
 {
     /// <summary>
-    /// Redo button; the handler keeps the name OnUndoButton but calls Redo.
+    /// Redo button sharing the command stack with the undo button.
     /// </summary>
     public class RedoButton : MonoBehaviour
     {
@@ -26,15 +26,15 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
 
         void Awake()
         {
-            m_redoButton.onClick.AddListener(OnUndoButton);
+            m_redoButton.onClick.AddListener(OnRedoButton);
         }
 
         private void OnDestroy()
         {
-            m_redoButton.onClick.RemoveListener(OnUndoButton);
+            m_redoButton.onClick.RemoveListener(OnRedoButton);
         }
 
-        private void OnUndoButton()
+        private void OnRedoButton()
         {
             // Modeling mode is cancelled before redo so no half-finished creation acts on the
             // restored state.
