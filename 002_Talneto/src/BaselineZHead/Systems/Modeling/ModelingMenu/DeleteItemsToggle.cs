@@ -76,11 +76,11 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
                 {
                     if (x.TargetObject != null)
                     {
-                        if (x.TargetObject.TryGetComponent<DeleteAction>(out var component) && component.GetIsValid())
+                        if (x.TargetObject.TryGetComponent<DeleteAction>(out var deleteAction) && deleteAction.GetIsValid())
                         {
                             return true;
                         }
-                        if (x.TargetObject.TryGetComponent<IViewModelConnection>(out var component2) && component2.ViewModel is IItemViewModel itemViewModel)
+                        if (x.TargetObject.TryGetComponent<IViewModelConnection>(out var connection) && connection.ViewModel is IItemViewModel itemViewModel)
                         {
                             return itemViewModel.Item.IsModelled;
                         }
@@ -109,11 +109,11 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
         /// </summary>
         private void OnObjectClicked(HitEventData data)
         {
-            if (data.TargetObject.TryGetComponent<DeleteAction>(out var component) && component.GetIsValid())
+            if (data.TargetObject.TryGetComponent<DeleteAction>(out var deleteAction) && deleteAction.GetIsValid())
             {
-                component.OnClick();
+                deleteAction.OnClick();
             }
-            else if (data.TargetObject.TryGetComponent<IViewModelConnection>(out var component2) && component2.ViewModel is IItemViewModel viewModel && viewModel.Item.IsModelled)
+            else if (data.TargetObject.TryGetComponent<IViewModelConnection>(out var connection) && connection.ViewModel is IItemViewModel viewModel && viewModel.Item.IsModelled)
             {
                 m_conceptModelingService.DeleteModeledItem(viewModel);
             }

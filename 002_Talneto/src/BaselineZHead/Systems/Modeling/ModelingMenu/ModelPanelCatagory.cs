@@ -204,9 +204,9 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
         /// </summary>
         private void ValidateButtons()
         {
-            bool flag = m_dropdown.options.Count > 0;
-            m_editItemTabToggle.gameObject.SetActive(flag);
-            if (flag)
+            bool hasOptions = m_dropdown.options.Count > 0;
+            m_editItemTabToggle.gameObject.SetActive(hasOptions);
+            if (hasOptions)
             {
                 OnEditItemToggle();
             }

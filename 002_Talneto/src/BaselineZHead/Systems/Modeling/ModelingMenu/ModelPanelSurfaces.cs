@@ -61,8 +61,8 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
             // Only a seismic slice that also has the move component and is not being moved takes a
             // pick; any other hit returns false.
             if (!target.TryGetComponent(out SeismicSliceViewModelConnection sslvm) ||
-                !target.TryGetComponent(out SeismicMoveOnWellPlanning sws) ||
-                sws.IsMovingSeismic)
+                !target.TryGetComponent(out SeismicMoveOnWellPlanning seismicMove) ||
+                seismicMove.IsMovingSeismic)
             {
                 return  false;
             }

@@ -141,9 +141,9 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
         protected override bool GetItemRedirect(Selectable selectable, out IItem item)
         {
             item = null;
-            if (selectable.ConnectedViewModel is TargetViewModel gvm)
+            if (selectable.ConnectedViewModel is TargetViewModel tvm)
             {
-                item = gvm.Item.WellDesign.WellBore;
+                item = tvm.Item.WellDesign.WellBore;
             }
 
             m_selectParentWell.gameObject.SetActive(item != null);
