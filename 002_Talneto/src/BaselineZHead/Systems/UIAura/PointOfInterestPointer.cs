@@ -48,8 +48,7 @@ namespace Talneto.BaselineZHead.Systems.UIAura
             Target = poiData.Target;
             m_targetMonoBehaviourMessages = Target.gameObject.GetOrAddComponent<MonoBehaviourMessages>();
             m_targetMonoBehaviourMessages._OnDestroy += OnTargetDestroyed;
-            var color = poiData.PointerColor;
-            m_pointerMeshRenderer.material.color = color;
+            m_pointerMeshRenderer.material.color = poiData.PointerColor;
             TogglePointer(true);
         }
 

@@ -301,8 +301,7 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
         {
             if (baselineZInteractor.TryGetPointerPositionOnObject(out var position) && baselineZInteractor.TryGetTargetGameObject(out var target))
             {
-                Vector3 vector = position;
-                Vector3 geoModelLocation = m_scalingService.ConvertToDomain(vector);
+                Vector3 geoModelLocation = m_scalingService.ConvertToDomain(position);
                 if (await OnPointerClickedDuringCreation(geoModelLocation, target, Selectable.GetSelectable(target)))
                 {
                     CancelCreation();

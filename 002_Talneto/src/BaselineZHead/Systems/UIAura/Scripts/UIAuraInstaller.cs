@@ -20,10 +20,9 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts
             // bindings.
             foreach (ScriptableObject scriptableObject in Scriptables.scriptableObjects.Where(s => s != null))
             {
-                System.Type type = scriptableObject.GetType();
                 // Each object is bound under its runtime type and all its interfaces. Two objects
                 // of the same type would give a duplicate single binding.
-                Container.BindInterfacesAndSelfTo(type)
+                Container.BindInterfacesAndSelfTo(scriptableObject.GetType())
                     .FromInstance(scriptableObject)
                     .AsSingle().NonLazy();
             }
