@@ -265,23 +265,23 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts
         private void SetPosition()
         {
             var positionAura = TransformExtensions.HorizontalPosition(m_uiAura.transform);
-            var localPositionTransform = TransformExtensions.HorizontalPosition(transform);
+            var positionSelf = TransformExtensions.HorizontalPosition(transform);
             // All of these are horizontal (x, z) vectors relative to the aura centre. While
             // snapped, the panel follows the target's bearing instead of its own.
-            var desiredPosition = (FollowTarget() ? TransformExtensions.HorizontalPosition(TargetTransform) : localPositionTransform) - positionAura;
+            var desiredPosition = (FollowTarget() ? TransformExtensions.HorizontalPosition(TargetTransform) : positionSelf) - positionAura;
 
-            // Despite the names, yMax is the lower bound and yMin the upper. Example: camera at
-            // 1.6 with a deviation of 0.3 clamps y to 1.3 to 1.9. ReadOnly is left unclamped.
-            float yMax = m_mainCameraTransform.transform.position.y - m_auraSettings.MenuMaxCameraHeightDeviation;
-            float yMin = m_mainCameraTransform.transform.position.y + m_auraSettings.MenuMaxCameraHeightDeviation;
+            // Example: camera at 1.6 with a deviation of 0.3 clamps y to 1.3 to 1.9. ReadOnly is
+            // left unclamped.
+            float yMin = m_mainCameraTransform.transform.position.y - m_auraSettings.MenuMaxCameraHeightDeviation;
+            float yMax = m_mainCameraTransform.transform.position.y + m_auraSettings.MenuMaxCameraHeightDeviation;
             float y = Mathf.Clamp(transform.position.y, 
-                m_applicationType == ApplicationType.ReadOnly ? float.MinValue : yMax,
-                m_applicationType == ApplicationType.ReadOnly ? float.MaxValue : yMin);
+                m_applicationType == ApplicationType.ReadOnly ? float.MinValue : yMin,
+                m_applicationType == ApplicationType.ReadOnly ? float.MaxValue : yMax);
 
             if (m_deviceSettingsService.Settings.UIAuraShape.Value == (int) UIAuraShapeOption.Cylinder)
             {
                 float setDistance = m_deviceSettingsService.Settings.UIAuraCylinderRadius.Value;
-                float currentDistance = Vector2.Distance(localPositionTransform, positionAura);
+                float currentDistance = Vector2.Distance(positionSelf, positionAura);
                 // ReadOnly pins the panel to exactly the set radius; other types allow plus or
                 // minus MenuRange. If desiredPosition is zero, normalized is zero and the panel
                 // falls to the aura centre.
@@ -384,7 +384,7 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts
 
             // Snapping is only tested while a manipulation is in progress.
             if (m_isMoving && TargetTransform != null)
-                SnapTransformToTarget(positionAura, localPositionTransform);
+                SnapTransformToTarget(positionAura, positionSelf);
         }
 
         [Button()]
