@@ -132,8 +132,8 @@ public class Grid3DFilteringMenu : MonoBehaviour {
 
         // First throws if no item exists for this property, so SetClasses is only valid for
         // properties built by SetFilters; the lookup here is by name.
-        var Props = m_propertyButtons.First(x => x.Key.ConnectedProperty.Name == connectedProperty.Name);
-        var isSelected = Props.Value.Contains(propertyClass);
+        var propertyButton = m_propertyButtons.First(x => x.Key.ConnectedProperty.Name == connectedProperty.Name);
+        var isSelected = propertyButton.Value.Contains(propertyClass);
         var isSaved = GridViewModel.Item.SelectedGridFilters.TryGetValue(connectedProperty.Name, out var values) &&
                       values.Contains(propertyClass.Value);
 
@@ -141,7 +141,7 @@ public class Grid3DFilteringMenu : MonoBehaviour {
 
         // Saved classes not yet in the picked list are added, so opening the class list also
         // adopts saved picks.
-        if (isSaved && !Props.Value.Contains(propertyClass))
+        if (isSaved && !propertyButton.Value.Contains(propertyClass))
           m_propertyButtons.First(x => x.Key.ConnectedProperty == connectedProperty).Value.Add(propertyClass);
       }
     }
