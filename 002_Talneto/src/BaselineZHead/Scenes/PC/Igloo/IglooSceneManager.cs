@@ -127,11 +127,11 @@ namespace Talneto.BaselineZHead.Scenes.PC.Igloo
             OnEyeDistanceChanged(m_deviceSettingsService.Settings.EyeDistance.Value);
         }
 
-        private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1) 
+        private void OnSceneLoaded(Scene scene, LoadSceneMode mode) 
         {
             // Only the configured scene unfreezes the player; other scenes loading alongside it
             // change nothing.
-            if(arg0.name == m_sceneToLoadIgloo)
+            if(scene.name == m_sceneToLoadIgloo)
             {
                 DisableIglooPlayer(false);
                 // Input is reapplied because the player was frozen while the scene was away.
@@ -139,9 +139,9 @@ namespace Talneto.BaselineZHead.Scenes.PC.Igloo
             }
         }
 
-        private void OnSceneUnloaded(Scene arg0) 
+        private void OnSceneUnloaded(Scene scene) 
         {
-            if(arg0.name == m_sceneToLoadIgloo)
+            if(scene.name == m_sceneToLoadIgloo)
             {
                 DisableIglooPlayer(true);
             }

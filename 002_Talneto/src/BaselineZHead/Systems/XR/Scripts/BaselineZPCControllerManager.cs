@@ -59,7 +59,7 @@ namespace Talneto.BaselineZHead.Systems.XR.Scripts
 		/// The room-scene check depends on the active scene, so it is done again after every scene
 		/// change.
 		/// </summary>
-		private void OnActiveSceneChanged(Scene arg0, Scene arg1)
+		private void OnActiveSceneChanged(Scene replaced, Scene next)
 		{
 			OnControllerChanged(m_deviceSettingsService.Settings.ControllerTypeSetting.Value);
 		}
