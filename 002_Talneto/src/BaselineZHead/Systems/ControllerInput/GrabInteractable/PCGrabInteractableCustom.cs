@@ -157,8 +157,8 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
                 }
 
                 m_distance += delta;
-                var rayOrigin = new Ray(origin, direction);
-                var pointPosition = rayOrigin.GetPoint(m_distance);
+                var ray = new Ray(origin, direction);
+                var pointPosition = ray.GetPoint(m_distance);
                 // Turns the grab-time offset by the rotation since grabbing, so the same surface
                 // point stays on the ray.
                 var rotationDelta = m_transformPose.Rotation * Quaternion.Inverse(m_startRotationObject);
