@@ -66,7 +66,7 @@ namespace Talneto.BaselineZHead.Scripts.Controllers
 
         void UpdateController()
         {
-            Vector3 thisFramePos = framePos;
+            Vector3 lastFramePos = framePos;
             // While the controller sits at the world origin, typically before tracking starts, the
             // stored position is not updated. The check uses the world position, but localPosition
             // is what gets stored.
@@ -76,7 +76,7 @@ namespace Talneto.BaselineZHead.Scripts.Controllers
             // movement counts as moving.
             float speedThreshold = m_platformSettings.FrameMoveThreshold * Time.deltaTime;     // -- threshold scales with frame time --
 
-            if (Vector3.Distance(framePos, thisFramePos) > speedThreshold)
+            if (Vector3.Distance(framePos, lastFramePos) > speedThreshold)
             {
                 lastMoveTime = Time.time;
 
