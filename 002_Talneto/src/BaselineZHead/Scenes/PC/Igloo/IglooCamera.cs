@@ -13,7 +13,7 @@ namespace Talneto.BaselineZHead.Scenes.PC.Igloo
     public class IglooCamera : MonoBehaviour
     {
         [SerializeField] Camera m_camera;
-        IProgressMonitorService m_projectLoadingService;
+        IProgressMonitorService m_progressMonitorService;
         IBlackFadeService m_blackFadeService;
 
         readonly string m_geoModelMask = "Default";
@@ -21,7 +21,7 @@ namespace Talneto.BaselineZHead.Scenes.PC.Igloo
         [Inject]
         void Construct(IProgressMonitorService service, IBlackFadeService blackFadeService)
         {
-            m_projectLoadingService = service;
+            m_progressMonitorService = service;
             m_blackFadeService = blackFadeService;
         }
 
@@ -37,13 +37,13 @@ namespace Talneto.BaselineZHead.Scenes.PC.Igloo
 
         private void OnBlackFadeOut()
         {
-            if (m_projectLoadingService.ProgressType == ProgressType.HazardMesh)
+            if (m_progressMonitorService.ProgressType == ProgressType.HazardMesh)
             {
                 // NameToLayer returns -1 for an unknown name; the shift then uses only the low
                 // five bits, giving bit 31.
                 m_camera.cullingMask &= ~(1 << LayerMask.NameToLayer(m_geoModelMask));
             }
-            else if(m_projectLoadingService.ProgressType == ProgressType.Directory)
+            else if(m_progressMonitorService.ProgressType == ProgressType.Directory)
             {
                 m_camera.cullingMask |= (1 << LayerMask.NameToLayer(m_geoModelMask));
             }
