@@ -15,11 +15,11 @@ namespace Talneto.BaselineZHead.Systems.HandTracking
                 // again and returns null.
                 if (m_handSubsystem == null)
                 {
-                    var l_list = new List<XRHandSubsystem>();
-                    SubsystemManager.GetSubsystems(l_list);
-                    if (l_list.Count > 0)
+                    var subsystems = new List<XRHandSubsystem>();
+                    SubsystemManager.GetSubsystems(subsystems);
+                    if (subsystems.Count > 0)
                     {
-                        m_handSubsystem = l_list[0];
+                        m_handSubsystem = subsystems[0];
                     }
                 }
                 return m_handSubsystem;
