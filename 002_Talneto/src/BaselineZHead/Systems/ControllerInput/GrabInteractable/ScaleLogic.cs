@@ -56,9 +56,7 @@ namespace Talneto.BaselineZHead.Systems.ControllerInput.GrabInteractable
                 // interactor, the start distance is 1, so the raw distance becomes the ratio.
                 var distanceRatio = currentDistance / startHandDistanceMeters;
 
-                var newScale = startObjectScale * distanceRatio;
-
-                return newScale;
+                return startObjectScale * distanceRatio;
             }
         }
 

@@ -41,8 +41,7 @@ namespace Talneto.BaselineZHead.Systems.WorldTransition.Scripts {
             Vector3 cameraPosition = m_mainCamera.transform.position;
             // Snapping to whole units keeps the grid pattern steady under the viewer instead of
             // sliding with every small head movement; height is left unchanged.
-            Vector3 newPosition = new Vector3(Mathf.RoundToInt(cameraPosition.x), transform.position.y, Mathf.RoundToInt(cameraPosition.z));
-            transform.position = newPosition;
+            transform.position = new Vector3(Mathf.RoundToInt(cameraPosition.x), transform.position.y, Mathf.RoundToInt(cameraPosition.z));
         }
         
         private void OnDestroy() {

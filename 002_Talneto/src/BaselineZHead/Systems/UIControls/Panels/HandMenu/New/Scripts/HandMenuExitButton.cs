@@ -81,8 +81,7 @@ namespace Talneto.BaselineZHead.Systems.UIControls.Panels.HandMenu.New.Scripts
         {
             // A null view model means no project is open, so the tooltip describes leaving the
             // app.
-            string tooltipText = projectViewModel == null ? m_tooltipTextExitApp : m_tooltipTextExitProject;
-            m_tooltip.Text = tooltipText;
+            m_tooltip.Text = projectViewModel == null ? m_tooltipTextExitApp : m_tooltipTextExitProject;
         }
         
         #region Private methods
