@@ -31,7 +31,7 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Label
         /// </summary>
         private void OnDestroy()
         {
-            m_unitSystemService.UnitSystemChanged -= OnUnitySystemChanged;
+            m_unitSystemService.UnitSystemChanged -= OnUnitSystemChanged;
         }
         private void OnGroupingDone(object sender, EventArgs e)
         {
@@ -59,13 +59,13 @@ namespace Talneto.BaselineZ.Geology.Unity.Viewer.Label
             m_startMD = startMD;
             m_endMD = endMD;
 
-            m_unitSystemService.UnitSystemChanged += OnUnitySystemChanged;
+            m_unitSystemService.UnitSystemChanged += OnUnitSystemChanged;
             // Called once directly so the text is filled before any unit change happens. Both
             // arguments are null, so the handler must not read them.
-            OnUnitySystemChanged(null, null);
+            OnUnitSystemChanged(null, null);
         }
 
-        private void OnUnitySystemChanged(object sender, UnitSystemEventArgs e)
+        private void OnUnitSystemChanged(object sender, UnitSystemEventArgs e)
         {
             // Length is end minus start. For example, 1200 to 1212.5 gives 12.5, in display units.
             // It comes out negative if end is below start.
