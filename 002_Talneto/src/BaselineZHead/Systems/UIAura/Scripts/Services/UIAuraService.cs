@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Talneto.BaselineZ.Platform.Unity.Application;
 using Talneto.BaselineZ.Platform.Unity.Services.Interfaces;
 using Talneto.BaselineZ.Platform.Unity.Settings;
 using UnityEngine;
@@ -42,7 +43,7 @@ namespace Talneto.BaselineZHead.Systems.UIAura.Scripts.Services
         {
             List<UIAuraMenuConnection> menusToRemove = new List<UIAuraMenuConnection>();
             // Only unloading the scene with this exact name removes menus.
-            if (unloadedScene.name == "BaselineZ-2-Room")
+            if (unloadedScene.name == ApplicationConstants.RoomScene)
             {
                 // The DontDestroyOnLeaveScene check runs before the null check. A menu already
                 // destroyed by Unity would throw there.
