@@ -24,7 +24,7 @@ namespace Talneto.BaselineZ.Geology.Core.Services
         public Task SurfaceCreate(Vector3 location, SurfaceType surfaceType, string sliceId, int sliceIndex)
         {
             var id = Guid.NewGuid().ToString();
-            Surface surface = surfaceType == SurfaceType.Horizon ? new Horizon(id) : (Surface)new Fault(id);
+            Surface surface = surfaceType == SurfaceType.Horizon ? new Horizon(id) : new Fault(id);
             surface.Name = m_itemChanges.NewName("Interpreted " + surfaceType.ToString().ToLowerInvariant());
             surface.Location = location;
             surface.IsModelled = true;

@@ -367,7 +367,7 @@ namespace Talneto.BaselineZ.Platform.Core.Services
                 {
                     infoPointViewModel.LocalPosition = scalingService.GetLocation(infoPointViewModel.Item.Location);
 
-                    Debug.Log($"pos surface?: {infoPointViewModel.Name} - {infoPointViewModel.Location} - parent:{((IGameObjectViewModel)parentItemViewModel).Location}");
+                    Debug.Log($"pos surface?: {infoPointViewModel.Name} - {infoPointViewModel.Location} - parent:{parentItemViewModel.Location}");
                 }
             }
 
