@@ -76,7 +76,7 @@ public class HandTrackerController : MonoBehaviour
             ApplicationType.PC =>
             (m_pcXRService.ActiveXRMode != XRMode.VR) ?
             new SimulationAvatarHandTrackingProvider(characteristic) :
-            (IHandProvider)new OpenXRHandTrackingProvider(characteristic, handTrackingOffsetSettings),
+            new OpenXRHandTrackingProvider(characteristic, handTrackingOffsetSettings),
             ApplicationType.iOS => null,
             ApplicationType.WebGL => null,
             _ => throw new ArgumentOutOfRangeException(nameof(m_applicationType))

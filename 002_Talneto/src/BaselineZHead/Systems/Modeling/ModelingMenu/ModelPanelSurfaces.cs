@@ -79,7 +79,7 @@ namespace Talneto.BaselineZHead.Systems.Modeling.ModelingMenu
             {
                 // Assumes the selected item is an ISurface, which the generic constraint on
                 // SurfaceViewModel is relied on for.
-                await m_interpretationController.SurfaceNewPick((ISurface)m_selectedViewModel.Item, geoModelLocation,
+                await m_interpretationController.SurfaceNewPick(m_selectedViewModel.Item, geoModelLocation,
                  sslvm.SliceId, sslvm.GetSliceIndex());
             }
 
